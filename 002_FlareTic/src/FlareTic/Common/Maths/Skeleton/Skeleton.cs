@@ -1,0 +1,10 @@
+namespace FlareTic.Common.Maths.Skeleton
+{
+    public class Skeleton
+    {
+        /// <summary>
+        /// Root of the bone hierarchy; its setter is private, so outside code cannot replace it.
+        /// </summary>
+        public Bone Root { get; private set; }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace FlareTic.API
+{
+    public interface IPreviewNodeInstance
+    {
+        void AssignControl(IntPtr handle);
+        void CopyToClipBoard();
+    }
+}

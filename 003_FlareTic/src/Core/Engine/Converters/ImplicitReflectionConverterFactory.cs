@@ -1,0 +1,33 @@
+using FlareTic.API;
+using System;
+using System.Linq;
+using System.Reflection;
+
+namespace FlareTic.Core.Engine.Converters
+{
+	public class ImplicitReflectionConverterFactory : ITypeConverterFactory
+	{
+		public bool CanConvert(Type from, Type to)
+		{
+			// Same search as the explicit factory, but for op_Implicit with an exact single
+			// parameter and an exact return type.
+			bool canCast = from.GetMethods().Where(m => m.Name == "op_Implicit"
+												&& m.ReturnType == to
+												&& m.GetParameters().Count() == 1
+												&& m.GetParameters()[0].ParameterType == from).FirstOrDefault() != null;
+			if (canCast) return true;
+
+			// The operator may be declared on the target type instead.
+			canCast = to.GetMethods().Where(m => m.Name == "op_Implicit"
+											&& m.ReturnType == to
+											&& m.GetParameters().Count() == 1
+											&& m.GetParameters()[0].ParameterType == from).FirstOrDefault() != null;
+			return canCast;
+		}
+
+		public ITypeConverter CreateConverter(Type from, Type to)
+		{
+			return new ImplicitReflectionConverter();
+		}
+	}
+}

@@ -1,0 +1,8 @@
+namespace FlareTic.Core.Model.Timeliner
+{
+    public interface IKeyframeEditor
+    {
+        void Show();
+        void Commit();
+    }
+}

@@ -1,0 +1,7 @@
+namespace FlareTic.Core.Model.Timeliner
+{
+    public interface IKeyframeViewer
+    {
+        void Show();
+    }
+}
