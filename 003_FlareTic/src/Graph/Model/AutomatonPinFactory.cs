@@ -1,5 +1,3 @@
-using FlareTic.Core.Model.Pin;
-using FlareTic.Core.Engine.Link;
 using FlareTic.Core.Engine.Patch.Evaluation;
 using FlareTic.API.Engine.Algorithm;
 using FlareTic.Core.Model.Graph;

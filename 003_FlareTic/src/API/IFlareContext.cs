@@ -1,0 +1,28 @@
+using System;
+
+namespace FlareTic.API
+{
+    public enum eAppMode { Normal, Viewer, Player, Embedded }
+
+    public enum eNotificationSeverity { VERBOSE, Low, Warning, Error }
+
+    public interface ILogConsole
+    {
+        void Log(eNotificationSeverity logtype, string message);
+    }
+
+    /// <summary>
+    /// What a patch, a container or a node reads of the running program.
+    /// </summary>
+    public interface IFlareContext
+    {
+        eAppMode AppMode { get; }
+        ILogConsole LogConsole { get; }
+        float CurrentTime { get; set; }
+        bool PrePass { get; set; }
+        int ClientID { get; }
+        event EventHandler OnBeginFrame;
+        event EventHandler OnEndFrame;
+        event EventHandler OnTimeSet;
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+using FlareTic.API.Graph;
+
+namespace FlareTic.API
+{
+    /// <summary>
+    /// A node setting as the engine sees it: typed, persisted as a string and parsed back.
+    /// </summary>
+    public interface INodeParameter : IParameter
+    {
+        Type ParameterType { get; }
+        string Persist { get; }
+        void SetValueAsString(string value);
+        object RawValue { get; }
+        bool NonExposable { get; }
+        string Category { get; }
+        bool HideInInspector { get; }
+        event EventHandler ValueChanged;
+    }
+
+    public interface INodeParameter<T> : INodeParameter
+    {
+        T Value { get; set; }
+    }
+}
