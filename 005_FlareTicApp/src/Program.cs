@@ -119,7 +119,7 @@ namespace FlareTic.App
         static void RecursePatch (Project p, IInternalPatch patch) {
             foreach (var n in patch.Nodes) {
                 if (n.IsPatch) {
-                    p.AddPatch(n, n.AsPatch.Patch);
+                    p.AddPatch((FlareTic.Core.Model.Graph.Node)n, n.AsPatch.Patch);
                     RecursePatch(p, n.AsPatch.Patch);
                 }
             }

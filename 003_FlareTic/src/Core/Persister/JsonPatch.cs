@@ -256,6 +256,14 @@ namespace FlareTic.Core.Persister
         }
 
         /// <summary>
+        /// Loads with the ids as saved.
+        /// </summary>
+        public void LoadPatch(IFileSystem fs, Project p, AbstractPatch patch, IFlareContext context, bool loadlinks)
+        {
+            LoadPatch(fs, p, patch, context, loadlinks, false, null);
+        }
+
+        /// <summary>
         /// Loads nodes, proxies, then sub-patches (each recursively from its own .flp text), then
         /// links, then automatons. Links come after every sub-patch is built, so pins created while
         /// loading sub-patches already exist. When reindex is true, revmap must hold every id in

@@ -24,7 +24,7 @@ namespace FlareTic.Core.Persister
         [JsonProperty("Links")]
 		private JsonLink[] Links { get; set; }
 
-		public static string Serialize(Graph.Model.Project p, PatchSelection selection)
+		public static string Serialize(FlareTic.Graph.Model.Project p, PatchSelection selection)
 		{
 			JsonSelection selectionout = new JsonSelection
 			{
@@ -38,7 +38,7 @@ namespace FlareTic.Core.Persister
 		/// <summary>
 		/// Read-only nodes and links are left out so deleting them is never recorded.
 		/// </summary>
-		public static JsonSelection ForDeletion(Graph.Model.Project p, PatchSelection selection, List<Link> links)
+		public static JsonSelection ForDeletion(FlareTic.Graph.Model.Project p, PatchSelection selection, List<Link> links)
 		{
 			return new JsonSelection
 			{
@@ -86,7 +86,7 @@ namespace FlareTic.Core.Persister
 			return (JsonSelection)JsonConvert.DeserializeObject<JsonSelection>(json);
 		}
 
-        public static void ApplyToPatch(JsonSelection selection, AbstractPatch patch, IFlareContext context, Graph.Model.Project p)
+        public static void ApplyToPatch(JsonSelection selection, AbstractPatch patch, IFlareContext context, FlareTic.Graph.Model.Project p)
         {
             var nodes = new List<Node>();
             var links = new List<Link>();

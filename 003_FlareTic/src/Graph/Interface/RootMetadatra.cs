@@ -54,7 +54,7 @@ namespace FlareTic.Graph.Interface
             this.Category = attribute.Category;
             this.AlwaysRun = attribute.AlwaysRun;
             this.SystemName = attribute.SystemName;
-            this.PatchType = typeof(RootPatch);
+            this.PatchType = typeof(FlareTic.Graph.Model.Root.RootPatch);
             this.DoNotCollect = attribute.DoNotCollect;
 
         }

@@ -4,7 +4,7 @@ using FlareTic.Runtime.Serialization;
 namespace FlareTic.Graph.Interface
 {
     /// <summary>
-    /// String parameter whose StringType is String until SetType is called.
+    /// String parameter whose StringType is String until SetStringType is called.
     /// </summary>
     public class StringParameter : GenericParameter<string>, IStringType
     {
@@ -16,7 +16,7 @@ namespace FlareTic.Graph.Interface
 
         public eStringType StringType { get; private set; }
 
-        public void SetType(eStringType type)
+        public void SetStringType(eStringType type)
         {
             StringType = type;
         }

@@ -33,7 +33,7 @@ namespace FlareTic.Core.Model.Graph
 		/// <summary>
 		/// Without automation localautomaton stays null; callers must guard with AllowAutomaton.
 		/// </summary>
-		public void Initialize(Project project, GlobalNodeLister lister)
+		public void Initialize(FlareTic.Graph.Model.Project project, GlobalNodeLister lister)
 		{
             if (!patch.AllowAutomaton) return;
 			localautomaton = new AutomatonPatch(project, lister);

@@ -8,30 +8,6 @@ using SharpDX.Direct2D1;
 
 namespace FlareTic.Core.Model.Timeliner
 {
-	public enum eKeyframeInterpolation
-	{
-		Linear,
-		Point,
-		Quadratic,
-		Cubic,
-		Quartic,
-		Quintic,
-		Sinusoidal,
-		Exponential,
-		Circular,
-		Elastic,
-		Back,
-		Bounce,
-	}
-
-	public enum eEaseMode
-	{
-		In,
-		Out,
-		InOut,
-		OutIn,
-	}
-
 
 	public abstract class Keyframe
 	{

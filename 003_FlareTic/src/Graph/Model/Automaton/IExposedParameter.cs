@@ -11,6 +11,14 @@ namespace FlareTic.Graph.Model.Automaton
         INodeParameter RawParameter { get; }
         [IgnoreAttribute]
         Node Node { get; }
+
+        // true if changed
+        Boolean Update();
+
+        /// <summary>
+        /// Read-only connection state, separate from the change result Update returns.
+        /// </summary>
+        Boolean IsConnected { get; }
     }
 
     public class ClassExposedParameter<T> : IExposedParameter where T : class

@@ -2,7 +2,7 @@ using FlareTic.API;
 
 namespace FlareTic.Core.Model.Timeliner.Evaluators
 {
-    public interface ITrackEvaluator<T> 
+    public interface ITrackEvaluator<T> : ITrackEvaluator
     {
         T GetValue(float time);
     }

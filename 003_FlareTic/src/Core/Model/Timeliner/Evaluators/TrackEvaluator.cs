@@ -3,18 +3,6 @@ using FlareTic.API;
 
 namespace FlareTic.Core.Model.Timeliner.Evaluators
 {
-    public interface ITrackEvaluator
-    {
-        ITrack Track { get; }
-        INodeParameter Parameter { get; }
-        void Update(float time);
-    }
-
-    public interface ITrackEvaluator<TValue> : ITrackEvaluator
-    {
-        TValue GetValue(float time);
-    }
-
     /// <summary>
     /// Evaluate a track depending on the time, to return a value relative to what the track defines.
     /// The track has a set of KeyFrames, each KeyFrame has a specific value. This evaluator will
