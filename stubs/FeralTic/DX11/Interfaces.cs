@@ -39,4 +39,23 @@ namespace FeralTic.DX11
         int Height { get; }
         int Depth { get; }
     }
+
+    /// <summary>
+    /// Something that can be bound as a render target (RenderTargetStack.Push).
+    /// </summary>
+    public interface IDxRenderTarget : IDxResource
+    {
+        RenderTargetView RenderView { get; }
+    }
+
+    /// <summary>
+    /// A drawable geometry. The signature is the input signature of an effect pass
+    /// (EffectInstance.GetPass(i).Description.Signature).
+    /// </summary>
+    public interface IDxGeometry : IDxResource
+    {
+        bool ValidateLayout(byte[] signature, ref InputLayout layout);
+        void Bind(RenderContext ctx, InputLayout layout);
+        void Draw(RenderContext ctx);
+    }
 }

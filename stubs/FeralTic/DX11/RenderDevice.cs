@@ -6,7 +6,7 @@ namespace FeralTic.DX11
 {
     /// <summary>
     /// Stand-in for FeralTic's render device. Keeps the creation flags and adapter index it was
-    /// given.
+    /// given, and owns the resource pool and the shared primitives.
     /// </summary>
     public class RenderDevice : DxDevice
     {
@@ -14,10 +14,16 @@ namespace FeralTic.DX11
         {
             this.CreationFlags = flags;
             this.Adapter = adapter;
+            this.ResourcePool = new ResourcePool(this);
+            this.Primitives = new PrimitivesManager(this);
         }
 
         public DeviceCreationFlags CreationFlags { get; private set; }
 
         public int Adapter { get; private set; }
+
+        public ResourcePool ResourcePool { get; private set; }
+
+        public PrimitivesManager Primitives { get; private set; }
     }
 }
