@@ -1,0 +1,9 @@
+namespace FlareTic.UIKit
+{
+    /// <summary>
+    /// The key event handed to a UI element's KeyDown and KeyUp.
+    /// </summary>
+    public class KeyState
+    {
+    }
+}
