@@ -30,7 +30,7 @@ namespace FlareTic
             foreach (var f in node.Pins)
             {
                 if (f.Name == name)
-                    return f;
+                    return (Pin)f;
             }
 
             return null;

@@ -34,7 +34,7 @@ namespace FlareTic.Core.Engine.Converters
             // A converter flagged with a warning is still returned; the warning is only logged.
             if (typeconverter.Warning)
             {
-                logger.Log(eNotificationSeverity.WARNING, typeconverter.WarnMessage);
+                logger.Log(eNotificationSeverity.Warning, typeconverter.WarnMessage);
             }
 
 		    return typeconverter;
