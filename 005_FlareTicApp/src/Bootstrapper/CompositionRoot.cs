@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using EvveTo.Nodes.Materials;
@@ -15,6 +16,7 @@ using FlareTic.Core.DX11.Library;
 using FlareTic.Core.DX11.Rendering;
 using FlareTic.Core.DX11.Renderer;
 using FlareTic.Core.DX11.Utils;
+using FlareTic.Core.Engine.Converters;
 using FlareTic.Core.Engine.ProxyNodes;
 using FlareTic.Core.Inputs;
 using FlareTic.Core.Inputs.Midi;
@@ -119,8 +121,15 @@ namespace FlareTic.App.Bootstrapper
             // One shared registry, so the node lister and every other consumer see the same types.
             manager.RegisterType<TypeRegistry>().SingleInstance();
 
+            // Links between pins of different types read through the converters these factories make.
+            manager.RegisterAssemblyTypes(typeof(TypeConverterRegistry).Assembly)
+                .Where(t => typeof(ITypeConverterFactory).IsAssignableFrom(t) && t.IsClass && !t.IsAbstract)
+                .As<ITypeConverterFactory>();
+            manager.Register(c => new TypeConverterRegistry(c.Resolve<IEnumerable<ITypeConverterFactory>>(), c.Resolve<FlareTicGlobalContext>().LogConsole))
+                .SingleInstance();
 
             RootContainer = manager.Build();
+            TypeConverterRegistry.Registry = RootContainer.Resolve<TypeConverterRegistry>();
         }
     }
 }
