@@ -23,3 +23,33 @@ namespace FlareTic.Graph.IO.History { }
 namespace FlareTic.Graph.Model.Runtime { }
 namespace FlareTic.Runtime.Components { }
 namespace FlareTic.UI.Controls { }
+
+// Namespaces that the player (FlareTic.App) imports and that hold no type. A namespace of a
+// referenced assembly exists only if it holds a type, so each holds one internal marker class.
+namespace FlareTic.API.Automaton
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace FlareTic.API.Automaton.UI
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace FlareTic.Core.Queries
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace FlareTic.Graph.Interface.UI.ScriptEditing
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

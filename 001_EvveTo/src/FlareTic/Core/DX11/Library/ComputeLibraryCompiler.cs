@@ -1,0 +1,6 @@
+namespace FlareTic.Core.DX11.Library
+{
+    public class ComputeLibraryCompiler : IComputeLibraryHandler
+    {
+    }
+}

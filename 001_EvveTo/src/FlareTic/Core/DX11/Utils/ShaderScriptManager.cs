@@ -1,0 +1,6 @@
+namespace FlareTic.Core.DX11.Utils
+{
+    public class ShaderScriptManager
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace FlareTic.DX11.SceneGraph
+{
+    public class SceneGraphNodeFactory
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace FlareTic.Common.DataChannels
+{
+    public class DataChannelManager
+    {
+    }
+}

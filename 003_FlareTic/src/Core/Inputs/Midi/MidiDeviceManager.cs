@@ -1,0 +1,6 @@
+namespace FlareTic.Core.Inputs.Midi
+{
+    public class MidiDeviceManager
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace FlareTic.Core.Inputs.Usb
+{
+    public class UsbDetector
+    {
+    }
+}
