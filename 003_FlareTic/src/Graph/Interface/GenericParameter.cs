@@ -88,11 +88,17 @@ namespace FlareTic.Graph.Interface
         }
         
 		/// <summary>
-		/// Only the getter is overridden; setting Value still goes to the base field.
+		/// Reads and writes the property; a write also goes to the base field, which raises
+		/// ValueChanged when the value differs from the last one set.
 		/// </summary>
 		public override T Value
 		{
 			get { return getproperty();				}
+			set
+			{
+				setproperty(value);
+				base.Value = value;
+			}
 		}
     }
 }
