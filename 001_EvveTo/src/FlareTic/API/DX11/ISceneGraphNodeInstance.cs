@@ -1,4 +1,5 @@
 using System;
+using FlareTic.API.Graph;
 using FlareTic.Graph.Interface;
 using FlareTic.Graph.Model;
 
@@ -17,6 +18,10 @@ namespace FlareTic.API.DX11
     /// </summary>
     public interface ISceneGraphNodeContainer : INodeContainer<IAutomatonPinFactory>
     {
+        /// <summary>
+        /// The metadata the node was created from, set before the node receives the container.
+        /// </summary>
+        INodeMetadata Metadata { get; }
         GenericDataSourcePin<T> CreateSource<T>(String name);
         GenericDataSinkPin<T> CreateSink<T>(String name);
     }

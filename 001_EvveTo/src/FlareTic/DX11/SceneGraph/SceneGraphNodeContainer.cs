@@ -15,6 +15,8 @@ namespace FlareTic.DX11.SceneGraph
     {
         public bool Evaluated { get; private set; }
 
+        public INodeMetadata Metadata { get; private set; }
+
         public void Reset()
         {
             this.Evaluated = false;
@@ -36,6 +38,7 @@ namespace FlareTic.DX11.SceneGraph
 
         protected override INodeInstance CreateNodeInstance(INodeMetadata metadata)
         {
+            this.Metadata = metadata;
             var created = metadata.NodeBuilder.CreateNode(metadata, this);
             var sg = created as ISceneGraphNodeInstance;
             if (sg != null) sg.AssignContainer(this);

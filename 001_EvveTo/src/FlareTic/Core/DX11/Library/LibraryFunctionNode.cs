@@ -13,10 +13,6 @@ namespace FlareTic.Core.DX11.Library
     /// builder, so it carries no node attribute: its metadata's SystemName is the key it was
     /// loaded by ("flt.sg." + prefix + "library.function"), and the node reads library and
     /// function from it.
-    /// The key is read at the first Evaluate, not in AssignContainer: the container hands itself
-    /// to the node while it is being initialized, before Node.Initialize sets Node.Metadata. So
-    /// the sub-shader and its parameters exist from the first frame on; parameter values set
-    /// before it (a project's saved values) find no parameter and are not applied.
     /// </summary>
     public class LibraryFunctionNode<T> : ISceneGraphNodeInstance where T : IFunctionBuilder, new()
     {
@@ -27,7 +23,6 @@ namespace FlareTic.Core.DX11.Library
 
         private ISceneGraphNodeContainer container;
         private GenericDataSourcePin<ISubShader> functionOut;
-        private bool created;
 
         public LibraryFunctionNode(RenderDevice device)
         {
@@ -38,15 +33,11 @@ namespace FlareTic.Core.DX11.Library
         {
             this.container = container;
             this.functionOut = container.CreateSource<ISubShader>("Function");
+            this.CreateFunction();
         }
 
         public void Evaluate()
         {
-            if (!this.created)
-            {
-                this.created = true;
-                this.CreateFunction();
-            }
         }
 
         /// <summary>
@@ -55,7 +46,7 @@ namespace FlareTic.Core.DX11.Library
         /// </summary>
         private void CreateFunction()
         {
-            string name = this.container.Node.Metadata.SystemName.Substring(("flt.sg." + this.builder.Prefix).Length);
+            string name = this.container.Metadata.SystemName.Substring(("flt.sg." + this.builder.Prefix).Length);
             int dot = name.IndexOf('.');
             ISubShader shader = this.builder.Create(name.Substring(0, dot), name.Substring(dot + 1));
             if (shader == null) return;
