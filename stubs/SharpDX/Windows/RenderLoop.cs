@@ -1,5 +1,5 @@
 // Stand-in for SharpDX.Windows.RenderLoop (the SharpDX.Desktop package is not served): a working
-// render loop over the WinForms message pump (Application.DoEvents), usable under Mono.
+// render loop over the WinForms message loop, usable under Mono.
 using System;
 using System.Windows.Forms;
 
@@ -13,44 +13,47 @@ namespace SharpDX.Windows
         public delegate void RenderCallback();
 
         /// <summary>
-        /// Shows the control (and the form holding it), then, until the control is disposed or
-        /// its form is closed, pumps the pending window messages and calls renderCallback once.
-        /// Messages are always pumped with Application.DoEvents, whatever useApplicationDoEvents
-        /// says (the real loop uses PeekMessage when it is false, which needs Win32).
+        /// Shows the control's form and runs its message loop, calling renderCallback on each tick
+        /// of a 1 ms timer, until the control is disposed or its form is closed. The loop is
+        /// Application.Run rather than DoEvents whatever useApplicationDoEvents says: under Mono
+        /// only Application.Run pre-processes key messages, which raises PreviewKeyDown as
+        /// Windows' pump does.
         /// </summary>
         public static void Run(Control form, RenderCallback renderCallback, bool useApplicationDoEvents = false)
         {
             if (form == null) throw new ArgumentNullException("form");
             if (renderCallback == null) throw new ArgumentNullException("renderCallback");
 
-            bool alive = true;
-            EventHandler disposed = delegate(object sender, EventArgs e) { alive = false; };
-            FormClosedEventHandler closed = delegate(object sender, FormClosedEventArgs e) { alive = false; };
-
-            form.Disposed += disposed;
-            form.Show();
-
-            Form parent = form as Form;
-            if (parent == null) parent = form.FindForm();
-            if (parent != null)
+            Form parent = form as Form ?? form.FindForm();
+            var timer = new Timer() { Interval = 1 };
+            timer.Tick += delegate(object sender, EventArgs e)
             {
-                parent.FormClosed += closed;
-                if (parent != form) parent.Show();
-            }
+                if (form.IsDisposed)
+                {
+                    timer.Stop();
+                    Application.ExitThread();
+                    return;
+                }
+                renderCallback();
+            };
+            EventHandler disposed = delegate(object sender, EventArgs e)
+            {
+                timer.Stop();
+                Application.ExitThread();
+            };
+            form.Disposed += disposed;
 
             try
             {
-                while (alive && !form.IsDisposed)
-                {
-                    Application.DoEvents();
-                    if (!alive || form.IsDisposed) break;
-                    renderCallback();
-                }
+                timer.Start();
+                if (parent != form) form.Show();
+                Application.Run(parent);
             }
             finally
             {
+                timer.Stop();
+                timer.Dispose();
                 form.Disposed -= disposed;
-                if (parent != null) parent.FormClosed -= closed;
             }
         }
     }
