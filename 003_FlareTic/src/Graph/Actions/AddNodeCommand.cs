@@ -81,6 +81,7 @@ namespace FlareTic.Graph.Actions
         {
             var metadata = project.NodeLister.FindBySystemName(args.SystemName);
             patch.CreateNode(metadata, args);
+            Node = patch.FindNode(args.uid);
         }
 
 

@@ -36,6 +36,7 @@ namespace FlareTic.Graph.Actions
                 var param = node.NodeContainer.GetParameter(name);
                 if (param != null)
                 {
+                    param.SetValueAsString(data.Values[3].ToString());
                 }
             }
         }
@@ -46,6 +47,7 @@ namespace FlareTic.Graph.Actions
             msg.Append(patchid.ToString());
             msg.Append(nodeid.ToString());
             msg.Append(name);
+            msg.Append(nodeparam.Persist);
             return msg;
         }
 
