@@ -100,7 +100,7 @@ namespace FlareTic.Tests
             var disconnect = new DisconnectCommand(app.Project, patch, link);
             disconnect.Execute();
             Assert.Empty(patch.Links);
-            AssertMessage(disconnect.GetNetworkMessage(), "/disconnect", ",sssss", linkArgs);
+            AssertMessage(disconnect.GetNetworkMessage(), "/connect", ",sssss", linkArgs);
 
             // Links to a message take the converters the container registers; each one's address is
             // its "Message" parameter.

@@ -62,7 +62,7 @@ namespace FlareTic.Graph.Actions
 
        public OSCMessage GetNetworkMessage()
         {
-            OSCMessage msg = new OSCMessage("/disconnect");
+            OSCMessage msg = new OSCMessage("/connect");
 
             msg.Append(patch.Id.ToString());
             msg.Append(link.Source.ParentNode.Id.ToString());
