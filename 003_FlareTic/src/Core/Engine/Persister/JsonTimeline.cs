@@ -61,9 +61,9 @@ namespace FlareTic.Core.Engine.Persister
 
         public static void Load(string data, TimelineManager tm, Project project)
         {
-            // The timeline is cleared before parsing, so data that fails to parse leaves an empty
-            // timeline rather than the previous one.
-            tm.Timeline.Clear();
+            // The timeline and its registered tracks are cleared before parsing, so data that
+            // fails to parse leaves an empty timeline rather than the previous one.
+            tm.Clear();
             try
             {
                 // Type names in the text are ignored; the concrete track type comes from the

@@ -78,6 +78,17 @@ namespace FlareTic.Core.Model.Timeliner
             return TrackFactory.CanAdd(t);
         }
 
+		/// <summary>
+		/// Empties the timeline and drops every registered parameter and its evaluator, so the
+		/// same parameters can be registered again.
+		/// </summary>
+		public void Clear()
+		{
+			this.timeline.Clear();
+			this.evaluators.Clear();
+			this.tracklist.Clear();
+		}
+
 		public void Evaluate()
 		{
 			// NeedEval clears the seek flag when read, so it is read once per call and a seek
