@@ -67,7 +67,7 @@ namespace FlareTic.Tests
             var ft = (Track<float>)app.Timeline.RegisterTrack(app.Project, valueNode, value);
             var vt = (Track<Vector3>)app.Timeline.RegisterTrack(app.Project, camera, target);
 
-            Key(ft, 0, 0f, eKeyframeInterpolation.Quadratic, eEaseMode.InOut);
+            Key(ft, 0, 0f, eKeyframeInterpolation.Quadratic, eEaseMode.In);
             var parent = Key(ft, 1, 10f, eKeyframeInterpolation.Point);
             Key(ft, 2, 20f, eKeyframeInterpolation.Cubic, eEaseMode.Out);
             var alias = (Keyframe<float>)parent.CloneAlias();
@@ -87,7 +87,7 @@ namespace FlareTic.Tests
             for (int pass = 0; pass < 2; pass++)
             {
                 app.Frame(0.25f);
-                Assert.Equal(1.25f, value.Value, 4); // quad in-out at 1/4: (2 * 0.25)^2 / 2
+                Assert.Equal(0.625f, value.Value, 4); // quad in at 1/4: 0.25^2
                 Assert.Equal(new Vector3(0.5f, 1, 2), target.Value);
                 app.Frame(1.5f);
                 Assert.Equal(10f, value.Value, 4); // point holds the left key

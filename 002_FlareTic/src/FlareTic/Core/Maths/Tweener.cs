@@ -94,11 +94,6 @@ namespace FlareTic.Core.Maths
             return Out(Quad, t);
         }
 
-        public static double QuadEaseInOut(double t)
-        {
-            return InOut(Quad, t);
-        }
-
         public static double QuadEaseOutIn(double t)
         {
             return OutIn(Quad, t);
