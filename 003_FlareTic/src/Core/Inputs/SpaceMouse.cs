@@ -43,6 +43,13 @@ namespace FlareTic.Core.Inputs
         TDx.TDxInput.Keyboard kb;
         TDx.TDxInput.Device device;
 
+        public SpaceMouse()
+        {
+            device = new TDx.TDxInput.Device();
+            sensor = new TDx.TDxInput.Sensor();
+            kb = new TDx.TDxInput.Keyboard();
+        }
+
         public TDx.TDxInput.Sensor Sensor
         {
             get

@@ -129,6 +129,8 @@ namespace FlareTic.Core.DX11.Library
                                         // "AddMathOps".
                                         m.Initialize<AutomatonDelegateNode>(method.Name, catname, "", method.Name+t.Name);
                                         m.SetBuilder(builder);
+                                        m.createFunc = CreateFunc(method);
+                                        items.Add(m);
                                     }
                                     catch
                                     {
@@ -150,6 +152,31 @@ namespace FlareTic.Core.DX11.Library
         private static float Fifteen(float f)
         {
             return f * 15.0f;
+        }
+
+        /// <summary>
+        /// Builds the pins and the action from the method itself: one sink per parameter, named
+        /// after it, and the "Output" source that takes the method's result on each evaluation
+        /// (none for a void method: Mono aborts when void is given as a type argument).
+        /// </summary>
+        private static Func<IAutomatonNodeContainer, Action> CreateFunc(MethodInfo method)
+        {
+            var parameters = method.GetParameters();
+            var createsink = typeof(IAutomatonNodeContainer).GetMethods().Single(mi => mi.Name == "CreateSink" && mi.GetParameters().Length == 1);
+            var createsource = method.ReturnType == typeof(void) ? null : typeof(IAutomatonNodeContainer).GetMethod("CreateSource").MakeGenericMethod(method.ReturnType);
+
+            Func<IAutomatonNodeContainer, Action> init = (c) =>
+            {
+                var sinks = parameters.Select(p => createsink.MakeGenericMethod(p.ParameterType).Invoke(c, new object[] { p.Name })).ToArray();
+                var source = createsource != null ? createsource.Invoke(c, new object[] { "Output" }) : null;
+
+                return () =>
+                {
+                    var result = method.Invoke(null, sinks.Select(s => s.GetType().GetProperty("Value").GetValue(s)).ToArray());
+                    if (source != null) source.GetType().GetProperty("Value").SetValue(source, result);
+                };
+            };
+            return init;
         }
 
         #region Test functions
