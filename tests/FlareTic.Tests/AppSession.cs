@@ -9,6 +9,11 @@ using FlareTic.Core.NodeListers;
 using FlareTic.Graph.Interface;
 using FlareTic.Graph.Model;
 using FlareTic.Graph.Model.Root;
+using Xunit;
+
+// The sessions set process-wide singletons (ShaderManager.Instance.ShaderCache,
+// TypeConverterRegistry.Registry) that some tests replace for their duration.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace FlareTic.Tests
 {
@@ -54,6 +59,16 @@ namespace FlareTic.Tests
             }
             Project.LoadTimeLine(fs);
             Timeline.Optimize(10);
+        }
+
+        /// <summary>
+        /// Creates a node by its system name in a patch, as the loader does.
+        /// </summary>
+        public Node CreateNode(AbstractPatch patch, string systemName)
+        {
+            var node = new Node(systemName, 0, 0);
+            patch.CreateNode(Project.NodeLister.FindBySystemName(systemName), node);
+            return node;
         }
 
         /// <summary>

@@ -43,8 +43,8 @@ namespace FlareTic.Graph.Interface
     }
 
     /// <summary>
-    /// An input pin. Connected, it reads its source, through a converter when the types differ;
-    /// otherwise it gives its default value.
+    /// An input pin. Connected, it reads its source, through a converter when its type does not
+    /// accept the source's; otherwise it gives its default value.
     /// </summary>
     public class GenericDataSinkPin<T> : IDataPinInstance, ITypeConvertible
     {
@@ -89,6 +89,12 @@ namespace FlareTic.Graph.Interface
             if (same != null)
             {
                 this.provider = new SameDataValueProvider<T>(same);
+            }
+            else if (typeof(T).IsAssignableFrom(other.DataType))
+            {
+                // An output of a type this input accepts as it is (DataPin allows the link) is read
+                // without a converter; none is registered for such pairs.
+                this.provider = new ConverterValueProvider<T>((IDataSourcePinInstance)other, new FuncConverter<T, T>(v => v, false, ""));
             }
             else
             {

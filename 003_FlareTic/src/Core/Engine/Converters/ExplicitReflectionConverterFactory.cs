@@ -27,12 +27,14 @@ namespace FlareTic.Core.Engine.Converters
 			return canCast;
 		}
 
-		/// <summary>
-		/// The converter is stateless; the type arguments are not passed on.
-		/// </summary>
 		public ITypeConverter CreateConverter(Type from, Type to)
 		{
-			return new ExplicitReflectionConverter();
+			// The operator CanConvert found, on the source type or else on the target type.
+			var op = from.GetMethods().Concat(to.GetMethods()).First(m => m.Name == "op_Explicit"
+												&& m.ReturnType == to
+												&& m.GetParameters().Count() == 1
+												&& m.GetParameters()[0].ParameterType == from);
+			return new ExplicitReflectionConverter(op);
 		}
 	}
 }

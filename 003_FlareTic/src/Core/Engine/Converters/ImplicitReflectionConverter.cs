@@ -1,18 +1,25 @@
 using FlareTic.API;
 using System;
 using System.Linq;
+using System.Reflection;
 
 namespace FlareTic.Core.Engine.Converters
 {
 	/// <summary>
-	/// Returns the input unchanged, relying on the runtime value already being usable as the target
-	/// type.
+	/// Calls the op_Implicit operator its factory found.
 	/// </summary>
 	public class ImplicitReflectionConverter : ITypeConverter
 	{
+		private readonly MethodInfo op;
+
+		public ImplicitReflectionConverter(MethodInfo op)
+		{
+			this.op = op;
+		}
+
 		public object Convert(object from)
 		{
-			return from;
+			return op.Invoke(null, new object[] { from });
 		}
 
 		public bool Warning

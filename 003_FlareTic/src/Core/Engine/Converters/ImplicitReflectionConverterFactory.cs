@@ -27,7 +27,12 @@ namespace FlareTic.Core.Engine.Converters
 
 		public ITypeConverter CreateConverter(Type from, Type to)
 		{
-			return new ImplicitReflectionConverter();
+			// The operator CanConvert found, on the source type or else on the target type.
+			var op = from.GetMethods().Concat(to.GetMethods()).First(m => m.Name == "op_Implicit"
+												&& m.ReturnType == to
+												&& m.GetParameters().Count() == 1
+												&& m.GetParameters()[0].ParameterType == from);
+			return new ImplicitReflectionConverter(op);
 		}
 	}
 }

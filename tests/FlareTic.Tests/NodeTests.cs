@@ -1,0 +1,226 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Autofac;
+using EvveTo;
+using EvveTo.Particles;
+using FeralTic.DX11;
+using FeralTic.DX11.Geometry;
+using FlareTic.API.DX11;
+using FlareTic.App.Bootstrapper;
+using FlareTic.Core.DX11.Utils;
+using FlareTic.Core.Model.Graph;
+using FlareTic.Graph.Interface;
+using FlareTic.Graph.Model;
+using FlareTic.Graph.Model.DX11;
+using FlareTic.Graph.Model.Root;
+using SharpDX;
+using Xunit;
+
+namespace FlareTic.Tests
+{
+    public class NodeTests
+    {
+        [Fact]
+        public void AutomatonNodesPassValuesDownstreamInTheSameFrame()
+        {
+            var app = new AppSession();
+            var value = app.CreateNode(app.Automaton, "flt.automaton.value");
+            var vector = app.CreateNode(app.Automaton, "flt.automaton.vector3");
+            var split = app.CreateNode(app.Automaton, "flt.automaton.3dsplit");
+
+            // No converter makes a Vector3 of a float.
+            Assert.False(Link.CanCreate(value.FindPin("Output"), split.FindPin("Input")));
+            Connect(app.Automaton, value, "Output", vector, "Y");
+            Connect(app.Automaton, vector, "Output", split, "Input");
+
+            value.NodeContainer.SetParameter("Value", "4.5");
+            // None of the three evaluates on its own; the watched node is evaluated each frame,
+            // pulling its upstream nodes first.
+            app.Automaton.watchedNode = split;
+            app.Frame(0);
+
+            Assert.Equal(4.5f, Source<float>(split, "Y").Value);
+            Assert.Equal(0.0f, Source<float>(split, "X").Value);
+        }
+
+        [Fact]
+        public void SceneGraphNodeRunsItsSubPatchOnceAFrameAndTheCameraFollowsItsParameters()
+        {
+            var app = new AppSession();
+            var scene = CreateSceneGraph(app);
+            var camera = app.CreateNode(scene, "flt.dx11.sg.polarcamera");
+            var emitter = app.CreateNode(scene, "flt.dx11.sg.particles.emit.random");
+            var system = app.CreateNode(scene, "flt.dx11.sg.particles.system");
+            Connect(scene, emitter, "Emitter", system, "Emitter");
+            emitter.NodeContainer.SetParameter("Enabled", "1");
+            emitter.NodeContainer.SetParameter("Count", "10");
+
+            camera.NodeContainer.SetParameter("Distance", "20");
+            camera.NodeContainer.SetParameter("Yaw", "0.5");
+            app.Frame(0);
+            app.Frame(0);
+
+            // One emit of 10 per evaluation of the sub-patch.
+            Assert.Equal(20, Source<ParticleSystem>(system, "Particles").Value.EmittedCount);
+            // The camera orbits its target at Distance, turned by Yaw.
+            var eye = Source<ICameraObject>(camera, "Camera").Value.InverseView.TranslationVector;
+            Assert.Equal(-20 * (float)Math.Sin(0.5), eye.X, 4);
+            Assert.Equal(0, eye.Y, 4);
+            Assert.Equal(-20 * (float)Math.Cos(0.5), eye.Z, 4);
+        }
+
+        [Fact]
+        public void ParticleSystemEmitsIntoItsRingAndAppliesBothBehaviours()
+        {
+            var app = new AppSession();
+            var scene = CreateSceneGraph(app);
+            var emitter = app.CreateNode(scene, "flt.dx11.sg.particles.emit.random");
+            var brownian = app.CreateNode(scene, "flt.dx11.sg.particles.fx.brownian");
+            var gravity = app.CreateNode(scene, "flt.dx11.sg.particles.fx.gravity");
+            var system = app.CreateNode(scene, "flt.dx11.sg.particles.system");
+            Connect(scene, emitter, "Emitter", system, "Emitter");
+            Connect(scene, brownian, "Behaviour", system, "Behaviour");
+            Connect(scene, gravity, "Behaviour", system, "Behaviour 2");
+            emitter.NodeContainer.SetParameter("Enabled", "1");
+            emitter.NodeContainer.SetParameter("Count", "30");
+            system.NodeContainer.SetParameter("Count", "100");
+            gravity.NodeContainer.SetParameter("Gravity", "0;-2;0");
+            var particles = Source<ParticleSystem>(system, "Particles").Value;
+
+            var ring = new List<Tuple<int, int>>();
+            for (int i = 0; i < 5; i++)
+            {
+                app.Frame(0);
+                ring.Add(Tuple.Create(particles.EmittedCount, particles.CurrentEmitOffset));
+            }
+
+            Assert.Equal(new[] { Tuple.Create(30, 30), Tuple.Create(60, 60), Tuple.Create(90, 90), Tuple.Create(100, 20), Tuple.Create(100, 50) }, ring);
+            var applied = app.Root.RootContainer.Resolve<RenderContext>().Context.Dispatches
+                .Where(d => d.Effect.Name.StartsWith("particles.compute.behaviours.")).ToList();
+            Assert.Equal(Enumerable.Repeat(new[] { "particles.compute.behaviours.Brownian", "particles.compute.behaviours.Gravity" }, 5).SelectMany(n => n),
+                applied.Select(d => d.Effect.Name));
+            // The last frame covers the 100 emitted particles in groups of 64.
+            Assert.Equal(2, applied.Last().X);
+            Assert.Equal(new Vector3(0, -2, 0), applied.Last().Effect.GetBySemantic("GRAVITY"));
+        }
+
+        [Fact]
+        public void DecimateComposesItsHostShaderFromLibraryFunctionsAndHandsOnTheStreamOut()
+        {
+            var app = new AppSession();
+            var previous = ShaderManager.Instance.ShaderCache;
+            ShaderManager.Instance.ShaderCache = new ShaderCache
+            {
+                { "modifiers.auto.Decimate.fx", "HOST[#include <subshaders.fxh>|#include <dispfunction.fxh>|#include <operator.fxh>|#include <direction.fxh>]" },
+                { "subshaders.iqNoise.fxh", "<iqNoise>" },
+                { "subshaders.gravity.fxh", "<gravity>" },
+                { "subshaders.operators.fxh", "<operators>" },
+            };
+            try
+            {
+                var scene = CreateSceneGraph(app);
+                var generator = app.CreateNode(scene, "flt.dx11.sg.generator.IcoSphere");
+                var geometry = app.CreateNode(scene, "flt.dx11.sg.csg.system");
+                var decimate = app.CreateNode(scene, "flt.dx11.sg.csmod.decimate");
+                var noise = app.CreateNode(scene, "flt.sg.dispfunctioniqNoise.iqNoiseDisplace");
+                var direction = app.CreateNode(scene, "flt.sg.directionfunctionGravity.Gravity");
+                var op = app.CreateNode(scene, "flt.sg.operatorfunctionoperators.Absolute");
+
+                // No node produces geometry (the generators are renderer stand-ins that produce
+                // nothing), so the generator node is given an output holding a test-made geometry,
+                // typed by its class: the IDxGeometry input takes it as it is.
+                var input = new DX11VertexGeometry(app.Root.RootContainer.Resolve<RenderDevice>());
+                ((ISceneGraphNodeContainer)generator.NodeContainer).CreateSource<DX11VertexGeometry>("Geometry").Value = input;
+
+                Connect(scene, generator, "Geometry", geometry, "Geometry");
+                Connect(scene, decimate, "Modifier", geometry, "Modifier");
+                Connect(scene, noise, "Function", decimate, "Displacer");
+                Connect(scene, direction, "Function", decimate, "Direction");
+                Connect(scene, op, "Function", decimate, "Operator");
+                decimate.NodeContainer.SetParameter("ElementCount", "500");
+                app.Frame(0);
+
+                var context = app.Root.RootContainer.Resolve<RenderContext>().Context;
+                var draw = context.Draws.Single();
+                Assert.Same(input, draw.Geometry);
+                Assert.Equal("modifiers.auto.Decimate", draw.Effect.Name);
+                Assert.Equal("HOST[<iqNoise><gravity><operators>|dispamount = iqNoiseDisplace(p,iv);|dispamount = Operator(dispamount);|p = Displace(p,n,dispamount);]", draw.Effect.Code);
+                Assert.Equal(new[] { "OPERATOR_MODE=0", "USE_OPERATOR=1", "USE_DIRECTION=1" }, draw.Effect.Defines.Select(d => d.Name + "=" + d.Definition));
+
+                // The input was drawn into a stream-out target, unbound afterwards; the output is
+                // the geometry over that target.
+                Assert.Equal(2, context.StreamOutput.History.Count);
+                Assert.Null(context.StreamOutput.Targets);
+                var output = (DX11VertexGeometry)Source<IDxGeometry>(geometry, "Geometry Out").Value;
+                Assert.NotSame(input, output);
+                Assert.Equal(500, output.VerticesCount);
+            }
+            finally
+            {
+                ShaderManager.Instance.ShaderCache = previous;
+            }
+        }
+
+        [Fact]
+        public void EveryRegisteredTypeIsCreatedFromItsSystemName()
+        {
+            var app = new AppSession();
+            var scene = CreateSceneGraph(app);
+            var registry = app.Root.RootContainer.Resolve<TypeRegistry>();
+            // TypeRegistry has no public list of its names.
+            var names = ((Dictionary<string, Type>)typeof(TypeRegistry).GetField("nodeList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(registry)).Keys;
+            var patches = new Dictionary<Type, AbstractPatch>
+            {
+                { typeof(RootPatch), app.RootPatch },
+                { typeof(AutomatonPatch), app.Automaton },
+                { typeof(SceneGraphPatch), scene },
+            };
+
+            var failures = new List<string>();
+            foreach (var name in names)
+            {
+                try
+                {
+                    var node = app.CreateNode(patches[app.Project.NodeLister.FindBySystemName(name).PatchType], name);
+                    Assert.IsType(registry.GetType(name), node.NodeInstance);
+                }
+                catch (Exception e)
+                {
+                    failures.Add(name + ": " + e.Message);
+                }
+            }
+
+            Assert.NotEmpty(names);
+            Assert.Empty(failures);
+        }
+
+        private static AbstractPatch CreateSceneGraph(AppSession app)
+        {
+            return (AbstractPatch)app.CreateNode(app.RootPatch, "flt.root.dx11.scengraph").AsPatch.Patch;
+        }
+
+        private static void Connect(AbstractPatch patch, Node source, string output, Node sink, string input)
+        {
+            var pin1 = source.FindPin(output);
+            var pin2 = sink.FindPin(input);
+            Assert.True(Link.CanCreate(pin1, pin2));
+            patch.AddLink(pin1, pin2);
+        }
+
+        private static GenericDataSourcePin<T> Source<T>(Node node, string name)
+        {
+            return (GenericDataSourcePin<T>)node.FindPin(name).RawInstance;
+        }
+
+        private class ShaderCache : Dictionary<string, string>, IShaderCache
+        {
+            public string GetCode(string key)
+            {
+                string code;
+                return TryGetValue(key, out code) ? code : null;
+            }
+        }
+    }
+}
