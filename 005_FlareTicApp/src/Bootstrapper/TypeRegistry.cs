@@ -131,6 +131,7 @@ namespace FlareTic.App.Bootstrapper
 
             this.nodeList["flt.automaton.value"] = typeof(FlareTic.Nodes.Automaton.ValueNode);
             this.nodeList["flt.automaton.outlet"] = typeof(FlareTic.Graph.Model.Automaton.AutomatonOutletNodeInstance);
+            this.nodeList["flt.automaton.proxy"] = typeof(FlareTic.Graph.Model.Automaton.AutomatonProxyNodeInstance);
 
             this.nodeList["flt.automaton.3dsplit"] = typeof(FlareTic.Nodes.Automaton.V3SplitNode);
             this.nodeList["flt.automaton.vector3"] = typeof(FlareTic.Nodes.Automaton.Vector3Node);

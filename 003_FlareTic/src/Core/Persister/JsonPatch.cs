@@ -50,9 +50,9 @@ namespace FlareTic.Core.Persister
 
             AbstractPatch apatch = (AbstractPatch)patch;
 
-            // AutomatonId is set only when the patch allows an automaton; otherwise it stays
-            // Guid.Empty.
-            if (apatch.AllowAutomaton)
+            // AutomatonId is set only when the patch allows an automaton and has one (none is
+            // made without an editor); otherwise it stays Guid.Empty.
+            if (apatch.AllowAutomaton && apatch.LocalAutomaton != null)
                 jsonpatch.AutomatonId = apatch.LocalAutomaton.AutomatonId;
 
             foreach (Node node in patch.Nodes)

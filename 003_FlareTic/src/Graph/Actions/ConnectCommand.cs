@@ -7,7 +7,7 @@ using FlareTic.Core.Model.Graph;
 
 namespace FlareTic.Graph.Actions
 {
-    public class ConnectCommand : AbstractPatchCommand, ISerializableCommand
+    public class ConnectCommand : AbstractPatchCommand, ISerializableCommand, IUndoCommand
     {
         private readonly IInternalPatch patch;
         private Link link;

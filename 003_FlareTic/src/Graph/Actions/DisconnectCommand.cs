@@ -7,7 +7,7 @@ using FlareTic.Core.Model.Graph;
 
 namespace FlareTic.Graph.Actions
 {
-    public class DisconnectCommand : AbstractPatchCommand, ISerializableCommand
+    public class DisconnectCommand : AbstractPatchCommand, ISerializableCommand, IUndoCommand
     {
         private readonly IInternalPatch patch;
         private Link link;
@@ -44,7 +44,8 @@ namespace FlareTic.Graph.Actions
 
         public void Undo()
         {
-            patch.AddLink((Pin)link.Source, (Pin)link.Sink);
+            // The restored link is a new one, which a redo must remove.
+            link = patch.AddLink((Pin)link.Source, (Pin)link.Sink);
         }
 
         public override void Execute()

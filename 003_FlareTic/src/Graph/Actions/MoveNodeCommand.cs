@@ -7,7 +7,7 @@ using FlareTic.Core.Model.Graph;
 
 namespace FlareTic.Graph.Actions
 {
-    public class MoveNodeCommand : AbstractPatchCommand, ISerializableCommand
+    public class MoveNodeCommand : AbstractPatchCommand, ISerializableCommand, IUndoCommand
     {
         private readonly Node node;
         private MoveNodeArgs args;

@@ -331,6 +331,7 @@ namespace FlareTic.Graph.Model
 
         public void UnExposeParameter(INodeParameter p)
         {
+            this.outletnodes.ForEach(data => data.Instance.UnExposeParameter(p));
         }
 
         protected override void Initialized()

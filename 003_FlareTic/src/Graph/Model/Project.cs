@@ -259,8 +259,8 @@ namespace FlareTic.Graph.Model
 
                 AbstractPatch patch = SubPatches[id] as AbstractPatch;
                 // A local automaton is saved as a separate .aut file only when the patch allows
-                // one.
-                if (patch.AllowAutomaton)
+                // one and has one.
+                if (patch.AllowAutomaton && patch.LocalAutomaton != null)
                 {
                     var lauto = patch.LocalAutomaton.Patch;
                     var autouidpath = rootpath + @"\" + id.ToString() + ".aut";

@@ -33,8 +33,16 @@ namespace FlareTic.Graph.Model.Automaton
 
         public bool HasChanged { get; protected set; }
 
+        /// <summary>
+        /// Lets go of p when it is the exposed parameter; the pin stays but drives nothing.
+        /// </summary>
         public void UnExposeParameter(INodeParameter p)
         {
+            if (ep != null && ep.RawParameter == p)
+            {
+                ep.Dispose();
+                ep = null;
+            }
         }
 
         private void AttachExposedParameter(IExposedParameter p)
