@@ -72,6 +72,28 @@ namespace FlareTic.Tests
         }
 
         /// <summary>
+        /// A scene-graph node in the root patch, its sub-patch registered with the project as the
+        /// player registers it.
+        /// </summary>
+        public AbstractPatch CreateSceneGraph()
+        {
+            var node = CreateNode(RootPatch, "flt.root.dx11.scengraph");
+            Project.AddPatch(node, node.AsPatch.Patch);
+            return (AbstractPatch)node.AsPatch.Patch;
+        }
+
+        /// <summary>
+        /// Links an output to an input, as the loader does once Link.CanCreate accepts the pair.
+        /// </summary>
+        public static Link Connect(AbstractPatch patch, Node source, string output, Node sink, string input)
+        {
+            var pin1 = source.FindPin(output);
+            var pin2 = sink.FindPin(input);
+            Xunit.Assert.True(Link.CanCreate(pin1, pin2));
+            return patch.AddLink(pin1, pin2);
+        }
+
+        /// <summary>
         /// One player frame with the timeline at the given time.
         /// </summary>
         public void Frame(float time)

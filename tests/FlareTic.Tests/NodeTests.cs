@@ -32,8 +32,8 @@ namespace FlareTic.Tests
 
             // No converter makes a Vector3 of a float.
             Assert.False(Link.CanCreate(value.FindPin("Output"), split.FindPin("Input")));
-            Connect(app.Automaton, value, "Output", vector, "Y");
-            Connect(app.Automaton, vector, "Output", split, "Input");
+            AppSession.Connect(app.Automaton, value, "Output", vector, "Y");
+            AppSession.Connect(app.Automaton, vector, "Output", split, "Input");
 
             value.NodeContainer.SetParameter("Value", "4.5");
             // None of the three evaluates on its own; the watched node is evaluated each frame,
@@ -49,11 +49,11 @@ namespace FlareTic.Tests
         public void SceneGraphNodeRunsItsSubPatchOnceAFrameAndTheCameraFollowsItsParameters()
         {
             var app = new AppSession();
-            var scene = CreateSceneGraph(app);
+            var scene = app.CreateSceneGraph();
             var camera = app.CreateNode(scene, "flt.dx11.sg.polarcamera");
             var emitter = app.CreateNode(scene, "flt.dx11.sg.particles.emit.random");
             var system = app.CreateNode(scene, "flt.dx11.sg.particles.system");
-            Connect(scene, emitter, "Emitter", system, "Emitter");
+            AppSession.Connect(scene, emitter, "Emitter", system, "Emitter");
             emitter.NodeContainer.SetParameter("Enabled", "1");
             emitter.NodeContainer.SetParameter("Count", "10");
 
@@ -75,14 +75,14 @@ namespace FlareTic.Tests
         public void ParticleSystemEmitsIntoItsRingAndAppliesBothBehaviours()
         {
             var app = new AppSession();
-            var scene = CreateSceneGraph(app);
+            var scene = app.CreateSceneGraph();
             var emitter = app.CreateNode(scene, "flt.dx11.sg.particles.emit.random");
             var brownian = app.CreateNode(scene, "flt.dx11.sg.particles.fx.brownian");
             var gravity = app.CreateNode(scene, "flt.dx11.sg.particles.fx.gravity");
             var system = app.CreateNode(scene, "flt.dx11.sg.particles.system");
-            Connect(scene, emitter, "Emitter", system, "Emitter");
-            Connect(scene, brownian, "Behaviour", system, "Behaviour");
-            Connect(scene, gravity, "Behaviour", system, "Behaviour 2");
+            AppSession.Connect(scene, emitter, "Emitter", system, "Emitter");
+            AppSession.Connect(scene, brownian, "Behaviour", system, "Behaviour");
+            AppSession.Connect(scene, gravity, "Behaviour", system, "Behaviour 2");
             emitter.NodeContainer.SetParameter("Enabled", "1");
             emitter.NodeContainer.SetParameter("Count", "30");
             system.NodeContainer.SetParameter("Count", "100");
@@ -120,7 +120,7 @@ namespace FlareTic.Tests
             };
             try
             {
-                var scene = CreateSceneGraph(app);
+                var scene = app.CreateSceneGraph();
                 var generator = app.CreateNode(scene, "flt.dx11.sg.generator.IcoSphere");
                 var geometry = app.CreateNode(scene, "flt.dx11.sg.csg.system");
                 var decimate = app.CreateNode(scene, "flt.dx11.sg.csmod.decimate");
@@ -134,11 +134,11 @@ namespace FlareTic.Tests
                 var input = new DX11VertexGeometry(app.Root.RootContainer.Resolve<RenderDevice>());
                 ((ISceneGraphNodeContainer)generator.NodeContainer).CreateSource<DX11VertexGeometry>("Geometry").Value = input;
 
-                Connect(scene, generator, "Geometry", geometry, "Geometry");
-                Connect(scene, decimate, "Modifier", geometry, "Modifier");
-                Connect(scene, noise, "Function", decimate, "Displacer");
-                Connect(scene, direction, "Function", decimate, "Direction");
-                Connect(scene, op, "Function", decimate, "Operator");
+                AppSession.Connect(scene, generator, "Geometry", geometry, "Geometry");
+                AppSession.Connect(scene, decimate, "Modifier", geometry, "Modifier");
+                AppSession.Connect(scene, noise, "Function", decimate, "Displacer");
+                AppSession.Connect(scene, direction, "Function", decimate, "Direction");
+                AppSession.Connect(scene, op, "Function", decimate, "Operator");
                 decimate.NodeContainer.SetParameter("ElementCount", "500");
                 app.Frame(0);
 
@@ -167,7 +167,7 @@ namespace FlareTic.Tests
         public void EveryRegisteredTypeIsCreatedFromItsSystemName()
         {
             var app = new AppSession();
-            var scene = CreateSceneGraph(app);
+            var scene = app.CreateSceneGraph();
             var registry = app.Root.RootContainer.Resolve<TypeRegistry>();
             // TypeRegistry has no public list of its names.
             var names = ((Dictionary<string, Type>)typeof(TypeRegistry).GetField("nodeList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(registry)).Keys;
@@ -194,19 +194,6 @@ namespace FlareTic.Tests
 
             Assert.NotEmpty(names);
             Assert.Empty(failures);
-        }
-
-        private static AbstractPatch CreateSceneGraph(AppSession app)
-        {
-            return (AbstractPatch)app.CreateNode(app.RootPatch, "flt.root.dx11.scengraph").AsPatch.Patch;
-        }
-
-        private static void Connect(AbstractPatch patch, Node source, string output, Node sink, string input)
-        {
-            var pin1 = source.FindPin(output);
-            var pin2 = sink.FindPin(input);
-            Assert.True(Link.CanCreate(pin1, pin2));
-            patch.AddLink(pin1, pin2);
         }
 
         private static GenericDataSourcePin<T> Source<T>(Node node, string name)

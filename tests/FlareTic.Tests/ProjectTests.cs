@@ -51,14 +51,6 @@ namespace FlareTic.Tests
             return node;
         }
 
-        private static Link Connect(AbstractPatch patch, Node source, string sourcepin, Node sink, string sinkpin)
-        {
-            var p1 = source.FindPin(sourcepin);
-            var p2 = sink.FindPin(sinkpin);
-            Assert.True(Link.CanCreate(p1, p2));
-            return patch.AddLink(p1, p2);
-        }
-
         private static Node Outlet(AppSession app, string paramname)
         {
             return (Node)app.Automaton.Nodes.Single(n => n.NodeInstance is AutomatonOutletNodeInstance o && o.ep != null && o.ep.RawParameter.Name == paramname);
@@ -81,8 +73,8 @@ namespace FlareTic.Tests
 
             app.Project.ExposeParameter(camera, camera.NodeContainer.GetParameter("Distance"), false);
             app.Project.ExposeParameter(spline, spline.NodeContainer.GetParameter("Track"), false);
-            Connect(app.Automaton, value, "Output", Outlet(app, "Distance"), "Distance");
-            var formatted = Connect(app.Automaton, value, "Output", Outlet(app, "Track"), "Track");
+            AppSession.Connect(app.Automaton, value, "Output", Outlet(app, "Distance"), "Distance");
+            var formatted = AppSession.Connect(app.Automaton, value, "Output", Outlet(app, "Track"), "Track");
             var format = (INodeParameter)((StringFormatConverter)formatted.Converter).Parameters.Single();
             format.SetValueAsString("0.0");
             var track = app.Timeline.RegisterTrack(app.Project, value, value.NodeContainer.GetParameter("Value"));
@@ -130,7 +122,7 @@ namespace FlareTic.Tests
             var value = Create(app.Automaton, app, "flt.automaton.value", "Value");
             value.NodeContainer.SetParameter("Value", "5");
             var vector = Create(app.Automaton, app, "flt.automaton.vector3", "Vector");
-            var link = Connect(app.Automaton, value, "Output", vector, "X");
+            var link = AppSession.Connect(app.Automaton, value, "Output", vector, "X");
             app.Automaton.Selection.Select(new INode[] { value, vector }, new ILink[] { link });
 
             var copied = JsonSelection.Serialize(app.Project, app.Automaton.Selection);
@@ -199,7 +191,7 @@ namespace FlareTic.Tests
             value.NodeContainer.SetParameter("Value", "12");
 
             app.Project.ExposeParameter(camera, distance, false);
-            Connect(app.Automaton, value, "Output", Outlet(app, "Distance"), "Distance");
+            AppSession.Connect(app.Automaton, value, "Output", Outlet(app, "Distance"), "Distance");
             app.Frame(0.0f);
             Assert.Equal(12.0f, (float)distance.RawValue);
 
@@ -221,7 +213,7 @@ namespace FlareTic.Tests
 
             app.Automaton.ExposeNode(camera, false);
             var proxy = (Node)app.Automaton.Nodes.Single(n => n.NodeInstance is AutomatonProxyNodeInstance);
-            Connect(app.Automaton, value, "Output", proxy, "Distance");
+            AppSession.Connect(app.Automaton, value, "Output", proxy, "Distance");
             app.Frame(0.0f);
             Assert.Equal(12.0f, (float)camera.NodeContainer.GetParameter("Distance").RawValue);
 

@@ -21,21 +21,14 @@ namespace FlareTic.Tests
 {
     public class RemoteTests
     {
-        private static Node Create(AbstractPatch patch, AppSession app, string systemname)
-        {
-            var node = new Node(systemname, 0, 0);
-            patch.CreateNode(app.Project.NodeLister.FindBySystemName(systemname), node);
-            return node;
-        }
-
         [Fact]
         public void PatchActionsFromMessagesChangeTheProject()
         {
             var app = new AppSession();
-            var value = Create(app.Automaton, app, "flt.automaton.value");
-            var scene = Create(app.RootPatch, app, "flt.root.dx11.scengraph");
+            var value = app.CreateNode(app.Automaton, "flt.automaton.value");
+            var scene = app.CreateNode(app.RootPatch, "flt.root.dx11.scengraph");
             app.Project.AddPatch(scene, scene.AsPatch.Patch);
-            var script = Create((AbstractPatch)scene.AsPatch.Patch, app, "flt.dx11.sg.scripts.subshader");
+            var script = app.CreateNode((AbstractPatch)scene.AsPatch.Patch, "flt.dx11.sg.scripts.subshader");
 
             // The sender side: each action built from an edit gives the message a peer receives.
             var param = (INodeParameter<float>)value.NodeContainer.GetParameter("Value");
@@ -87,7 +80,7 @@ namespace FlareTic.Tests
             add.Execute();
             AssertMessage(add.GetNetworkMessage(), "/addnode", ",sss", patch.Id.ToString(), id.ToString(), "flt.automaton.value");
 
-            var vector = Create(patch, app, "flt.automaton.vector3");
+            var vector = app.CreateNode(patch, "flt.automaton.vector3");
             var move = new MoveNodeCommand(app.Project, vector, new MoveNodeArgs { X = 10, Y = 20 });
             move.Execute();
             AssertMessage(move.GetNetworkMessage(), "/movenode", ",ssii", patch.Id.ToString(), vector.Id.ToString(), 10, 20);

@@ -19,24 +19,6 @@ namespace FlareTic.Tests
 {
     public class TimelineTests
     {
-        private static Node Create(AppSession app, AbstractPatch patch, string systemName)
-        {
-            var node = new Node(systemName, 0, 0);
-            patch.CreateNode(app.Project.NodeLister.FindBySystemName(systemName), node);
-            return node;
-        }
-
-        /// <summary>
-        /// A scene-graph node in the root patch, its sub-patch registered with the project as the
-        /// player registers it.
-        /// </summary>
-        private static AbstractPatch SceneGraph(AppSession app)
-        {
-            var node = Create(app, app.RootPatch, "flt.root.dx11.scengraph");
-            app.Project.AddPatch(node, node.AsPatch.Patch);
-            return (AbstractPatch)node.AsPatch.Patch;
-        }
-
         private static INodeParameter<T> Param<T>(Node node, string name)
         {
             return (INodeParameter<T>)node.NodeContainer.GetParameter(name);
@@ -60,8 +42,8 @@ namespace FlareTic.Tests
         public void PlayingWritesInterpolatedKeysIntoParametersAlsoAfterOptimize()
         {
             var app = new AppSession();
-            var valueNode = Create(app, app.Automaton, "flt.automaton.value");
-            var camera = Create(app, SceneGraph(app), "flt.dx11.sg.polarcamera");
+            var valueNode = app.CreateNode(app.Automaton, "flt.automaton.value");
+            var camera = app.CreateNode(app.CreateSceneGraph(), "flt.dx11.sg.polarcamera");
             var value = Param<float>(valueNode, "Value");
             var target = Param<Vector3>(camera, "Target");
             var ft = (Track<float>)app.Timeline.RegisterTrack(app.Project, valueNode, value);
@@ -110,7 +92,7 @@ namespace FlareTic.Tests
         public void PausedPlayerEvaluatesOnceAfterASeek()
         {
             var app = new AppSession();
-            var valueNode = Create(app, app.Automaton, "flt.automaton.value");
+            var valueNode = app.CreateNode(app.Automaton, "flt.automaton.value");
             var value = Param<float>(valueNode, "Value");
             var track = (Track<float>)app.Timeline.RegisterTrack(app.Project, valueNode, value);
             Key(track, 0, 0f);
@@ -137,9 +119,9 @@ namespace FlareTic.Tests
         {
             var app = new AppSession();
             var tl = app.Timeline;
-            var a = Create(app, app.Automaton, "flt.automaton.value");
-            var b = Create(app, app.Automaton, "flt.automaton.value");
-            var camera = Create(app, SceneGraph(app), "flt.dx11.sg.polarcamera");
+            var a = app.CreateNode(app.Automaton, "flt.automaton.value");
+            var b = app.CreateNode(app.Automaton, "flt.automaton.value");
+            var camera = app.CreateNode(app.CreateSceneGraph(), "flt.dx11.sg.polarcamera");
             var ft = (Track<float>)tl.RegisterTrack(app.Project, a, Param<float>(a, "Value"));
             var other = tl.RegisterTrack(app.Project, b, Param<float>(b, "Value"));
             var vt = (Track<Vector3>)tl.RegisterTrack(app.Project, camera, Param<Vector3>(camera, "Target"));
@@ -201,11 +183,11 @@ namespace FlareTic.Tests
         {
             var app = new AppSession();
             var tl = app.Timeline;
-            var scene = SceneGraph(app);
-            var valueNode = Create(app, app.Automaton, "flt.automaton.value");
-            var emitter = Create(app, scene, "flt.dx11.sg.particles.emit.random");
-            var texture = Create(app, scene, "flt.dx11.sg.res.tracktexture");
-            var camera = Create(app, scene, "flt.dx11.sg.polarcamera");
+            var scene = app.CreateSceneGraph();
+            var valueNode = app.CreateNode(app.Automaton, "flt.automaton.value");
+            var emitter = app.CreateNode(scene, "flt.dx11.sg.particles.emit.random");
+            var texture = app.CreateNode(scene, "flt.dx11.sg.res.tracktexture");
+            var camera = app.CreateNode(scene, "flt.dx11.sg.polarcamera");
             var container = camera.NodeContainer;
             var parameters = new INodeParameter[]
             {
@@ -247,13 +229,13 @@ namespace FlareTic.Tests
         public void ExportedTrackTextureHoldsTheTrackSampledAtTheStep()
         {
             var app = new AppSession();
-            var scene = SceneGraph(app);
-            var camera = Create(app, scene, "flt.dx11.sg.polarcamera");
+            var scene = app.CreateSceneGraph();
+            var camera = app.CreateNode(scene, "flt.dx11.sg.polarcamera");
             var track = (Track<Vector3>)app.Timeline.RegisterTrack(app.Project, camera, Param<Vector3>(camera, "Target"));
             Key(track, 0, Vector3.Zero);
             Key(track, 1, new Vector3(4, 8, 12));
 
-            var node = Create(app, scene, "flt.dx11.sg.res.tracktexture");
+            var node = app.CreateNode(scene, "flt.dx11.sg.res.tracktexture");
             Param<string>(node, "Group").Value = app.Timeline.Timeline.Groups[0].Name;
             Param<string>(node, "Track").Value = track.Name;
             Param<float>(node, "Time Step").Value = 0.25f;
@@ -262,7 +244,7 @@ namespace FlareTic.Tests
             var texture = ((GenericDataSourcePin<DX11Texture1D>)node.FindPin("Texture").RawInstance).Value;
             Assert.Equal(new[] { new Vector4(0, 0, 0, 1), new Vector4(1, 2, 3, 1), new Vector4(2, 4, 6, 1), new Vector4(3, 6, 9, 1) }, (Vector4[])texture.Data);
 
-            var valueNode = Create(app, app.Automaton, "flt.automaton.value");
+            var valueNode = app.CreateNode(app.Automaton, "flt.automaton.value");
             var ft = (Track<float>)app.Timeline.RegisterTrack(app.Project, valueNode, Param<float>(valueNode, "Value"));
             Key(ft, 0, 0f);
             Key(ft, 2, 8f);
