@@ -5,6 +5,7 @@ using FlareTic.Core.DX11.Rendering;
 using FlareTic.Core.Engine.Converters;
 using SharpDX;
 using SharpDX.Mathematics.Interop;
+using FlareTic.Graph.Interface;
 using Xunit;
 
 namespace FlareTic.Tests
@@ -15,8 +16,8 @@ namespace FlareTic.Tests
         public void ParametersOfEachKindPersistAsStringsAndParseBack()
         {
             var app = new AppSession();
-            var source = app.CreateNode(app.Automaton, "flt.automaton.value").NodeContainer;
-            var fresh = app.CreateNode(app.Automaton, "flt.automaton.value").NodeContainer;
+            var source = (AutomatonNodeContainer)app.CreateNode(app.Automaton, "flt.automaton.value").NodeContainer;
+            var fresh = (AutomatonNodeContainer)app.CreateNode(app.Automaton, "flt.automaton.value").NodeContainer;
 
             AssertParsesBack(source.CreateParameter("F", 2.75f), fresh.CreateParameter("F", 0.0f));
             AssertParsesBack(source.CreateParameter("I", -42), fresh.CreateParameter("I", 0));
@@ -25,10 +26,10 @@ namespace FlareTic.Tests
             AssertParsesBack(source.CreateParameter("V", new Vector3(1.5f, -2, 0.25f)), fresh.CreateParameter("V", Vector3.Zero));
             AssertParsesBack(source.CreateParameter("C", new Color4(1, 0, 0.2f, 0.6f)), fresh.CreateParameter("C", new Color4(0)));
 
-            var e = source.CreateEnumParameter("E");
+            var e = (EnumParameter)source.CreateEnumParameter("E");
             e.SetEnum<eDirMode>();
             e.Value = (int)eDirMode.Normal;
-            var e2 = fresh.CreateEnumParameter("E");
+            var e2 = (EnumParameter)fresh.CreateEnumParameter("E");
             e2.SetEnum<eDirMode>();
             e2.SetValueAsString(e.Persist);
             Assert.Equal(eDirMode.Normal, e2.GetEnum<eDirMode>());

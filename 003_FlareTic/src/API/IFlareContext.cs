@@ -17,12 +17,6 @@ namespace FlareTic.API
     public interface IFlareContext
     {
         eAppMode AppMode { get; }
-        ILogConsole LogConsole { get; }
         float CurrentTime { get; set; }
-        bool PrePass { get; set; }
-        int ClientID { get; }
-        event EventHandler OnBeginFrame;
-        event EventHandler OnEndFrame;
-        event EventHandler OnTimeSet;
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq.Expressions;
 using System.Reflection;
 using FlareTic.API.Graph;
 using SharpDX;
@@ -10,7 +9,6 @@ namespace FlareTic.API
     public interface INodeContainer
     {
         INode Node { get; }
-        INodeInstance Instance { get; }
         IFlareContext Context { get; }
         INodeParameter<string> Title { get; }
         IEnumerable<INodeParameter> Parameters { get; }
@@ -20,12 +18,7 @@ namespace FlareTic.API
         INodeParameter GetParameter(string name);
         void SetParameter(string name, string value);
         INodeParameter<TType> CreateParameter<TType>(string name, TType defaultvalue);
-        IEnumParameter CreateEnumParameter(string name);
-        void RemoveParameter(string name);
-        void BeginBulkUpdate();
-        void EndBulkUpdate();
         void RegisterProperties<TType>(TType instance, Predicate<PropertyInfo> predicate = null, Func<PropertyInfo, string> namereplacer = null);
-        void RegisterProperty<TProperty>(object instance, Expression<Func<TProperty>> propertySelector, string name);
     }
 
     public interface INodeContainer<T> : INodeContainer

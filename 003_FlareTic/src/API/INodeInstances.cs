@@ -67,10 +67,6 @@ namespace FlareTic.API
 
     public interface IUIProfiler
     {
-        bool DoProfile { get; set; }
-        void AddResult(string name, IProfilable profilable);
-        void Begin();
-        void End();
     }
 
     public interface IProfilable

@@ -13,8 +13,6 @@ namespace FlareTic.API
         void SetValueAsString(string value);
         object RawValue { get; }
         bool NonExposable { get; }
-        string Category { get; }
-        bool HideInInspector { get; }
         event EventHandler ValueChanged;
     }
 

@@ -1,40 +1,27 @@
 using System;
-using FlareTic.Common.Model;
 
 namespace FlareTic.API
 {
     public enum eStringType { String, OSCAdress }
 
-    public enum eBoolType { Bool, Toggle, Bang }
+    public enum eBoolType { Bool }
 
     public enum eIntController { Default }
 
     public interface ILimit<T>
     {
-        T MinValue { get; }
-        T MaxValue { get; }
-        void SetLimit(T min, T max);
     }
 
     public interface IStringType
     {
-        eStringType StringType { get; }
-        void SetStringType(eStringType type);
     }
 
     public interface IBoolBehaviour
     {
-        eBoolType Behaviour { get; }
-        void SetBehaviour(eBoolType type);
-        void RaiseBang();
     }
 
-    public interface IEnumParameter : INodeParameter<int>
+    public interface IEnumParameter : INodeParameter
     {
-        IEnum EnumType { get; }
-        void SetEnum(IEnum e);
-        void SetEnum<T>();
-        T GetEnum<T>();
     }
 
     [AttributeUsage(AttributeTargets.Property)]

@@ -13,24 +13,13 @@ namespace FlareTic.API.Graph
     public interface INode
     {
         Guid Id { get; }
-        string Name { get; }
-        string Title { get; }
-        float PositionX { get; }
-        float PositionY { get; }
         IPatch ParentPatch { get; }
-        INodeMetadata Metadata { get; }
-        INodeContainer NodeContainer { get; }
         IEnumerable<IPin> Pins { get; }
-        IEnumerable<IParameter> Parameters { get; }
         INodeInstance NodeInstance { get; }
         bool IsPatch { get; }
         IPatchNodeInstance AsPatch { get; }
-        bool IsScript { get; }
-        IScriptNodeInstance AsScript { get; }
         bool IsPersistable { get; }
         IPersistableNodeInstance AsPersistable { get; }
-        event EventHandler Renamed;
-        event EventHandler Moved;
     }
 
     public interface IPin
@@ -56,5 +45,5 @@ namespace FlareTic.API.Graph
 
     public enum ePinType { Plain, Data, Event }
 
-    public enum eLinkStyle { Curved, Straight }
+    public enum eLinkStyle { Curved }
 }

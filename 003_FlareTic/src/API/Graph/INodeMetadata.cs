@@ -7,7 +7,6 @@ namespace FlareTic.API.Graph
     {
         string Name { get; }
         string Category { get; }
-        string SubCategory { get; }
         string SystemName { get; }
         Type PatchType { get; }
         INodeBuilder NodeBuilder { get; }
