@@ -27,6 +27,11 @@ namespace FlareTic.Tests
 
             var far = new BoundingSphere(new Vector3(5, 0, 0), 1.0f);
             Assert.False(new Intersections().RaySphere(ref ray, ref far, ref world, out hit));
+
+            var forward = new Ray(Vector3.Zero, Vector3.UnitZ);
+            var scaled = Matrix.Scaling(2) * Matrix.Translation(0, 0, 10);
+            Assert.True(new Intersections().RaySphere(ref forward, ref sphere, ref scaled, out hit));
+            Assert.Equal(8.0f, hit.Z, 3);
         }
 
         [Fact]
@@ -52,7 +57,7 @@ namespace FlareTic.Tests
         }
 
         [Fact]
-        public void WorldBoneTableKeepsTheLastPositionOfAName()
+        public void BoneTablesFindJointsByName()
         {
             var table = new WorldBoneTable(new List<Tuple<string, Vector3>>
             {
@@ -61,6 +66,10 @@ namespace FlareTic.Tests
             });
             Assert.Equal(new Vector3(2, 0, 0), ((IBoneTable)table).GetPosition("hip"));
             Assert.Throws<KeyNotFoundException>(() => table.GetPosition("knee"));
+
+            var hip = new Bone("hip", Matrix.Translation(0, 1, 0));
+            hip.Children.Add(new Bone("knee", Matrix.Translation(0, 0.5f, 0.2f)));
+            Assert.Equal(new Vector3(0, 0.5f, 0.2f), new CombinedBoneTable(new Skeleton(hip)).GetBonePosition("knee"));
         }
     }
 }

@@ -171,6 +171,13 @@ namespace FlareTic.Tests
             Assert.True(x.IsConnected && patch.Links.Count() == 1);
             stack.Redo();
             Assert.False(x.IsConnected || patch.Links.Any());
+            stack.Undo();
+            stack.Undo();
+            Assert.False(x.IsConnected || patch.Links.Any());
+            stack.Redo();
+            Assert.True(x.IsConnected && patch.Links.Count() == 1);
+            stack.Redo();
+            Assert.False(x.IsConnected || patch.Links.Any());
 
             stack.ExecuteCommand(factory.GetMoveNodeCommand(patch, vector, new MoveNodeArgs() { X = 100, Y = 60, OrigX = 10, OrigY = 20 }));
             Assert.Equal(new[] { 100.0f, 60.0f }, new[] { vector.PositionX, vector.PositionY });
@@ -226,9 +233,9 @@ namespace FlareTic.Tests
 
             var proxy2 = (AutomatonProxyNodeInstance)loaded.Project.FindNode(proxy.Id).NodeInstance;
             Assert.Equal(camera.Id, proxy2.NodeId);
-            // Rebinding by the stored id is the loader's step for local automatons.
-            loaded.Automaton.ExposeNode(loaded.Project.FindNode(camera.Id), true);
-            Assert.NotNull(loaded.Project.FindNode(proxy.Id).FindPin("Distance"));
+            loaded.Project.FindNode(value.Id).NodeContainer.SetParameter("Value", "30");
+            loaded.Frame(0.0f);
+            Assert.Equal(30.0f, (float)loaded.Project.FindNode(camera.Id).NodeContainer.GetParameter("Distance").RawValue);
             Directory.Delete(dir, true);
         }
     }

@@ -94,6 +94,10 @@ namespace FlareTic.Tests
             disconnect.Execute();
             Assert.Empty(patch.Links);
             AssertMessage(disconnect.GetNetworkMessage(), "/connect", ",sssss", linkArgs);
+            new ConnectCommand(app.Project, connect.GetNetworkMessage()).Execute();
+            Assert.True(vector.FindPin("X").IsConnected);
+            new DisconnectCommand(app.Project, disconnect.GetNetworkMessage()).Execute();
+            Assert.Empty(patch.Links);
 
             // Links to a message take the converters the container registers; each one's address is
             // its "Message" parameter.

@@ -48,6 +48,8 @@ namespace FlareTic.Tests
             var target = Param<Vector3>(camera, "Target");
             var ft = (Track<float>)app.Timeline.RegisterTrack(app.Project, valueNode, value);
             var vt = (Track<Vector3>)app.Timeline.RegisterTrack(app.Project, camera, target);
+            var distance = Param<float>(camera, "Distance");
+            Key((Track<float>)app.Timeline.RegisterTrack(app.Project, camera, distance), 2, 77f);
 
             Key(ft, 0, 0f, eKeyframeInterpolation.Quadratic, eEaseMode.In);
             var parent = Key(ft, 1, 10f, eKeyframeInterpolation.Point);
@@ -60,7 +62,7 @@ namespace FlareTic.Tests
             Key(ft, 4, 40f, eKeyframeInterpolation.Back, eEaseMode.OutIn);
             Key(ft, 5, 0f);
 
-            Key(vt, 0, Vector3.Zero);
+            Key(vt, 0, Vector3.Zero, eKeyframeInterpolation.Quadratic, eEaseMode.InOut);
             Key(vt, 1, new Vector3(2, 4, 8), eKeyframeInterpolation.Exponential, eEaseMode.In);
             Key(vt, 2, new Vector3(4, 0, 4), eKeyframeInterpolation.Bounce, eEaseMode.Out);
             Key(vt, 3, Vector3.Zero);
@@ -70,10 +72,12 @@ namespace FlareTic.Tests
             {
                 app.Frame(0.25f);
                 Assert.Equal(0.625f, value.Value, 4); // quad in at 1/4: 0.25^2
-                Assert.Equal(new Vector3(0.5f, 1, 2), target.Value);
+                Assert.Equal(new Vector3(0.25f, 0.5f, 1), target.Value); // quad in-out at 1/4: (2 * 0.25)^2 / 2
                 app.Frame(1.5f);
                 Assert.Equal(10f, value.Value, 4); // point holds the left key
                 Assert.Equal(2f + 2f * 0.03125f, target.Value.X, 4); // exponential in at 1/2: 2^-5
+                app.Frame(2f);
+                Assert.Equal(77f, distance.Value); // a one-key track at its key's time
                 app.Frame(2.5f);
                 Assert.Equal(20f - 5f * 0.875f, value.Value, 4); // cubic out at 1/2 towards the alias, 10 + 5
                 Assert.Equal(4f - 4f * 0.765625f, target.Value.X, 4); // bounce out at 1/2

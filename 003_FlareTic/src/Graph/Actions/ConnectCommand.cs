@@ -38,6 +38,8 @@ namespace FlareTic.Graph.Actions
             var P1 = p.FindPatch(guid1);
             var source = P1.FindNode(guid2).FindPin(name);
             var sink = P1.FindNode(guid3).FindPin(name2);
+            this.patch = P1;
+            this.link = new Link(source, sink);
         }
        
 

@@ -38,14 +38,15 @@ namespace FlareTic.Graph.Actions
             var P1 = p.FindPatch(guid1);
             var source = P1.FindNode(guid2).FindPin(name);
             var sink = P1.FindNode(guid3).FindPin(name2);
+            this.patch = P1;
+            this.link = P1.FindLink(source, sink);
         }
        
 
 
         public void Undo()
         {
-            // The restored link is a new one, which a redo must remove.
-            link = patch.AddLink((Pin)link.Source, (Pin)link.Sink);
+            ((AbstractPatch)patch).AddLink(link);
         }
 
         public override void Execute()

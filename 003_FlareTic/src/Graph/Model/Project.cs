@@ -334,6 +334,8 @@ namespace FlareTic.Graph.Model
             {
                 ExposeParameter(expose.Node, expose.Parameter, true);
             }
+            // Nodes exposed whole get their proxies back before the automaton's links load.
+            ExposeNodes(RootPatch);
             // Automaton links are loaded only after both patches' nodes exist and the expose pass
             // has run.
             auto.LoadLinks(this, AutomatonPatch);
@@ -347,6 +349,16 @@ namespace FlareTic.Graph.Model
             // Callers can skip the timeline and load it later through LoadTimeLine.
             if(timeline)
                 LoadTimeLine(fs);
+        }
+
+        private void ExposeNodes(IInternalPatch patch)
+        {
+            foreach (Node n in patch.Nodes)
+            {
+                AutomatonPatch.ExposeNode(n, true);
+                if (n.IsPatch)
+                    ExposeNodes(n.AsPatch.Patch);
+            }
         }
 
         public void LoadTimeLine(IFileSystem fs)

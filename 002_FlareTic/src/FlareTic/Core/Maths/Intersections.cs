@@ -10,6 +10,7 @@ namespace FlareTic.Core.Maths
             // untransformed; the hit is carried back by world.
             Matrix m = Matrix.Invert(world);
             Ray rayT = Rays.TransformRay(ray, m);
+            rayT.Direction = Vector3.Normalize(rayT.Direction);
             float dist;
             bool intersects = rayT.Intersects(ref sphere, out dist);
 

@@ -94,6 +94,11 @@ namespace FlareTic.Core.Maths
             return Out(Quad, t);
         }
 
+        public static double QuadEaseInOut(double t)
+        {
+            return InOut(Quad, t);
+        }
+
         public static double QuadEaseOutIn(double t)
         {
             return OutIn(Quad, t);

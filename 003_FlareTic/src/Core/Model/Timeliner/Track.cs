@@ -146,7 +146,7 @@ namespace FlareTic.Core.Model.Timeliner
 		}
 
 		/// <summary>
-		/// Returns the first or last keyframe when time lies before or after all keys, and null
+		/// Returns the first or last keyframe when time lies at or outside the keys' ends, and null
 		/// when it lies within them and interpolation is needed. An empty track throws.
 		/// </summary>
 		public Keyframe<TValue> CheckEdgeCase(float time)
@@ -156,12 +156,12 @@ namespace FlareTic.Core.Model.Timeliner
 				throw new InvalidOperationException("No keyframes in that track");
 			}
 
-			if (time < this.keyframes[0].Time)
+			if (time <= this.keyframes[0].Time)
 			{
 				return this.keyframes[0];
 			}
 
-			if (time > this.keyframes[this.keyframes.Count - 1].Time)
+			if (time >= this.keyframes[this.keyframes.Count - 1].Time)
 			{
 				return this.keyframes[this.keyframes.Count - 1];
 			}

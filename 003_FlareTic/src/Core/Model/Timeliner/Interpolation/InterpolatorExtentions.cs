@@ -26,10 +26,9 @@ namespace FlareTic.Core.Model.Timeliner.Interpolation
 						case eEaseMode.Out:
 							return (float)Tweener.QuadEaseOut(t);
 						case eEaseMode.InOut:
-							return (float)Tweener.QuadEaseOutIn(t);
-						// An ease mode outside these cases falls back to the curve chosen here.
+							return (float)Tweener.QuadEaseInOut(t);
 						default:
-							return (float)Tweener.QuadEaseIn(t);
+							return (float)Tweener.QuadEaseOutIn(t);
 					}
 				case eKeyframeInterpolation.Cubic:
 					switch (left.EaseMode)
