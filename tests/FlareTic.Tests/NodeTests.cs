@@ -85,8 +85,11 @@ namespace FlareTic.Tests
             AppSession.Connect(scene, gravity, "Behaviour", system, "Behaviour 2");
             emitter.NodeContainer.SetParameter("Enabled", "1");
             emitter.NodeContainer.SetParameter("Count", "30");
+            Assert.ThrowsAny<Exception>(() => system.NodeContainer.SetParameter("Count", "0"));
             system.NodeContainer.SetParameter("Count", "100");
             gravity.NodeContainer.SetParameter("Gravity", "0;-2;0");
+            brownian.NodeContainer.SetParameter("Enabled", "1");
+            gravity.NodeContainer.SetParameter("Enabled", "1");
             var particles = Source<ParticleSystem>(system, "Particles").Value;
 
             var ring = new List<Tuple<int, int>>();
@@ -97,13 +100,17 @@ namespace FlareTic.Tests
             }
 
             Assert.Equal(new[] { Tuple.Create(30, 30), Tuple.Create(60, 60), Tuple.Create(90, 90), Tuple.Create(100, 20), Tuple.Create(100, 50) }, ring);
-            var applied = app.Root.RootContainer.Resolve<RenderContext>().Context.Dispatches
-                .Where(d => d.Effect.Name.StartsWith("particles.compute.behaviours.")).ToList();
+            var dispatches = app.Root.RootContainer.Resolve<RenderContext>().Context.Dispatches;
+            var applied = dispatches.Where(d => d.Effect.Name.StartsWith("particles.compute.behaviours.")).ToList();
             Assert.Equal(Enumerable.Repeat(new[] { "particles.compute.behaviours.Brownian", "particles.compute.behaviours.Gravity" }, 5).SelectMany(n => n),
                 applied.Select(d => d.Effect.Name));
             // The last frame covers the 100 emitted particles in groups of 64.
             Assert.Equal(2, applied.Last().X);
             Assert.Equal(new Vector3(0, -2, 0), applied.Last().Effect.GetBySemantic("GRAVITY"));
+
+            gravity.NodeContainer.SetParameter("Enabled", "0");
+            app.Frame(0);
+            Assert.Equal("particles.compute.behaviours.Brownian", dispatches.Last(d => d.Effect.Name.StartsWith("particles.compute.behaviours.")).Effect.Name);
         }
 
         [Fact]
@@ -156,6 +163,10 @@ namespace FlareTic.Tests
                 var output = (DX11VertexGeometry)Source<IDxGeometry>(geometry, "Geometry Out").Value;
                 Assert.NotSame(input, output);
                 Assert.Equal(500, output.VerticesCount);
+
+                op.NodeContainer.SetParameter("Mode", "AbsGreater");
+                app.Frame(0);
+                Assert.Contains("OPERATOR_MODE=4", context.Draws.Last().Effect.Defines.Select(d => d.Name + "=" + d.Definition));
             }
             finally
             {

@@ -146,6 +146,9 @@ namespace FlareTic.Tests
             // The last pass's target holds the velocity the next step reads.
             Assert.Same(pushed.Last()[0], solver.velocity1);
             Assert.Equal(0, context.RenderTargetStack.Count);
+
+            solver.SetSize(32, 32, false);
+            Assert.All(pushed.SelectMany(p => p).Cast<DX11RenderTarget2D>(), rt => Assert.True(rt.IsDisposed));
         }
 
         [Fact]

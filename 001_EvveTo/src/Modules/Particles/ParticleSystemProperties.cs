@@ -25,7 +25,7 @@ namespace EvveTo.Modules.Particles
                 // Assigning the value already held changes nothing and raises no event.
                 if (particleCount != value)
                 {
-                    if (particleCount < 1)
+                    if (value < 1)
                     {
                         throw new ArgumentOutOfRangeException("ParticleCount", "Particle Count must be at least 1");
                     }

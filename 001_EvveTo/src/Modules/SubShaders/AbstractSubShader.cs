@@ -47,10 +47,10 @@ namespace EvveTo.Modules.SubShaders
             this.device = device;
             this.shaderManager = shaderManager;
 
-            // For a reference-type T, default(T) is null, so this builds a fresh instance with T's
-            // parameterless constructor and replaces whatever Properties held before. For a
-            // value-type T, default(T) is kept as is.
-            Properties = default(T) != null ? default(T) : Activator.CreateInstance<T>();
+            // What the constructor set up (and hooked) is kept; a fresh instance is built only
+            // when there is none.
+            if (Properties == null)
+                Properties = Activator.CreateInstance<T>();
         }
 
         /// <summary>

@@ -273,7 +273,15 @@ namespace NorroLin.Lib
         /// </summary>
         public void DisposeTextures()
         {
-
+            if (velocity1 != null) velocity1.Dispose();
+            if (velocity2 != null) velocity2.Dispose();
+            if (temperature1 != null) temperature1.Dispose();
+            if (temperature2 != null) temperature2.Dispose();
+            if (density1 != null) density1.Dispose();
+            if (density2 != null) density2.Dispose();
+            if (pressure1 != null) pressure1.Dispose();
+            if (pressure2 != null) pressure2.Dispose();
+            if (divergence != null) divergence.Dispose();
         }
 
         public void Dispose()

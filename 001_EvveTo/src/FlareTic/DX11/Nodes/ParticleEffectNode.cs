@@ -38,10 +38,14 @@ namespace FlareTic.DX11.Nodes
         /// <summary>
         /// EvveTo property bags carry EvveTo's own Ignore and PropertyName attributes, which the
         /// container does not know: they decide here what is skipped and how a parameter is named.
+        /// A behaviour's Enabled decides through UpdateProperties whether the system applies it.
         /// </summary>
-        protected static void RegisterEvveToProperties<T>(ISceneGraphNodeContainer container, T properties)
+        protected void RegisterEvveToProperties<T>(ISceneGraphNodeContainer container, T properties)
         {
             container.RegisterProperties(properties, p => p.EvveToAllowProperty(), p => p.EvveToName());
+            var behaviour = properties as ParticleBehaviourProperties;
+            if (behaviour != null)
+                this.Effect.UpdateProperties = () => behaviour.Enabled;
         }
 
         /// <summary>

@@ -42,7 +42,7 @@ namespace FlareTic.Core.DX11.Library
 
         /// <summary>
         /// Makes the builder's sub-shader for the key, initializes it and registers the properties
-        /// it has after Initialize (which replaces them). No sub-shader: the pin stays null.
+        /// it has after Initialize. No sub-shader: the pin stays null.
         /// </summary>
         private void CreateFunction()
         {
