@@ -59,8 +59,12 @@ namespace FlareTic.Tests
             alias.Value = 5;
             alias.Interpolation = eKeyframeInterpolation.Quintic;
             ft.AddKeyFrame(alias);
-            Key(ft, 4, 40f, eKeyframeInterpolation.Back, eEaseMode.OutIn);
+            var back = Key(ft, 4, 40f, eKeyframeInterpolation.Back, eEaseMode.OutIn);
             Key(ft, 5, 0f);
+            var last = (Keyframe<float>)back.CloneAlias();
+            last.Time = 6;
+            last.Value = 2;
+            ft.AddKeyFrame(last);
 
             Key(vt, 0, Vector3.Zero, eKeyframeInterpolation.Quadratic, eEaseMode.InOut);
             Key(vt, 1, new Vector3(2, 4, 8), eKeyframeInterpolation.Exponential, eEaseMode.In);
@@ -85,6 +89,10 @@ namespace FlareTic.Tests
                 Assert.Equal(15f + 25f * 0.03125f, value.Value, 4); // quintic in at 1/2 from the alias
                 app.Frame(4.25f);
                 Assert.Equal(40f - 40f * 0.54384875f, value.Value, 4); // back out-in at 1/4: (1 - backIn(1/2)) / 2
+                app.Frame(6f);
+                Assert.Equal(42f, value.Value); // the last key is an alias: 40 + 2, at its time and after
+                app.Frame(6.5f);
+                Assert.Equal(42f, value.Value);
 
                 app.Timeline.Optimize(3);
             }

@@ -61,7 +61,7 @@ namespace FlareTic.Core.Model.Timeliner.Evaluators
                 edgehit = track.CheckEdgeCase(time);
                 if (edgehit != null)
                 {
-                    return edgehit.Value;
+                    return edgehit.Parent == null ? edgehit.Value : interpolator.Interpolate(time, edgehit, edgehit);
                 }
             }
             catch

@@ -35,7 +35,7 @@ namespace FlareTic.Core.Model.Timeliner.Evaluators
 
         /// <summary>
         /// Returns the interpolator default for an empty track; otherwise edge keyframes return
-        /// directly before any search.
+        /// before any search, an alias through the interpolator so its parent's value is added.
         /// </summary>
         public TValue GetValue(float time)
         {
@@ -47,7 +47,7 @@ namespace FlareTic.Core.Model.Timeliner.Evaluators
             Keyframe<TValue> edgehit = track.CheckEdgeCase(time);
             if (edgehit != null)
             {
-                return edgehit.Value;
+                return edgehit.Parent == null ? edgehit.Value : interpolator.Interpolate(time, edgehit, edgehit);
             }
 
 

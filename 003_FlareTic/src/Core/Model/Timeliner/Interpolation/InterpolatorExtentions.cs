@@ -6,13 +6,13 @@ namespace FlareTic.Core.Model.Timeliner.Interpolation
 	{
 		/// <summary>
 		/// Maps a time between two keys to an eased blend factor. The curve and ease mode come from
-		/// the left key only, so a key's settings shape the segment that follows it. The caller
-		/// must ensure right.Time differs from left.Time, or the division yields infinity or NaN.
+		/// the left key only, so a key's settings shape the segment that follows it. Two keys at the
+		/// same time give 0.
 		/// </summary>
 		public static float ComputeTime(float time, Keyframe left, Keyframe right)
 		{
 			//time between 0 and 1
-			float t = (time - left.Time) / (right.Time - left.Time);
+			float t = right.Time == left.Time ? 0 : (time - left.Time) / (right.Time - left.Time);
 			switch (left.Interpolation)
 			{
 				// A factor of 0 holds the left key's value for the whole segment, giving a step.
