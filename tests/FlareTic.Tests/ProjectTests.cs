@@ -135,6 +135,15 @@ namespace FlareTic.Tests
             Assert.Equal("5", ((Node)pastedlink.Source.ParentNode).NodeContainer.GetParameter("Value").Persist);
             Assert.Contains(pastedlink.Sink.ParentNode, pasted);
             Assert.Equal(2, app.Automaton.Links.Count());
+
+            // A cut script node is pasted back with its own code.
+            var sg = app.CreateSceneGraph();
+            var script = Create(sg, app, "flt.dx11.sg.scripts.subshader", "Script");
+            sg.Selection.Select(new INode[] { script }, new ILink[0]);
+            var cut = JsonSelection.Serialize(app.Project, sg.Selection);
+            sg.RemoveNode(script);
+            JsonSelection.ApplyToPatch(JsonSelection.LoadFromString(cut), sg, app.Project.Context, app.Project);
+            Assert.True(((Node)sg.Nodes.Single()).IsScript);
         }
 
         [Fact]

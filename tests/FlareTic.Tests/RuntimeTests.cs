@@ -11,6 +11,7 @@ using FlareTic.Core.DX11.Library;
 using FlareTic.Core.DX11.Utils;
 using FlareTic.Core.Inputs;
 using FlareTic.Core.Model.Graph;
+using FlareTic.Core.Nodes.Automaton;
 using FlareTic.Graph.Interface;
 using FlareTic.Graph.Model;
 using NorroLin.Lib;
@@ -91,6 +92,21 @@ namespace FlareTic.Tests
             app.Automaton.watchedNode = fn;
             app.Frame(0.0f);
             Assert.Equal(3.0f, ((GenericDataSourcePin<float>)fn.FindPin("Output").RawInstance).Value);
+
+            // A wrapped method gets a pin per parameter, an out one as an output, and a void one no result pin.
+            var host = app.CreateNode(app.Automaton, "flt.automaton.value");
+            var wrapped = new AutomatonFunctionNode();
+            wrapped.AssignContainer((IAutomatonNodeContainer)host.NodeContainer);
+            wrapped.AssignMethod(typeof(RuntimeTests).GetMethod(nameof(Halve)));
+            wrapped.AssignMethod(typeof(RuntimeFunctions).GetMethod(nameof(RuntimeFunctions.Reset)));
+            Assert.IsType<GenericDataSinkPin<float>>(host.FindPin("whole").RawInstance);
+            Assert.IsType<GenericDataSourcePin<float>>(host.FindPin("half").RawInstance);
+        }
+
+        public static bool Halve(float whole, out float half)
+        {
+            half = whole / 2;
+            return true;
         }
 
         [Fact]

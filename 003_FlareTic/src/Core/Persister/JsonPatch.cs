@@ -348,7 +348,8 @@ namespace FlareTic.Core.Persister
                 // loaded.
                 if(ap.AllowAutomaton)
                 {
-                    string autfile = ip.Id.ToString() + ".aut";
+                    // Like the .flp file, the .aut file is named by the pre-reindex id.
+                    string autfile = (reindex ? revmap[ip.Id] : ip.Id).ToString() + ".aut";
                     if(fs.Exists(autfile))
                     {
                         var txt = fs.LoadText(autfile);
@@ -416,9 +417,7 @@ namespace FlareTic.Core.Persister
                 var ap = (AbstractPatch)ip;
                 if (ap.AllowAutomaton)
                 {
-                    // This lookup uses revmap with no null check, so an automaton-enabled
-                    // sub-patch needs a non-null revmap that contains its id.
-                    var oldId = revmap[ip.Id];
+                    var oldId = revmap != null ? revmap[ip.Id] : ip.Id;
                     string autfile = oldId.ToString() + ".aut";
                     if (fs.Exists(autfile))
                     {

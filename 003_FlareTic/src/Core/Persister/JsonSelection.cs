@@ -113,12 +113,14 @@ namespace FlareTic.Core.Persister
 
                     var jNodeOriginal = selection.Nodes[i];
 
-                    // Assumes the source node is still in the project; if it was removed this
-                    // fails.
+                    // A source node that was removed (a cut) leaves the copy with its own code.
                     var originalNode = p.FindNode(new Guid(jNodeOriginal.Id));
-                    var expOriginalNode = originalNode.NodeInstance as IScriptNodeInstance;
+                    if (originalNode != null)
+                    {
+                        var expOriginalNode = originalNode.NodeInstance as IScriptNodeInstance;
 
-                    expNewNode.Code = expOriginalNode.Code;
+                        expNewNode.Code = expOriginalNode.Code;
+                    }
                 }
 
                 if (newNode != null)

@@ -401,7 +401,7 @@ namespace FlareTic.Core.Model.Graph
                 }
                 
                 this.OnNodeRemoved(n);
-                ((System.IDisposable)n.NodeInstance).Dispose();
+                if (n.NodeInstance != null) ((System.IDisposable)n.NodeInstance).Dispose();
             }
 
             nodes.Clear();

@@ -26,7 +26,7 @@ namespace FlareTic.Core.Model.Graph
 
 		public void SetUid(Guid uid)
 		{
-			patch.SetUid(uid);
+			localautomaton.SetUid(uid);
 			AutomatonId = uid;
 		}
 

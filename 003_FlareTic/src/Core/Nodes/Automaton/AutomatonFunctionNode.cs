@@ -34,7 +34,8 @@ namespace FlareTic.Core.Nodes.Automaton
 
         /// <summary>
         /// Pins are built in parameter declaration order. A ref parameter has IsOut false, so it
-        /// gets only an input pin. The return value's output pin comes after all parameter pins.
+        /// gets only an input pin. The return value's output pin comes after all parameter pins;
+        /// a void method has none.
         /// </summary>
         public void AssignMethod(MethodInfo function)
         {
@@ -50,7 +51,7 @@ namespace FlareTic.Core.Nodes.Automaton
                     this.BuildOutput(pi);
                 }
             }
-            if(function.ReturnParameter != null)
+            if(function.ReturnType != typeof(void))
             {
                 this.BuildOutput(function.ReturnParameter);
             }
@@ -58,19 +59,19 @@ namespace FlareTic.Core.Nodes.Automaton
 
         private void BuildOutput(ParameterInfo pi)
         {
-           // CreateSource is closed over the parameter's type, so the pin's type matches the
-           // parameter.
-           var method = typeof(FlareTic.Graph.Interface.IAutomatonNodeContainer).GetMethod(nameof(IAutomatonNodeContainer.CreateSource)).MakeGenericMethod(pi.ParameterType);
-           var compiled = (Func<string, object>)(object)Delegate.CreateDelegate(typeof(Func<object>), method);
+           // CreateSource is closed over the parameter's type (without its by-reference mark), so
+           // the pin's type matches the parameter.
+           var method = typeof(FlareTic.Graph.Interface.IAutomatonNodeContainer).GetMethod(nameof(IAutomatonNodeContainer.CreateSource)).MakeGenericMethod(pi.ParameterType.IsByRef ? pi.ParameterType.GetElementType() : pi.ParameterType);
+           var compiled = (Func<string, object>)Delegate.CreateDelegate(typeof(Func<string, object>), this.container, method);
            var source = compiled(pi.Name);
         }
 
         private void BuildInput(ParameterInfo pi)
         {
-            // CreateSink is closed over the parameter's type, so the pin's type matches the
-            // parameter.
-            var method = typeof(FlareTic.Graph.Interface.IAutomatonNodeContainer).GetMethod(nameof(IAutomatonNodeContainer.CreateSink)).MakeGenericMethod(pi.ParameterType);
-            var compiled = (Func<string, object>)(object)Delegate.CreateDelegate(typeof(Func<object>), method);
+            // CreateSink is closed over the parameter's type (without its by-reference mark), so
+            // the pin's type matches the parameter.
+            var method = typeof(FlareTic.Graph.Interface.IAutomatonNodeContainer).GetMethod(nameof(IAutomatonNodeContainer.CreateSink), new Type[] { typeof(string) }).MakeGenericMethod(pi.ParameterType.IsByRef ? pi.ParameterType.GetElementType() : pi.ParameterType);
+            var compiled = (Func<string, object>)Delegate.CreateDelegate(typeof(Func<string, object>), this.container, method);
             var sink = compiled(pi.Name);
         }
 
