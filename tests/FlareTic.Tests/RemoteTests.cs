@@ -59,6 +59,17 @@ namespace FlareTic.Tests
             Assert.Equal("public class Remote { }", ((IScriptNodeInstance)script.NodeInstance).Code);
             Assert.Equal(7, app.Project.Context.ClientID);
             Assert.True(app.RootPatch.IsReadOnly);
+
+            // An action for a patch that is gone fails its own flush, not the next one.
+            var gone = new OSCMessage("/patchmode", Guid.NewGuid().ToString());
+            gone.Append(0);
+            manager.Append(gone);
+            Assert.ThrowsAny<Exception>(() => manager.Flush());
+            var writable = new PatchModeAction();
+            writable.Initialize(app.RootPatch, 0);
+            manager.Append(writable.GetNetworkMessage());
+            manager.Flush();
+            Assert.False(app.RootPatch.IsReadOnly);
             Assert.Equal(new Vector2(12, 7), Vector2.TransformCoordinate(new Vector2(1, 1), app.Project.Context.LayoutTransform));
 
             manager.Append(new DumpAction().GetNetworkMessage());

@@ -60,11 +60,17 @@ namespace FlareTic.Graph.Actions
         {
             lock (m_lock)
             {
-                foreach (var action in actions)
+                try
                 {
-                    action.Apply(p);
+                    foreach (var action in actions)
+                    {
+                        action.Apply(p);
+                    }
                 }
-                actions.Clear();
+                finally
+                {
+                    actions.Clear();
+                }
             }
         }
 
