@@ -112,6 +112,15 @@ namespace FlareTic.Tests
             loaded.Frame(2.0f);
             Assert.Equal(30.0f, (float)distance.RawValue);
             Assert.Equal("30.0", loaded.Project.FindNode(spline.Id).NodeContainer.GetParameter("Track").RawValue);
+            // The loaded outlet lets go of the parameter, takes it back as the loader exposes it,
+            // and lets go again.
+            loaded.Project.UnexposeParameter(distance);
+            loaded.Frame(4.0f);
+            Assert.Equal(30.0f, (float)distance.RawValue);
+            loaded.Project.ExposeParameter(camera2, distance, true);
+            var outlet = (AutomatonOutletNodeInstance)Outlet(loaded, "Distance").NodeInstance;
+            loaded.Project.UnexposeParameter(distance);
+            Assert.Null(outlet.ep);
             Directory.Delete(dir, true);
         }
 

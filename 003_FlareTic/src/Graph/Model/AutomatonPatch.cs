@@ -300,7 +300,7 @@ namespace FlareTic.Graph.Model
                 foreach (OutletData outletDatum1 in this.outletnodes)
                 {
                     OutletData outletDatum2 = outletDatum1;
-                    if (outletDatum2.Node.Id == n.Id && outletDatum2.Instance.ParamName == p.Name)
+                    if (outletDatum2.Instance.NodeId == n.Id && outletDatum2.Instance.ParamName == p.Name)
                     {
                         outletDatum = outletDatum2;
                     }
@@ -313,9 +313,6 @@ namespace FlareTic.Graph.Model
                     {
                         this.patches.Add((IInternalPatch)n.ParentPatch);
                     }
-                    // A matched outlet leaves outletnodes, so ChangedParameters no longer reports
-                    // it.
-                    this.outletnodes.Remove(outletDatum);
                 }
                 else
                 {
