@@ -79,6 +79,8 @@ namespace FlareTic.Tests
             var slice = (IConfigurableTypeConverter)registry.GetConverter(typeof(float[]), typeof(float));
             ((INodeParameter)slice.Parameters.Single()).SetValueAsString("4");
             Assert.Equal(20.0f, slice.Convert(new[] { 10.0f, 20.0f, 30.0f }));
+            ((INodeParameter)slice.Parameters.Single()).SetValueAsString("-1");
+            Assert.Equal(30.0f, slice.Convert(new[] { 10.0f, 20.0f, 30.0f }));
 
             var format = (IConfigurableTypeConverter)registry.GetConverter(typeof(float), typeof(string));
             Assert.Equal(2.5f.ToString("f"), format.Convert(2.5f));

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using EvveTo.Modules.SubShaders;
 using FlareTic.API;
 using FlareTic.API.Graph;
 using FlareTic.Core.Commands;
@@ -173,6 +174,10 @@ namespace FlareTic.Tests
             stack.Redo();
             var value = patch.FindNode(uid);
             Assert.NotNull(value);
+            // A command with no undo of its own still runs through the stack.
+            var added = Guid.NewGuid();
+            stack.ExecuteCommand(factory.GetAddNodeCommand(patch, new AddNodeCommandArgs() { uid = added, SystemName = "flt.automaton.value" }));
+            Assert.NotNull(patch.FindNode(added));
 
             var vector = Create(patch, app, "flt.automaton.vector3", "Vector");
             var x = vector.FindPin("X");
@@ -224,6 +229,11 @@ namespace FlareTic.Tests
             value.NodeContainer.SetParameter("Value", "30");
             app.Frame(0.0f);
             Assert.Equal(12.0f, (float)distance.RawValue);
+
+            // An enum parameter gets an outlet too.
+            var op = Create((AbstractPatch)scene.AsPatch.Patch, app, "flt.sg.operatorfunctionoperators.Absolute", "Operator");
+            app.Project.ExposeParameter(op, op.NodeContainer.GetParameter("Mode"), false);
+            Assert.IsType<GenericDataSinkPin<eOperatorMode>>(Outlet(app, "Mode").FindPin("Mode").RawInstance);
         }
 
         [Fact]

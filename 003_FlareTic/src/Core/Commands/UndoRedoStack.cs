@@ -44,8 +44,8 @@ namespace FlareTic.Core.Commands
                 if (command is IUndoCommand)
                 {
                     undostack.Push((IUndoCommand)command);
-                    command.Execute();
                 }
+                command.Execute();
             }
         }
 

@@ -26,9 +26,9 @@ namespace FlareTic.Core.Engine.Converters
 		public object Convert(object from)
 		{
 			var arr = (IList<T>)from;
-			// The index wraps modulo the count: with 3 items, 4 picks item 1 and -1 gives -1,
-			// which throws. An empty list throws DivideByZeroException.
-			return arr[index.Value % arr.Count];
+			// The index wraps modulo the count: with 3 items, 4 picks item 1 and -1 picks item 2.
+			// An empty list throws.
+			return arr[FlareTic.Core.Maths.MathUtils.Zmod(index.Value, arr.Count)];
 		}
 
 		public bool Warning

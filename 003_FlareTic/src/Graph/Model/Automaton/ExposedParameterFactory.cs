@@ -24,7 +24,8 @@ namespace FlareTic.Graph.Model.Automaton
 
             if (parameterType.IsValueType)
             {
-                // For example, a float parameter gives StructExposedParameter<float>.
+                // For example, a float parameter gives StructExposedParameter<float>; an enum one
+                // is exposed the same way.
                 requiredExposedParameterType = typeof(StructExposedParameter<>).MakeGenericType(new Type[] { parameterType });
                 // Computed but never used in this method.
                 requiredParameterType = typeof(INodeParameter<>).MakeGenericType(new Type[] { parameterType });

@@ -9,7 +9,7 @@ namespace FlareTic.Graph.Model.Automaton
     /// Links a value-type node parameter to an automation sink: while the sink is connected it
     /// drives the parameter, otherwise the parameter's value becomes the sink default.
     /// </summary>
-    public class StructExposedParameter<T> : IExposedParameter where T : struct, IEquatable<T>
+    public class StructExposedParameter<T> : IExposedParameter where T : struct
     {
         private readonly INodeParameter<T> parameter;
         private readonly GenericDataSinkPin<T> sink;
