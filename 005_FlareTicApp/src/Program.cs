@@ -156,6 +156,8 @@ namespace FlareTic.App
             // Embedded copies are manifest resources named "FlareTic.App.embed.<simple name>.dll".
             string assemblyName = "FlareTic.App.embed." + name + ".dll";
             Stream fstream = Assembly.GetExecutingAssembly().GetManifestResourceStream(assemblyName);
+            // Not embedded (a satellite resource assembly, for one): left to the runtime.
+            if (fstream == null) return null;
 
             byte[] asmData = null;
             using (var reader = new BinaryReader(fstream))

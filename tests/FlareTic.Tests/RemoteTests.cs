@@ -104,7 +104,7 @@ namespace FlareTic.Tests
             var disconnect = new DisconnectCommand(app.Project, patch, link);
             disconnect.Execute();
             Assert.Empty(patch.Links);
-            AssertMessage(disconnect.GetNetworkMessage(), "/connect", ",sssss", linkArgs);
+            AssertMessage(disconnect.GetNetworkMessage(), "/disconnect", ",sssss", linkArgs);
             new ConnectCommand(app.Project, connect.GetNetworkMessage()).Execute();
             Assert.True(vector.FindPin("X").IsConnected);
             new DisconnectCommand(app.Project, disconnect.GetNetworkMessage()).Execute();

@@ -64,7 +64,7 @@ namespace FlareTic.Graph.Actions
 
        public OSCMessage GetNetworkMessage()
         {
-            OSCMessage msg = new OSCMessage("/connect");
+            OSCMessage msg = new OSCMessage("/disconnect");
 
             msg.Append(patch.Id.ToString());
             msg.Append(link.Source.ParentNode.Id.ToString());

@@ -202,7 +202,7 @@ namespace FlareTic.Graph.Model
                 else
                     return SubPatches[uid];
             }
-            catch (Exception e)
+            catch (KeyNotFoundException e)
             {
                 Console.Write(e.Message);
                 return null;

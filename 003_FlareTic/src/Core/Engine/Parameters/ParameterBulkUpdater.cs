@@ -57,14 +57,14 @@ namespace FlareTic.Core.Engine.Parameters
         }
 
         /// <summary>
-        /// Removes every old parameter not returned by Create; compares by reference, so replaced
-        /// ones are not removed twice.
+        /// Removes every old parameter not returned by Create; one whose name Create reused was
+        /// already removed there, so it is not removed twice.
         /// </summary>
         public void End()
         {
             foreach (var np in oldlist)
             {
-                var param = currentlist.Where(p => p == np).FirstOrDefault();
+                var param = currentlist.Where(p => p == np || p.Name == np.Name).FirstOrDefault();
                 if (param == null)
                 {
                     removeAction(np);

@@ -25,9 +25,8 @@ namespace FlareTic.Core.Model.Project
         public IEnumerable<IDocument> Documents { get { return documents; } }
         public void AddDocument(IDocument document)
         {
-            // Neither event is raised here, so listeners are not told about documents added
-            // through this method.
             documents.Add(document);
+            RaiseDocumentAdded(document);
         }
         #endregion
 

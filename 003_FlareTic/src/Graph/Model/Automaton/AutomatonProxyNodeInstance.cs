@@ -44,11 +44,16 @@ namespace FlareTic.Graph.Model.Automaton
             this.n = n;
             // The handler is added on every call, so exposing the same node twice doubles the
             // title updates.
-            this.n.Renamed += (s, e) => { this.container.SetTitle(n.Title); };
+            this.n.Renamed += Node_Renamed;
             this.container.SetTitle(n.Title);
             // NonExposable parameters are skipped here, and the factory would return null for them
             // anyway.
             this.n.Parameters.Where(p => !((INodeParameter)p).NonExposable).ToList().ForEach(p => ExposeParameter(n, (INodeParameter)p));
+        }
+
+        private void Node_Renamed(object sender, EventArgs e)
+        {
+            this.container.SetTitle(n.Title);
         }
 
         public bool IsConnected(INodeParameter p)
@@ -86,6 +91,7 @@ namespace FlareTic.Graph.Model.Automaton
 
         public void Dispose()
         {
+            if (n != null) n.Renamed -= Node_Renamed;
         }
 
         /// <summary>
