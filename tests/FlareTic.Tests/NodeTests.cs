@@ -7,6 +7,7 @@ using EvveTo;
 using EvveTo.Particles;
 using FeralTic.DX11;
 using FeralTic.DX11.Geometry;
+using FeralTic.DX11.Resources;
 using FlareTic.API.DX11;
 using FlareTic.App.Bootstrapper;
 using FlareTic.Core.DX11.Utils;
@@ -16,6 +17,7 @@ using FlareTic.Graph.Model;
 using FlareTic.Graph.Model.DX11;
 using FlareTic.Graph.Model.Root;
 using SharpDX;
+using SharpDX.DXGI;
 using Xunit;
 
 namespace FlareTic.Tests
@@ -87,6 +89,7 @@ namespace FlareTic.Tests
             emitter.NodeContainer.SetParameter("Count", "30");
             Assert.ThrowsAny<Exception>(() => system.NodeContainer.SetParameter("Count", "0"));
             system.NodeContainer.SetParameter("Count", "100");
+            system.NodeContainer.SetParameter("Enable Size", "1");
             gravity.NodeContainer.SetParameter("Gravity", "0;-2;0");
             brownian.NodeContainer.SetParameter("Enabled", "1");
             gravity.NodeContainer.SetParameter("Enabled", "1");
@@ -111,6 +114,46 @@ namespace FlareTic.Tests
             gravity.NodeContainer.SetParameter("Enabled", "0");
             app.Frame(0);
             Assert.Equal("particles.compute.behaviours.Brownian", dispatches.Last(d => d.Effect.Name.StartsWith("particles.compute.behaviours.")).Effect.Name);
+
+            // Effects registered on the system directly: the last partial group of 64 is dispatched
+            // too, the 32 of a deferred or distance-field emit make one group (the latter placed by
+            // an identity transform), and the sizer runs with sizes enabled.
+            var device = app.Root.RootContainer.Resolve<RenderDevice>();
+            var box = new BoxCollider();
+            var plane = new PlaneCollider();
+            var field = new Field2d();
+            var deferred = new DefferedEmitter();
+            var sdf = new DistanceFieldEmitter();
+            var sizer = new ParticleSizer();
+            box.Initialize(device, ShaderManager.Instance);
+            plane.Initialize(device, ShaderManager.Instance);
+            field.Initialize(device, ShaderManager.Instance);
+            deferred.Initialize(device, ShaderManager.Instance);
+            sdf.Initialize(device, ShaderManager.Instance);
+            sizer.Initialize(device, ShaderManager.Instance);
+            box.Properties.Enabled = plane.Properties.Enabled = deferred.Properties.Enabled = sdf.Properties.Enabled = true;
+            sdf.Properties.Texture = new Volume();
+            var texture = new DX11RenderTarget2D(device, 16, 16, new SampleDescription(1, 0), Format.R8G8B8A8_UNorm);
+            field.Properties.FieldTexture = deferred.Properties.ColorTexture = deferred.Properties.DepthTexture = texture;
+            particles.RegisterCollider(box);
+            particles.RegisterCollider(plane);
+            particles.RegisterBehaviour(field);
+            particles.RegisterBehaviour(sizer);
+            particles.RegisterEmitter(deferred);
+            particles.RegisterEmitter(sdf);
+            dispatches.Clear();
+            app.Frame(0);
+            Assert.Equal(new[] { 2, 2, 2 }, dispatches.Where(d => d.Effect.Name.EndsWith("Collider") || d.Effect.Name.EndsWith("ForceField2d")).Select(d => d.X));
+            Assert.Equal(1, dispatches.Last(d => d.Effect.Name.EndsWith("DefferedEmitter")).X);
+            var sdfEmit = dispatches.Last(d => d.Effect.Name.EndsWith("SdfEmitter"));
+            Assert.Equal(1, sdfEmit.X);
+            Assert.Equal(Matrix.Identity, sdfEmit.Effect.GetBySemantic("SDFTRANSFORM"));
+            Assert.Contains(dispatches, d => d.Effect.Name == "particles.compute.behaviours.ParticlesSizer");
+
+            // Removing the node releases the system's buffers.
+            var position = (DX11StructuredBuffer)particles.PositionBuffer;
+            scene.RemoveNode(system);
+            Assert.True(position.IsDisposed);
         }
 
         [Fact]
@@ -210,6 +253,15 @@ namespace FlareTic.Tests
         private static GenericDataSourcePin<T> Source<T>(Node node, string name)
         {
             return (GenericDataSourcePin<T>)node.FindPin(name).RawInstance;
+        }
+
+        private class Volume : IDxTexture3D
+        {
+            public int Width { get { return 16; } }
+            public int Height { get { return 16; } }
+            public int Depth { get { return 4; } }
+            public SharpDX.Direct3D11.ShaderResourceView ShaderView { get { return null; } }
+            public void Dispose() { }
         }
 
         private class ShaderCache : Dictionary<string, string>, IShaderCache

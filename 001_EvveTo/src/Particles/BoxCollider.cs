@@ -51,8 +51,8 @@ namespace EvveTo.Particles
             // containment, 1 for an obstacle.
             ShaderInstance.SetBySemantic("BOXSIGN", (Properties.Inside) ? -1f : 1f);
 
-            // Truncating division: 200 particles give 3 groups, covering 192.
-            int numParticleBlocks = (particles.EmittedCount ) / 64;
+            // Rounded up to whole 64-thread groups: 200 particles give 4 groups.
+            int numParticleBlocks = (particles.EmittedCount + 63) / 64;
             // The transform is passed as-is under the inverse semantic, so Transform is expected
             // to already map world space into box space.
             ShaderInstance.SetBySemantic("BOXTRANSFORMINVERSE", Properties.Transform);

@@ -104,9 +104,8 @@ namespace EvveTo.Particles
 					this.ShaderInstance.SetBySemantic("FARPLANE", properties.FarPlane);
 					this.ShaderInstance.SetBySemantic("PROJECTION", properties.Projection);
 					this.ShaderInstance.ApplyPass(context, 0);
-					// Integer division drops edge pixels when a side is not a multiple of 8; sides
-					// under 8 dispatch nothing.
-					context.Context.Dispatch(colorTexture.Width / 8, colorTexture.Height / 8, 1);
+					// Rounded up to whole 8x8 groups, so edge pixels and sides under 8 are covered.
+					context.Context.Dispatch((colorTexture.Width + 7) / 8, (colorTexture.Height + 7) / 8, 1);
 					context.CleanUpCS();
 					// Copies the append count into the raw buffer so the emit pass can read how
 					// many candidates exist.
@@ -134,9 +133,8 @@ namespace EvveTo.Particles
 					this.ShaderInstance.SetBySemantic("RWPOSITIONBUFFER", particles.PositionBuffer.UnorderedView);
 					this.ShaderInstance.SetBySemantic("RWVELOCITYBUFFER", particles.VelocityBuffer.UnorderedView);
 					this.ShaderInstance.ApplyPass(context, 0);
-					// Count below 64 dispatches zero groups, and any remainder past a multiple of
-					// 64 is dropped.
-					context.Context.Dispatch(properties.Count / 64, 1, 1);
+					// Rounded up to whole 64-thread groups: Count 32 gives one group.
+					context.Context.Dispatch((properties.Count + 63) / 64, 1, 1);
 					context.CleanUpCS();
 					// The pooled buffer is returned only after both dispatches have been recorded.
 					base.device.ResourcePool.Unlock(element);

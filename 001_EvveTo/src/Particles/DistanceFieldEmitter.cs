@@ -95,9 +95,8 @@ namespace EvveTo.Particles
 					this.ShaderInstance.SetBySemantic("DISTANCETHRESHOLD", properties.Threshold);
 					this.ShaderInstance.SetBySemantic("INVERSETEXTURESIZE", new Vector3(1f / (float) texture.Width, 1f / (float) texture.Height, 1f / (float) texture.Depth));
 					this.ShaderInstance.ApplyPass(context, 0);
-					// Groups are 16x16x4 voxels; dimensions below those give zero groups and
-					// remainders are skipped.
-					context.Context.Dispatch(texture.Width / 16, texture.Height / 16, texture.Depth / 4);
+					// Groups are 16x16x4 voxels, rounded up so border and small volumes are covered.
+					context.Context.Dispatch((texture.Width + 15) / 16, (texture.Height + 15) / 16, (texture.Depth + 3) / 4);
 					context.CleanUpCS();
 					// Stores the number of appended voxels for the emit pass.
 					context.Context.CopyStructureCount(this.counterbuffer.Buffer, 0, element.UnorderedView);
@@ -123,12 +122,12 @@ namespace EvveTo.Particles
 					this.ShaderInstance.SetBySemantic("RWINITIALPOSITIONBUFFER", particles.InitialPositionBuffer.UnorderedView);
 					this.ShaderInstance.SetBySemantic("RWPOSITIONBUFFER", particles.PositionBuffer.UnorderedView);
 					this.ShaderInstance.SetBySemantic("RWVELOCITYBUFFER", particles.VelocityBuffer.UnorderedView);
-					// Transform places sampled points from volume space into the scene; its
-					// default is the all-zero Matrix since the constructor leaves it unset.
+					// Transform places sampled points from volume space into the scene; it
+					// defaults to Identity.
 					this.ShaderInstance.SetBySemantic("SDFTRANSFORM", properties.Transform);
 					this.ShaderInstance.ApplyPass(context, 0);
-					// Count below 64 dispatches nothing; 100 gives one group of 64.
-					context.Context.Dispatch(properties.Count / 64, 1, 1);
+					// Rounded up to whole 64-thread groups: 100 gives two groups of 64.
+					context.Context.Dispatch((properties.Count + 63) / 64, 1, 1);
 					context.CleanUpCS();
 					base.device.ResourcePool.Unlock(element);
 					result = properties.Count;
@@ -176,6 +175,7 @@ namespace EvveTo.Particles
 				// shader's comparison.
 				this.Threshold = 0f;
 				this.Color = Color4.White;
+				this.Transform = Matrix.Identity;
 			}
 		}
 	}

@@ -81,9 +81,8 @@ namespace EvveTo.Particles
             ShaderInstance.SetBySemantic("FIELDSTRENGTH", Properties.Strength);
             ShaderInstance.SetBySemantic("DELTATIME", particles.DeltaTime);
 
-            // Truncating division: with 100 particles this gives 1 group of 64, so the last 36 are
-            // not processed; fewer than 64 emitted gives zero groups.
-            int numParticleBlocks = particles.EmittedCount/64;
+            // Rounded up: with 100 particles this gives 2 groups of 64.
+            int numParticleBlocks = (particles.EmittedCount + 63) / 64;
 
             ShaderInstance.ApplyPass(context);
             context.Context.Dispatch(numParticleBlocks, 1, 1);

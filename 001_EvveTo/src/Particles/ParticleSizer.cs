@@ -83,7 +83,7 @@ namespace EvveTo.Particles
         public override void Apply(RenderContext context, ParticleSystem particles)
         {
             // Apply does nothing while this system flag is off, whatever the mode.
-            if (!particles.Properties.EnableRotation)
+            if (!particles.Properties.EnableSize)
                 return;
 
             // Age modes need both the age buffer and a curve texture; without either the pass is

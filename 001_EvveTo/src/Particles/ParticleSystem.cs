@@ -604,11 +604,14 @@ namespace EvveTo.Particles
         }
 
         /// <summary>
-        /// Releases the GPU buffers. particleData is nulled so that a repeated call skips the
-        /// store.
+        /// Releases the GPU buffers and shader instances. particleData is nulled so that a
+        /// repeated call skips the store.
         /// </summary>
-        private void Dispose()
+        public void Dispose()
         {
+            this.shader.Dispose();
+            this.resetAge.Dispose();
+
             if (particleData != null)
             {
                 particleData.Dispose();

@@ -46,7 +46,7 @@ namespace EvveTo.Particles
 
             // Use Default Technique for now - Pass 0;
 
-            int numParticleBlocks = (particles.EmittedCount) / 64;
+            int numParticleBlocks = (particles.EmittedCount + 63) / 64;
 
             ShaderInstance.ApplyPass(context);
             context.Context.Dispatch(numParticleBlocks, 1, 1);

@@ -59,8 +59,8 @@ namespace EvveTo.Particles
             ShaderInstance.SetBySemantic("DISTANCEVOLUME",bag.DistanceVolume.ShaderView);
             ShaderInstance.SetBySemantic("NORMALSVOLUME",bag.NormalsVolume.ShaderView);
             
-            // Truncating division: a remainder below 64 particles is not dispatched.
-            int numParticleBlocks = (particles.EmittedCount ) / 64;
+            // Rounded up so a remainder below 64 particles is dispatched too.
+            int numParticleBlocks = (particles.EmittedCount + 63) / 64;
 
             ShaderInstance.ApplyPass(context);
             context.Context.Dispatch(numParticleBlocks, 1, 1);

@@ -99,8 +99,8 @@ namespace EvveTo.Particles
 					this.ShaderInstance.SetBySemantic("ZCENTER", properties.ZCenter);
 					this.ShaderInstance.SetBySemantic("ZSCALE", properties.ZScale);
 					this.ShaderInstance.ApplyPass(context, 0);
-					// Width and height under 4 give zero groups, and remainders are dropped.
-					context.Context.Dispatch(properties.Texture.Width / 4, properties.Texture.Height / 4, 1);
+					// Rounded up to whole 4x4 groups, so edge texels and sides under 4 are covered.
+					context.Context.Dispatch((properties.Texture.Width + 3) / 4, (properties.Texture.Height + 3) / 4, 1);
 					context.CleanUpCS();
 					// The append count goes to the raw buffer for the emit pass to read.
 					context.Context.CopyStructureCount(this.counterbuffer.Buffer, 0, element.UnorderedView);
@@ -127,7 +127,7 @@ namespace EvveTo.Particles
 					this.ShaderInstance.ApplyPass(context, 0);
 					// The emit pass is dispatched over the texture grid rather than over Count, so
 					// Count only reaches the shader as EMITTERCOUNT.
-					context.Context.Dispatch(properties.Texture.Width / 4, properties.Texture.Height / 4, 1);
+					context.Context.Dispatch((properties.Texture.Width + 3) / 4, (properties.Texture.Height + 3) / 4, 1);
 					context.CleanUpCS();
 					base.device.ResourcePool.Unlock(element);
 					// Returns Count even though dispatch size is not tied to it.

@@ -89,7 +89,7 @@ namespace EvveTo.Modules.SubShaders
                 this.TextureStrength = 1f;
             }
 
-            [PropertyName("N Strength")]
+            [PropertyName("N Frequency")]
             public Vector3 NoiseFrequency { get; set; }
             [PropertyName("N Offset")]
             public Vector3 NoiseOffset { get; set; }

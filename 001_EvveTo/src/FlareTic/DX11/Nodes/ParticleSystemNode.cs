@@ -100,11 +100,12 @@ namespace FlareTic.DX11.Nodes
         }
 
         /// <summary>
-        /// ParticleSystem.Dispose is private, so its buffers cannot be released from here. The
-        /// effects belong to their own nodes.
+        /// Releases the particle system's buffers and shaders. The effects belong to their own
+        /// nodes.
         /// </summary>
         public void Dispose()
         {
+            this.particles.Dispose();
         }
     }
 }

@@ -70,7 +70,7 @@ namespace EvveTo.Modules.Modifiers.StreamOut
 
         public void AssignOperator(ISubShader op)
         {
-            if(suboperator==op)return;
+            if(suboperator==op || !AllowOperator)return;
 
             if (suboperator != null)
             {
@@ -257,6 +257,11 @@ namespace EvveTo.Modules.Modifiers.StreamOut
         public void Dispose()
         {
             if (this.ShaderInstance != null) this.ShaderInstance.Dispose();
+            if (this.layout != null) this.layout.Dispose();
+            // Unhooks the sub-shaders so their recompile requests no longer reach this modifier.
+            this.AssignDisplacer(null);
+            this.AssignOperator(null);
+            this.AssignDirection(null);
             if (this.lastgeometry != null)
             {
                 device.ResourcePool.Unlock(lastgeometry);

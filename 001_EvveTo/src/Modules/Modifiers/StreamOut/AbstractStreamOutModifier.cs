@@ -43,6 +43,7 @@ namespace EvveTo.Modules.Modifiers.StreamOut
 
             shaderInstance = shaderManager.GetShaderInstance(device, elem);
             shaderInstance.SelectTechnique(0);
+            this.OnInitialize();
         }
 
         protected abstract string ShaderName { get; }
@@ -101,6 +102,7 @@ namespace EvveTo.Modules.Modifiers.StreamOut
         public void Dispose()
         {
             if (this.shaderInstance != null) this.shaderInstance.Dispose();
+            if (this.layout != null) this.layout.Dispose();
             if (this.lastgeometry != null)
             {
                 device.ResourcePool.Unlock(lastgeometry);
