@@ -121,6 +121,11 @@ namespace FlareTic.Tests
             player.TogglePlay();
             app.Timeline.Evaluate();
             Assert.InRange(value.Value, 50f, 55f);
+            player.Seek(2);
+            System.Threading.Thread.Sleep(20);
+            Assert.True(player.CurrentTime > TimeSpan.FromSeconds(2)); // a seek while playing plays on
+            player.TogglePlay();
+            Assert.False(player.IsPlaying);
             player.Stop();
             Assert.False(player.IsPlaying);
             Assert.Equal(TimeSpan.Zero, player.CurrentTime);
@@ -172,7 +177,13 @@ namespace FlareTic.Tests
             check(new PasteSelectionCommand(pair, 8, true), keys, "0.5=0 1=10 2=20 2.5=12 5=10 6=20 8=^0 9=^0");
             check(new RemoveSelectionCommand(new KeyFrameSelection(new KeyframeTrackSelection(ft, new[] { at(8), at(9) })), () => { }), keys, "0.5=0 1=10 2=20 2.5=12 5=10 6=20");
             var both = new KeyFrameSelection(new[] { new KeyframeTrackSelection(ft, new[] { at(5), at(6) }), new KeyframeTrackSelection(vt, vt.KeyFrames) });
-            check(new AlignPertrackCommand(both) { NewTime = 7 }, () => keys() + " / " + vt.KeyFrames[0].Time, "0.5=0 1=10 2=20 2.5=12 7=10 8=20 / 7");
+            var align = new AlignPertrackCommand(both) { NewTime = 7 };
+            check(align, () => keys() + " / " + vt.KeyFrames[0].Time, "0.5=0 1=10 2=20 2.5=12 7=10 8=20 / 7");
+            align.Execute();
+            Assert.Equal("0.5=0 1=10 2=20 2.5=12 7=10 8=20 / 7", keys() + " / " + vt.KeyFrames[0].Time);
+            var range = new TrackRange(new Keyframe[0]);
+            range.Add(at(7));
+            Assert.Equal(new[] { 7f }, range.Keyframes.Select(k => k.Time));
             check(new CreateTrackGroupCommand(new KeyframeTrackSelection(ft, new[] { at(1), at(2) })), keys, "0.5=0 1=10 2=20 2.5=12 7=10 8=20 [1-2]");
             check(new MoveGroupCommand(ft, ft.Ranges[0], 1) { NewTime = 3 }, keys, "0.5=0 2.5=12 3=10 4=20 7=10 8=20 [3-4]");
 
@@ -184,6 +195,11 @@ namespace FlareTic.Tests
             check(new AddRulerCommand(tl.Timeline, 3), rulers, "3");
             check(new AddRulerCommand(tl.Timeline, 2), rulers, "2 3");
             check(new MoveRulerCommand(tl.Timeline, tl.Timeline.Rulers[1]) { NewTime = 1 }, rulers, "1 2");
+
+            Assert.Equal(new Vector2(-40, 20), app.RootPatch.Snap.SnapPoint(new Vector2(-33, 27)));
+            for (int i = 0; i < 25; i++)
+                app.RootPatch.ZoomPan.Zoom(-120);
+            Assert.True(app.RootPatch.ZoomPan.ZoomValue > 0);
         }
 
         /// <summary>
@@ -225,8 +241,10 @@ namespace FlareTic.Tests
             ft.AddRange(new TrackRange(ft.KeyFrames.Take(2)));
             tl.Timeline.Groups[1].ToggleCollapse();
             tl.Timeline.AddRuler(4);
+            tl.Timeline.MaxTime = 60;
 
             var saved = JsonTimeline.Persist(tl.Timeline);
+            tl.Timeline.MaxTime = 480;
             JsonTimeline.Load(saved, tl, app.Project);
 
             Assert.Equal(9, tl.Timeline.Groups.Sum(g => g.Tracks.Count));
@@ -235,6 +253,7 @@ namespace FlareTic.Tests
             Assert.Same(loaded.KeyFrames[0], loaded.KeyFrames[2].Parent);
             app.Frame(0.25f);
             Assert.Equal(5f, ((INodeParameter<float>)parameters[0]).Value);
+            Assert.ThrowsAny<Exception>(() => JsonTimeline.Load(saved.Substring(0, saved.Length / 2), tl, app.Project));
         }
 
         [Fact]

@@ -62,7 +62,8 @@ namespace FlareTic.Core.Engine.Persister
         public static void Load(string data, TimelineManager tm, Project project)
         {
             // The timeline and its registered tracks are cleared before parsing, so data that
-            // fails to parse leaves an empty timeline rather than the previous one.
+            // fails to parse leaves an empty timeline rather than the previous one, and the error
+            // goes to the caller.
             tm.Clear();
             try
             {
@@ -79,6 +80,8 @@ namespace FlareTic.Core.Engine.Persister
                 jsonTimeline.Groups = groupsToken != null ? groupsToken.ToObject<JsonGroup[]>(serializer) : null;
                 var rulersToken = root["Rulers"];
                 jsonTimeline.Rulers = rulersToken != null ? rulersToken.ToObject<float[]>(serializer) : null;
+                var maxTimeToken = root["MaxTime"];
+                if (maxTimeToken != null) tm.Timeline.MaxTime = maxTimeToken.ToObject<float>(serializer);
 
                 var tracksToken = root["Tracks"];
                 // Tracks written with type names arrive as an object holding $values; plain arrays
@@ -132,6 +135,7 @@ namespace FlareTic.Core.Engine.Persister
             }
             catch
             {
+                throw;
             }
         }
     }

@@ -103,7 +103,7 @@ namespace FlareTic.Core.Model.Timeliner
 			if (min == float.MinValue)
 				return;
 
-			if (kf.Time >= min || kf.Time <= max)
+			if (keyframes.Count == 0 || kf.Time >= min || kf.Time <= max)
 			{
 				keyframes.Add(kf);
 				Invalidate();

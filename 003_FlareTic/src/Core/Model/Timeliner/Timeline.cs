@@ -129,9 +129,9 @@ namespace FlareTic.Core.Model.Timeliner
 		}
 
 		/// <summary>
-		/// This value is set to 480 in the constructor and never changes afterwards.
+		/// This value is set to 480 in the constructor; a loaded timeline sets its own.
 		/// </summary>
-		public float MaxTime { get { return maxtime; } }
+		public float MaxTime { get { return maxtime; } set { maxtime = value; } }
 	}
 
 	public class RuleComparer : IComparer<Ruler>

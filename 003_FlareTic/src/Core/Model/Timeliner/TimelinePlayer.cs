@@ -91,9 +91,10 @@ namespace FlareTic.Core.Model.Timeliner
 		public void Seek(float time)
 		{
 			this.stopwatch.Stop();
-			// The stopwatch restarts from zero because offset now holds the whole time; playback
-			// stays paused until TogglePlay starts it again.
+			// The stopwatch restarts from zero because offset now holds the whole time; a playing
+			// timeline plays on from the new position.
 			this.stopwatch.Reset();
+			if (this.isplaying) this.stopwatch.Start();
 
 			this.offset = TimeSpan.FromSeconds(time);
 			this.hasseek = true;

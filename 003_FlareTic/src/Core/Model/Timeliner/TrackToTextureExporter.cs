@@ -45,8 +45,14 @@ namespace FlareTic.Core.Model.Timeliner
             var tex = ExportTrack(track, timestep);
             // The texture is created here only for saving and is disposed right after, so the
             // caller never owns it.
-            TextureLoader.SaveToFile(device, context, tex, path);
-            tex.Dispose();
+            try
+            {
+                TextureLoader.SaveToFile(device, context, tex, path);
+            }
+            finally
+            {
+                tex.Dispose();
+            }
         }
 
         public DX11Texture1D ExportTrack(ITrack track, float timestep = 1f/60f)

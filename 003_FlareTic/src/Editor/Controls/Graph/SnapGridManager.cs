@@ -34,7 +34,7 @@ namespace FlareTic.Editor.Controls.Graph
             }
             else
             {
-                int f = (int)(value / CellSize);
+                int f = (int)Math.Floor(value / CellSize);
                 int c = f + 1;
                 double dleft = Math.Abs(value - ((f) * CellSize));
                 double dright = Math.Abs(value - ((c) * CellSize));
@@ -74,7 +74,7 @@ namespace FlareTic.Editor.Controls.Graph
             }
             set
             {
-                if (cellsize <= 0)
+                if (value <= 0)
                 {
                     throw new ArgumentException("Cell size must be at least 1");
                 }

@@ -77,8 +77,8 @@ namespace FlareTic.Editor.Controls.Graph
             }
             set
             {
-                // No clamp is applied, so repeated Zoom calls can drive the value to zero or below
-                // and make the matrix non-invertible.
+                // No clamp is applied here; Zoom keeps its steps at one zoomfactor or above, so the
+                // matrix stays invertible.
                 zoom = value;
                 UpdateTransforms();
             }
@@ -130,7 +130,7 @@ namespace FlareTic.Editor.Controls.Graph
         /// </summary>
         public void Zoom(int delta)
         {
-            this.ZoomValue += zoomfactor * Math.Sign(delta);
+            this.ZoomValue = Math.Max(this.ZoomValue + zoomfactor * Math.Sign(delta), zoomfactor);
         }
 
         /// <summary>

@@ -54,9 +54,9 @@ namespace FlareTic.Core.Model.Timeliner.Commands
 
                 foreach (Keyframe f in kfs.KeyFrames)
                 {
-                    // Times are added to the current values, so running Execute twice shifts
-                    // twice; Undo restores absolute times and is unaffected.
-                    f.Time += dt;
+                    // Shifts from the stored original times, so running Execute again lands on the
+                    // same target.
+                    f.Time = originalTimes[f] + dt;
                 }
                 i++;
             }
