@@ -15,6 +15,7 @@ using FlareTic.Graph.Interface;
 using FlareTic.Graph.Model;
 using FlareTic.Graph.Model.Automaton;
 using FlareTic.Nodes.RootPatch;
+using SharpDX;
 using Xunit;
 
 namespace FlareTic.Tests
@@ -208,6 +209,12 @@ namespace FlareTic.Tests
             Assert.Equal(new[] { 10.0f, 20.0f }, new[] { vector.PositionX, vector.PositionY });
             stack.Redo();
             Assert.Equal(new[] { 100.0f, 60.0f }, new[] { vector.PositionX, vector.PositionY });
+
+            // A node left of the origin snaps to its nearest cell; zooming far out keeps a zoom.
+            Assert.Equal(new Vector2(-40, 20), patch.Snap.SnapPoint(new Vector2(-33, 27)));
+            for (int i = 0; i < 25; i++)
+                patch.ZoomPan.Zoom(-120);
+            Assert.True(patch.ZoomPan.ZoomValue > 0);
         }
 
         [Fact]

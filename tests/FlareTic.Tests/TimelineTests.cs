@@ -195,11 +195,6 @@ namespace FlareTic.Tests
             check(new AddRulerCommand(tl.Timeline, 3), rulers, "3");
             check(new AddRulerCommand(tl.Timeline, 2), rulers, "2 3");
             check(new MoveRulerCommand(tl.Timeline, tl.Timeline.Rulers[1]) { NewTime = 1 }, rulers, "1 2");
-
-            Assert.Equal(new Vector2(-40, 20), app.RootPatch.Snap.SnapPoint(new Vector2(-33, 27)));
-            for (int i = 0; i < 25; i++)
-                app.RootPatch.ZoomPan.Zoom(-120);
-            Assert.True(app.RootPatch.ZoomPan.ZoomValue > 0);
         }
 
         /// <summary>
