@@ -1,6 +1,6 @@
 // Stand-in for the TDx.TDxInput COM interop of the 3D mouse driver (not available): a 3D mouse
 // with no device. The sensor reads zeros. The delegate _ISimpleDeviceEvents_DeviceChangeEventHandler
-// is in 003_FlareTic.
+// is in FlareTic.
 
 namespace TDx.TDxInput
 {
