@@ -36,8 +36,7 @@ namespace EvveTo.Particles
 			checked
 			{
 				Random random = new Random(seed);
-				int num = data.Length - 1;
-				for (int i = 0; i <= num; i++)
+				for (int i = 0; i < data.Length; i++)
 				{
 					data[i] = random.Next(minidx, maxidx);
 				}

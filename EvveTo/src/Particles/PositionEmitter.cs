@@ -83,15 +83,14 @@ namespace EvveTo.Particles
 				// A fixed seed gives the same sequence every call, so FixedSeed emits identical
 				// particles each frame.
 				Random random = new Random(seed);
-				int num = data.Length - 1;
-				for (int i = 0; i <= num; i++)
+				for (int i = 0; i < data.Length; i++)
 				{
-					float num2 = (Convert.ToSingle(random.NextDouble())) - 0.5f;
-					data[i].X = (initial.X + (num2 * width.X));
-					float num3 = (Convert.ToSingle(random.NextDouble())) - 0.5f;
-					data[i].Y = (initial.Y + (num3 * width.Y));
-					float num4 = (Convert.ToSingle(random.NextDouble())) - 0.5f;
-					data[i].Z = (initial.Z + (num4 * width.Z));
+					float randomX = (Convert.ToSingle(random.NextDouble())) - 0.5f;
+					data[i].X = (initial.X + (randomX * width.X));
+					float randomY = (Convert.ToSingle(random.NextDouble())) - 0.5f;
+					data[i].Y = (initial.Y + (randomY * width.Y));
+					float randomZ = (Convert.ToSingle(random.NextDouble())) - 0.5f;
+					data[i].Z = (initial.Z + (randomZ * width.Z));
 				}
 			}
 		}
@@ -102,12 +101,12 @@ namespace EvveTo.Particles
 			{
 				this.UpdateBuffers();
 				// Without FixedSeed a fresh seed is drawn per call so each batch differs.
-				int num = (this.Properties.FixedSeed ? this.Properties.PositionSeed : this.r.Next());
-				int num2 = (this.Properties.FixedSeed ? this.Properties.VelocitySeed : this.r.Next());
+				int positionSeed = (this.Properties.FixedSeed ? this.Properties.PositionSeed : this.r.Next());
+				int velocitySeed = (this.Properties.FixedSeed ? this.Properties.VelocitySeed : this.r.Next());
 				// UpdateBuffers must run first so both arrays match Count before they are filled
 				// and uploaded.
-				this.GenerateVector3(this.posarray, num, this.Properties.PositionDeviation, this.Properties.Position);
-				this.GenerateVector3(this.velarray, num2, this.Properties.VelocityDeviation, this.Properties.Velocity);
+				this.GenerateVector3(this.posarray, positionSeed, this.Properties.PositionDeviation, this.Properties.Position);
+				this.GenerateVector3(this.velarray, velocitySeed, this.Properties.VelocityDeviation, this.Properties.Velocity);
 				this.pos.WriteData<Vector3>(context, this.posarray);
 				this.vel.WriteData<Vector3>(context, this.velarray);
 				if (particles.Properties.EnableColor)

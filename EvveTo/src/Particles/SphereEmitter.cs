@@ -161,12 +161,12 @@ namespace EvveTo.Particles
 
             // With FixedSeed, every emission yields the same positions and velocities; otherwise
             // each call draws new seeds.
-            int seed1 = (Properties.FixedSeed) ? Properties.PositionSeed : r.Next();
-            int seed2 = (Properties.FixedSeed) ? Properties.VelocitySeed : r.Next();
+            int positionSeed = (Properties.FixedSeed) ? Properties.PositionSeed : r.Next();
+            int velocitySeed = (Properties.FixedSeed) ? Properties.VelocitySeed : r.Next();
 
 
-            GenerateInSphere(posarray, seed1, Properties.Radius, Properties.Position);
-            GenerateVector3(velarray, seed2, Properties.VelocityDeviation, Properties.Velocity);
+            GenerateInSphere(posarray, positionSeed, Properties.Radius, Properties.Position);
+            GenerateVector3(velarray, velocitySeed, Properties.VelocityDeviation, Properties.Velocity);
 
             pos.WriteData<Vector3>(context, posarray);
             vel.WriteData<Vector3>(context, velarray);
