@@ -34,7 +34,7 @@ namespace EvveTo.Particles
 		/// <summary>
 		/// Next excludes maxidx, so the default range never yields int.MaxValue.
 		/// </summary>
-		public static void GenerateInt(int[] data, int seed, int minidx = 0, int maxidx = 2147483647)
+		public static void GenerateInt(int[] data, int seed, int minidx = 0, int maxidx = int.MaxValue)
 		{
 			checked
 			{
@@ -65,9 +65,9 @@ namespace EvveTo.Particles
 			{
 				// A fixed table of 10000 values from seed 2, identical on every start; per-frame
 				// variation comes only from RANDOMOFFSET.
-				int[] array = new int[10000];
-				DefferedEmitter.GenerateInt(array, 2, 0, 2147483647);
-				this.randombuffer = DX11StructuredBuffer.CreateImmutable<int>(base.device, array);
+				int[] randomValues = new int[10000];
+				DefferedEmitter.GenerateInt(randomValues, 2, 0, int.MaxValue);
+				this.randombuffer = DX11StructuredBuffer.CreateImmutable<int>(base.device, randomValues);
 				this.indirectbuffer = new InstancedIndirectBuffer(base.device);
 				this.counterbuffer = DX11RawBuffer.CreateWriteable(base.device, 16, new RawBufferBindings
 				{

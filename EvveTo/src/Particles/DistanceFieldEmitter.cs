@@ -31,7 +31,7 @@ namespace EvveTo.Particles
 			}
 		}
 
-		public static void GenerateInt(int[] data, int seed, int minidx = 0, int maxidx = 2147483647)
+		public static void GenerateInt(int[] data, int seed, int minidx = 0, int maxidx = int.MaxValue)
 		{
 			checked
 			{
@@ -61,9 +61,9 @@ namespace EvveTo.Particles
 			checked
 			{
 				// Larger fixed table of 300000 values from seed 2, for fields with many voxels.
-				int[] array = new int[300000];
-				DistanceFieldEmitter.GenerateInt(array, 2, 0, 2147483647);
-				this.randombuffer = DX11StructuredBuffer.CreateImmutable<int>(base.device, array);
+				int[] randomValues = new int[300000];
+				DistanceFieldEmitter.GenerateInt(randomValues, 2, 0, int.MaxValue);
+				this.randombuffer = DX11StructuredBuffer.CreateImmutable<int>(base.device, randomValues);
 				this.indirectbuffer = new InstancedIndirectBuffer(base.device);
 				this.counterbuffer = DX11RawBuffer.CreateWriteable(base.device, 16, new RawBufferBindings
 				{

@@ -31,7 +31,7 @@ namespace EvveTo.Particles
 			}
 		}
 
-		public static void GenerateInt(int[] data, int seed, int minidx = 0, int maxidx = 2147483647)
+		public static void GenerateInt(int[] data, int seed, int minidx = 0, int maxidx = int.MaxValue)
 		{
 			checked
 			{
@@ -62,9 +62,9 @@ namespace EvveTo.Particles
 			{
 				// Fixed 10000-entry table seeded with 2; RANDOMOFFSET shifts where the shader
 				// starts reading it.
-				int[] array = new int[10000];
-				TextureEmitter.GenerateInt(array, 2, 0, 2147483647);
-				this.randombuffer = DX11StructuredBuffer.CreateImmutable<int>(base.device, array);
+				int[] randomValues = new int[10000];
+				TextureEmitter.GenerateInt(randomValues, 2, 0, int.MaxValue);
+				this.randombuffer = DX11StructuredBuffer.CreateImmutable<int>(base.device, randomValues);
 				this.indirectbuffer = new InstancedIndirectBuffer(base.device);
 				this.counterbuffer = DX11RawBuffer.CreateWriteable(base.device, 16, new RawBufferBindings
 				{
