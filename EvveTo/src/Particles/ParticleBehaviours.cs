@@ -159,7 +159,7 @@ namespace EvveTo.Particles
 
             ShaderInstance.SetBySemantic("RWCOLORBUFFER",particles.ColorBuffer.UnorderedView);
             ShaderInstance.SetBySemantic("PARTICLECOUNT",particles.EmittedCount);
-            ShaderInstance.SetBySemantic("AGEBUFFER", ((IDxShaderResource)particles.AgeBuffer).ShaderView);
+            ShaderInstance.SetBySemantic("AGEBUFFER", particles.AgeBuffer.ShaderView);
             ShaderInstance.SetBySemantic("COLORTEXTURE", Properties.Curve.ShaderView);
             ShaderInstance.SetBySemantic("AGESPEED", Properties.Speed);
             // Rounds up to whole groups of 64 threads, for example 100 particles gives 2 groups.
@@ -238,7 +238,7 @@ namespace EvveTo.Particles
 
             ShaderInstance.SetBySemantic("RWSIZEBUFFER", particles.SizeBuffer.UnorderedView);
             ShaderInstance.SetBySemantic("PARTICLECOUNT", particles.EmittedCount);
-            ShaderInstance.SetBySemantic("AGEBUFFER", ((IDxShaderResource)particles.AgeBuffer).ShaderView);
+            ShaderInstance.SetBySemantic("AGEBUFFER", particles.AgeBuffer.ShaderView);
             ShaderInstance.SetBySemantic("AGESPEED", Properties.AgeSpeed);
             ShaderInstance.SetBySemantic("AGESTRENGTH", Properties.AgeStrength);
             int threadGroupCount = (particles.EmittedCount + 63) / 64;
@@ -316,7 +316,7 @@ namespace EvveTo.Particles
 
             ShaderInstance.SetBySemantic("RWSIZEBUFFER", particles.SizeBuffer.UnorderedView);
             ShaderInstance.SetBySemantic("PARTICLECOUNT", particles.EmittedCount);
-            ShaderInstance.SetBySemantic("AGEBUFFER", ((IDxShaderResource)particles.AgeBuffer).ShaderView);
+            ShaderInstance.SetBySemantic("AGEBUFFER", particles.AgeBuffer.ShaderView);
             ShaderInstance.SetBySemantic("COLORTEXTURE", Properties.Curve.ShaderView);
             ShaderInstance.SetBySemantic("AGESPEED", Properties.Speed);
             int threadGroupCount = (particles.EmittedCount + 63) / 64;
@@ -414,7 +414,7 @@ namespace EvveTo.Particles
                 ShaderInstance.SetBySemantic("RWFORCEBUFFER", particles.ForceBuffer.UnorderedView);
             }
 
-            ShaderInstance.SetBySemantic("AGEBUFFER", ((IDxShaderResource)particles.AgeBuffer).ShaderView);
+            ShaderInstance.SetBySemantic("AGEBUFFER", particles.AgeBuffer.ShaderView);
             ShaderInstance.SetBySemantic("COLORTEXTURE", Properties.Curve.ShaderView);
             ShaderInstance.SetBySemantic("AGESPEED", Properties.Speed);
             ShaderInstance.SetBySemantic("PARTICLECOUNT", particles.EmittedCount);
@@ -576,7 +576,7 @@ namespace EvveTo.Particles
                 ShaderInstance.SetBySemantic("RWVELOCITYBUFFER", particles.VelocityBuffer.UnorderedView);
             }
 
-            ShaderInstance.SetBySemantic("AGEBUFFER", ((IDxShaderResource)particles.AgeBuffer).ShaderView);
+            ShaderInstance.SetBySemantic("AGEBUFFER", particles.AgeBuffer.ShaderView);
             ShaderInstance.SetBySemantic("COLORTEXTURE", Properties.Curve.ShaderView);
             ShaderInstance.SetBySemantic("AGESPEED", Properties.Speed);
             ShaderInstance.SetBySemantic("PARTICLECOUNT", particles.EmittedCount);
@@ -667,7 +667,7 @@ namespace EvveTo.Particles
             if (Properties.Curve == null)
                 return;
 
-            ShaderInstance.SetBySemantic("INITIALPOSITIONBUFFER", ((IDxShaderResource)particles.InitialPositionBuffer).ShaderView);
+            ShaderInstance.SetBySemantic("INITIALPOSITIONBUFFER", particles.InitialPositionBuffer.ShaderView);
             ShaderInstance.SetBySemantic("RWPOSITIONBUFFER", particles.PositionBuffer.UnorderedView);
             ShaderInstance.SetBySemantic("PARTICLECOUNT", particles.EmittedCount);
             ShaderInstance.SetBySemantic("TIME", Properties.Time);
@@ -771,8 +771,8 @@ namespace EvveTo.Particles
             int count = particles.EmittedCount / 2;
 
             ShaderInstance.SetBySemantic("RWFORCEBUFFER", particles.ForceBuffer.UnorderedView);
-            ShaderInstance.SetBySemantic("POSITIONBUFFER", ((IDxShaderResource)particles.PositionBuffer).ShaderView);
-            ShaderInstance.SetBySemantic("VELOCITYBUFFER", ((IDxShaderResource)particles.VelocityBuffer).ShaderView);
+            ShaderInstance.SetBySemantic("POSITIONBUFFER", particles.PositionBuffer.ShaderView);
+            ShaderInstance.SetBySemantic("VELOCITYBUFFER", particles.VelocityBuffer.ShaderView);
             ShaderInstance.SetBySemantic("PARTICLECOUNT", count);
             ShaderInstance.SetBySemantic("VELOCITYMUL", Properties.VelocityMul);
             ShaderInstance.SetBySemantic("RESTLENGTH", Properties.RestLength);
@@ -881,9 +881,9 @@ namespace EvveTo.Particles
         {
            
             ShaderInstance.SetBySemantic("RWFORCEBUFFER", particles.ForceBuffer.UnorderedView);
-            ShaderInstance.SetBySemantic("POSITIONBUFFER", ((IDxShaderResource)particles.PositionBuffer).ShaderView);
-            ShaderInstance.SetBySemantic("VELOCITYBUFFER", ((IDxShaderResource)particles.VelocityBuffer).ShaderView);
-            ShaderInstance.SetBySemantic("INITIALPOSITIONBUFFER", ((IDxShaderResource)particles.InitialPositionBuffer).ShaderView);
+            ShaderInstance.SetBySemantic("POSITIONBUFFER", particles.PositionBuffer.ShaderView);
+            ShaderInstance.SetBySemantic("VELOCITYBUFFER", particles.VelocityBuffer.ShaderView);
+            ShaderInstance.SetBySemantic("INITIALPOSITIONBUFFER", particles.InitialPositionBuffer.ShaderView);
             ShaderInstance.SetBySemantic("PARTICLECOUNT", particles.EmittedCount);
             ShaderInstance.SetBySemantic("VELOCITYMUL", Properties.VelocityMul);
             ShaderInstance.SetBySemantic("RESTLENGTH", Properties.RestLength);
