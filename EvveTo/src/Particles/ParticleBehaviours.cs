@@ -258,7 +258,7 @@ namespace EvveTo.Particles
         public class AgeSizeCurveProperties : ParticleBehaviourProperties
         {
             private float speed;
-            private DX11Texture1D colorCurve;
+            private DX11Texture1D curve;
 
             public float Speed
             {
@@ -269,8 +269,8 @@ namespace EvveTo.Particles
             [Ignore]
             public DX11Texture1D Curve
             {
-                get { return colorCurve; }
-                set { colorCurve = value; }
+                get { return curve; }
+                set { curve = value; }
             }
 
             public AgeSizeCurveProperties()
@@ -337,7 +337,7 @@ namespace EvveTo.Particles
         {
             private Vector3 gravity;
             private float speed;
-            private DX11Texture1D colorCurve;
+            private DX11Texture1D curve;
 
             public Vector3 Gravity
             {
@@ -354,8 +354,8 @@ namespace EvveTo.Particles
             [Ignore]
             public DX11Texture1D Curve
             {
-                get { return colorCurve; }
-                set { colorCurve = value; }
+                get { return curve; }
+                set { curve = value; }
             }
 
             public AgeGravityProperties()
@@ -439,7 +439,7 @@ namespace EvveTo.Particles
         {
             private Vector3 strength;
             private float speed;
-            private DX11Texture1D colorCurve;
+            private DX11Texture1D curve;
 
 
             public Vector3 Strength
@@ -457,8 +457,8 @@ namespace EvveTo.Particles
             [Ignore]
             public DX11Texture1D Curve
             {
-                get { return colorCurve; }
-                set { colorCurve = value; }
+                get { return curve; }
+                set { curve = value; }
             }
 
             public BrownianProperties()
@@ -605,7 +605,7 @@ namespace EvveTo.Particles
     {
         public class MorphOriginCurveProperties : ParticleBehaviourProperties
         {
-            private DX11Texture1D colorCurve;
+            private DX11Texture1D curve;
             private float time;
             private float maxDistance;
 
@@ -624,8 +624,8 @@ namespace EvveTo.Particles
             [Ignore]
             public DX11Texture1D Curve
             {
-                get { return colorCurve; }
-                set { colorCurve = value; }
+                get { return curve; }
+                set { curve = value; }
             }
 
             public MorphOriginCurveProperties()
