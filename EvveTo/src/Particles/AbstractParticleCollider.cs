@@ -56,10 +56,9 @@ namespace EvveTo.Particles
 
         public void Apply(RenderContext context, ParticleSystem particles, DX11StructuredBuffer collisionbuffer)
         {
-            T p = this.Properties;
             // Disabled colliders skip dispatch entirely, leaving particles and the collision
             // buffer untouched.
-            if (!p.Enabled)
+            if (!this.Properties.Enabled)
             {
                 return;
             }

@@ -67,8 +67,7 @@ namespace EvveTo.Particles
         /// </summary>
         public int Emit(RenderContext context, ParticleSystem particles)
         {
-            T props = Properties;
-            if (props.Enabled == false)
+            if (Properties.Enabled == false)
                 return 0;
 
             return DoEmit(context, particles); 
