@@ -91,8 +91,8 @@ namespace EvveTo.Particles
         protected override void OnInitialize()
         {
             // 65536 vectors from seed 50, so the table itself is the same on every run.
-            var seed = GenerateVector3(65536, 50, 1.0f);
-            this.randombuffer = DX11StructuredBuffer.CreateImmutable<Vector3>(this.device, seed);
+            var randomVectors = GenerateVector3(65536, 50, 1.0f);
+            this.randombuffer = DX11StructuredBuffer.CreateImmutable<Vector3>(this.device, randomVectors);
         }
         /// <summary>
         /// The random buffer is owned by this behaviour and released here.

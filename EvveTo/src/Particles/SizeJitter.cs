@@ -64,13 +64,13 @@ namespace EvveTo.Particles
         protected override void OnInitialize()
         {
             var r = new System.Random(0);
-            var seed = new float[1024];
+            var randomValues = new float[1024];
             for (var i = 0; i < 1024; i++)
             {
-                seed[i] = (float)r.NextDouble();
+                randomValues[i] = (float)r.NextDouble();
             }
             // Immutable, so the table is fixed once created and is never rewritten.
-            randomBuffer = DX11StructuredBuffer.CreateImmutable<float>(this.device, seed);
+            randomBuffer = DX11StructuredBuffer.CreateImmutable<float>(this.device, randomValues);
         }
 
         public override void Apply(RenderContext context, ParticleSystem particles)
