@@ -94,8 +94,8 @@ namespace EvveTo.Particles
 					this.ShaderInstance.SelectTechnique("Threshold");
 					// Sized to one 28-byte element per pixel, enough for every pixel to pass the
 					// threshold.
-					DX11StructuredBuffer element = base.device.ResourcePool.LockStructuredBuffer(28, colorTexture.Width * colorTexture.Height, eDxBufferMode.Counter).Element;
-					this.ShaderInstance.SetBySemantic("RWEMITBUFFER", element.UnorderedView, 0);
+					DX11StructuredBuffer emitBuffer = base.device.ResourcePool.LockStructuredBuffer(28, colorTexture.Width * colorTexture.Height, eDxBufferMode.Counter).Element;
+					this.ShaderInstance.SetBySemantic("RWEMITBUFFER", emitBuffer.UnorderedView, 0);
 					this.ShaderInstance.SetBySemantic("COLORTEXTURE", colorTexture.ShaderView);
 					this.ShaderInstance.SetBySemantic("DEPTHTEXTURE", depthTexture.ShaderView);
 					this.ShaderInstance.SetBySemantic("MINIMUMLUMA", properties.MinLuma);
@@ -108,7 +108,7 @@ namespace EvveTo.Particles
 					context.CleanUpCS();
 					// Copies the append count into the raw buffer so the emit pass can read how
 					// many candidates exist.
-					context.Context.CopyStructureCount(this.counterbuffer.Buffer, 0, element.UnorderedView);
+					context.Context.CopyStructureCount(this.counterbuffer.Buffer, 0, emitBuffer.UnorderedView);
 					if (particles.Properties.EnableColor)
 					{
 						this.ShaderInstance.SelectTechnique("EmitColor");
@@ -126,7 +126,7 @@ namespace EvveTo.Particles
 					// Random start into the shared table; values reach 499999, far beyond its
 					// 10000 entries.
 					this.ShaderInstance.SetBySemantic("RANDOMOFFSET", this.r.Next(500000));
-					this.ShaderInstance.SetBySemantic("EMITBUFFER", element.ShaderView);
+					this.ShaderInstance.SetBySemantic("EMITBUFFER", emitBuffer.ShaderView);
 					this.ShaderInstance.SetBySemantic("EMITBUFFERCOUNT", this.counterbuffer.ShaderView);
 					this.ShaderInstance.SetBySemantic("RWINITIALPOSITIONBUFFER", particles.InitialPositionBuffer.UnorderedView);
 					this.ShaderInstance.SetBySemantic("RWPOSITIONBUFFER", particles.PositionBuffer.UnorderedView);
@@ -136,7 +136,7 @@ namespace EvveTo.Particles
 					context.Context.Dispatch((properties.Count + 63) / 64, 1, 1);
 					context.CleanUpCS();
 					// The pooled buffer is returned only after both dispatches have been recorded.
-					base.device.ResourcePool.Unlock(element);
+					base.device.ResourcePool.Unlock(emitBuffer);
 					result = properties.Count;
 				}
 				return result;

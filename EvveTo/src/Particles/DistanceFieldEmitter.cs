@@ -88,8 +88,8 @@ namespace EvveTo.Particles
 					IDxTexture3D texture = properties.Texture;
 					this.ShaderInstance.SelectTechnique("Threshold");
 					// 12-byte elements, one per voxel, so a 64x64x64 field reserves 262144 slots.
-					DX11StructuredBuffer element = base.device.ResourcePool.LockStructuredBuffer(12, texture.Width * texture.Height * texture.Depth, eDxBufferMode.Counter).Element;
-					this.ShaderInstance.SetBySemantic("RWEMITBUFFER", element.UnorderedView, 0);
+					DX11StructuredBuffer emitBuffer = base.device.ResourcePool.LockStructuredBuffer(12, texture.Width * texture.Height * texture.Depth, eDxBufferMode.Counter).Element;
+					this.ShaderInstance.SetBySemantic("RWEMITBUFFER", emitBuffer.UnorderedView, 0);
 					this.ShaderInstance.SetBySemantic("TEXTURE", texture.ShaderView);
 					this.ShaderInstance.SetBySemantic("DISTANCETHRESHOLD", properties.Threshold);
 					this.ShaderInstance.SetBySemantic("INVERSETEXTURESIZE", new Vector3(1f / (float) texture.Width, 1f / (float) texture.Height, 1f / (float) texture.Depth));
@@ -98,7 +98,7 @@ namespace EvveTo.Particles
 					context.Context.Dispatch((texture.Width + 15) / 16, (texture.Height + 15) / 16, (texture.Depth + 3) / 4);
 					context.CleanUpCS();
 					// Stores the number of appended voxels for the emit pass.
-					context.Context.CopyStructureCount(this.counterbuffer.Buffer, 0, element.UnorderedView);
+					context.Context.CopyStructureCount(this.counterbuffer.Buffer, 0, emitBuffer.UnorderedView);
 					if (particles.Properties.EnableColor)
 					{
 						this.ShaderInstance.SelectTechnique("EmitColor");
@@ -116,7 +116,7 @@ namespace EvveTo.Particles
 					this.ShaderInstance.SetBySemantic("RANDOMCOUNT", this.randombuffer.ElementCount);
 					// Offsets up to 499999 can exceed the 300000-entry table.
 					this.ShaderInstance.SetBySemantic("RANDOMOFFSET", this.r.Next(500000));
-					this.ShaderInstance.SetBySemantic("EMITBUFFER", element.ShaderView);
+					this.ShaderInstance.SetBySemantic("EMITBUFFER", emitBuffer.ShaderView);
 					this.ShaderInstance.SetBySemantic("EMITBUFFERCOUNT", this.counterbuffer.ShaderView);
 					this.ShaderInstance.SetBySemantic("RWINITIALPOSITIONBUFFER", particles.InitialPositionBuffer.UnorderedView);
 					this.ShaderInstance.SetBySemantic("RWPOSITIONBUFFER", particles.PositionBuffer.UnorderedView);
@@ -128,7 +128,7 @@ namespace EvveTo.Particles
 					// Rounded up to whole 64-thread groups: 100 gives two groups of 64.
 					context.Context.Dispatch((properties.Count + 63) / 64, 1, 1);
 					context.CleanUpCS();
-					base.device.ResourcePool.Unlock(element);
+					base.device.ResourcePool.Unlock(emitBuffer);
 					result = properties.Count;
 				}
 				return result;

@@ -88,8 +88,8 @@ namespace EvveTo.Particles
 				{
 					this.ShaderInstance.SelectTechnique("Threshold");
 					// One 28-byte slot per texel so every texel could be appended.
-					DX11StructuredBuffer element = base.device.ResourcePool.LockStructuredBuffer(28, properties.Texture.Width * properties.Texture.Height, eDxBufferMode.Counter).Element;
-					this.ShaderInstance.SetBySemantic("RWEMITBUFFER", element.UnorderedView, 0);
+					DX11StructuredBuffer emitBuffer = base.device.ResourcePool.LockStructuredBuffer(28, properties.Texture.Width * properties.Texture.Height, eDxBufferMode.Counter).Element;
+					this.ShaderInstance.SetBySemantic("RWEMITBUFFER", emitBuffer.UnorderedView, 0);
 					this.ShaderInstance.SetBySemantic("TEXTURE", properties.Texture.ShaderView);
 					this.ShaderInstance.SetBySemantic("THRESHOLD", properties.Threshold);
 					// Holds reciprocals of the size, not the size itself; a 256-wide texture gives
@@ -102,7 +102,7 @@ namespace EvveTo.Particles
 					context.Context.Dispatch((properties.Texture.Width + 3) / 4, (properties.Texture.Height + 3) / 4, 1);
 					context.CleanUpCS();
 					// The append count goes to the raw buffer for the emit pass to read.
-					context.Context.CopyStructureCount(this.counterbuffer.Buffer, 0, element.UnorderedView);
+					context.Context.CopyStructureCount(this.counterbuffer.Buffer, 0, emitBuffer.UnorderedView);
 					if (particles.Properties.EnableColor)
 					{
 						this.ShaderInstance.SelectTechnique("EmitColor");
@@ -118,7 +118,7 @@ namespace EvveTo.Particles
 					this.ShaderInstance.SetBySemantic("RANDOMBUFFER", this.randombuffer.ShaderView);
 					this.ShaderInstance.SetBySemantic("RANDOMCOUNT", this.randombuffer.ElementCount);
 					this.ShaderInstance.SetBySemantic("RANDOMOFFSET", this.r.Next(500000));
-					this.ShaderInstance.SetBySemantic("EMITBUFFER", element.ShaderView);
+					this.ShaderInstance.SetBySemantic("EMITBUFFER", emitBuffer.ShaderView);
 					this.ShaderInstance.SetBySemantic("EMITBUFFERCOUNT", this.counterbuffer.ShaderView);
 					this.ShaderInstance.SetBySemantic("RWINITIALPOSITIONBUFFER", particles.InitialPositionBuffer.UnorderedView);
 					this.ShaderInstance.SetBySemantic("RWPOSITIONBUFFER", particles.PositionBuffer.UnorderedView);
@@ -128,7 +128,7 @@ namespace EvveTo.Particles
 					// Count only reaches the shader as EMITTERCOUNT.
 					context.Context.Dispatch((properties.Texture.Width + 3) / 4, (properties.Texture.Height + 3) / 4, 1);
 					context.CleanUpCS();
-					base.device.ResourcePool.Unlock(element);
+					base.device.ResourcePool.Unlock(emitBuffer);
 					// Returns Count even though dispatch size is not tied to it.
 					result = properties.Count;
 				}
