@@ -117,17 +117,17 @@ namespace EvveTo.Particles
 
             for (int i = 0; i < data.Length; i++)
             {
-                float rnd1 = Convert.ToSingle(r.NextDouble() * radius);
+                float distance = Convert.ToSingle(r.NextDouble() * radius);
                 // Components in [-0.5, 0.5) give the direction; a draw of all zeros cannot be
                 // normalized into a direction.
-                float rnd2 = Convert.ToSingle(r.NextDouble()) - 0.5f;
-                float rnd3 = Convert.ToSingle(r.NextDouble()) - 0.5f;
-                float rnd4 = Convert.ToSingle(r.NextDouble()) - 0.5f;
+                float dirX = Convert.ToSingle(r.NextDouble()) - 0.5f;
+                float dirY = Convert.ToSingle(r.NextDouble()) - 0.5f;
+                float dirZ = Convert.ToSingle(r.NextDouble()) - 0.5f;
 
-                Vector3 v = new Vector3(rnd2, rnd3, rnd4);
+                Vector3 v = new Vector3(dirX, dirY, dirZ);
                 v.Normalize();
 
-                v *= rnd1;
+                v *= distance;
 
                 v += initial;
 
@@ -145,12 +145,12 @@ namespace EvveTo.Particles
             Random r = new Random(seed);
             for (int i = 0; i < data.Length; i++)
             {
-                float rnd = Convert.ToSingle(r.NextDouble()) - 0.5f;
-                data[i].X = initial.X + rnd * width.X;
-                float rnd1 = Convert.ToSingle(r.NextDouble()) - 0.5f;
-                data[i].Y = initial.Y + rnd1 * width.Y;
-                float rnd2 = Convert.ToSingle(r.NextDouble()) - 0.5f;
-                data[i].Z = initial.Z + rnd2 * width.Z;
+                float randomX = Convert.ToSingle(r.NextDouble()) - 0.5f;
+                data[i].X = initial.X + randomX * width.X;
+                float randomY = Convert.ToSingle(r.NextDouble()) - 0.5f;
+                data[i].Y = initial.Y + randomY * width.Y;
+                float randomZ = Convert.ToSingle(r.NextDouble()) - 0.5f;
+                data[i].Z = initial.Z + randomZ * width.Z;
             }
         }
 
