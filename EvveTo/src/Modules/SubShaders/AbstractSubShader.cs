@@ -87,30 +87,30 @@ namespace EvveTo.Modules.SubShaders
                 // only if the field still holds what was read. If another thread swapped it in
                 // between, CompareExchange returns the newer value and the loop retries, so no
                 // handler is lost.
-                EventHandler handler2; EventHandler mWantRecompile = this.mWantRecompile;
+                EventHandler expected; EventHandler current = this.mWantRecompile;
                 do
                 {
-                    handler2 = mWantRecompile;
-                    EventHandler value2 = (EventHandler)Delegate.Combine(handler2, value);
-                    mWantRecompile = System.Threading.Interlocked.CompareExchange<EventHandler>(
-                    ref this.mWantRecompile, value2, handler2);
+                    expected = current;
+                    EventHandler updated = (EventHandler)Delegate.Combine(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange<EventHandler>(
+                    ref this.mWantRecompile, updated, expected);
                 }
-                while (mWantRecompile != handler2);
+                while (current != expected);
             }
 
             remove
             {
                 // Same compare-and-swap loop as add, using Delegate.Remove. Removing a handler
                 // that was never added leaves the list unchanged.
-                EventHandler handler2; EventHandler mWantRecompile = this.mWantRecompile;
+                EventHandler expected; EventHandler current = this.mWantRecompile;
                 do
                 {
-                    handler2 = mWantRecompile;
-                    EventHandler value2 = (EventHandler)Delegate.Remove(handler2, value);
-                    mWantRecompile = System.Threading.Interlocked.CompareExchange<EventHandler>(
-                    ref this.mWantRecompile, value2, handler2);
+                    expected = current;
+                    EventHandler updated = (EventHandler)Delegate.Remove(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange<EventHandler>(
+                    ref this.mWantRecompile, updated, expected);
                 }
-                while (mWantRecompile != handler2);
+                while (current != expected);
             }
         }
 
