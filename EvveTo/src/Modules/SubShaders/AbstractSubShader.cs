@@ -513,9 +513,9 @@ namespace EvveTo.Modules.SubShaders
                 // The reciprocal of the width is sent so the shader can normalise sample
                 // positions, e.g. width 256 gives 1/256 = 0.00390625. The division is done in
                 // float, so a width of 0 yields infinity instead of throwing.
-                float lWidth = p.Texture.Width;
-                lWidth = 1.0f / lWidth;
-                instance.SetBySemantic("INVFFTSIZE", lWidth);
+                float invSize = p.Texture.Width;
+                invSize = 1.0f / invSize;
+                instance.SetBySemantic("INVFFTSIZE", invSize);
                 // The raw width is passed alongside its inverse, keeping the integer and the
                 // reciprocal from the same texture.
                 instance.SetBySemantic("FFTSIZE", p.Texture.Width);

@@ -37,9 +37,9 @@ namespace EvveTo.Modules.SubShaders
             {
                 // Macros carry the enum's integer value, for example Axis X becomes "1" and
                 // Sampler Wrap becomes "0". Reordering the enums changes what the shader receives.
-                ShaderMacro m = new ShaderMacro("FFT_AXIS", ((int)this.Properties.Axis).ToString());
-                ShaderMacro q = new ShaderMacro("FFX_SAMPLER_MODE", ((int)this.Properties.Sampler).ToString());
-                return new[] { m, q };
+                ShaderMacro axis = new ShaderMacro("FFT_AXIS", ((int)this.Properties.Axis).ToString());
+                ShaderMacro sampler = new ShaderMacro("FFX_SAMPLER_MODE", ((int)this.Properties.Sampler).ToString());
+                return new[] { axis, sampler };
             }
         }
         public override eSubShaderObjectType SubShaderType
@@ -66,10 +66,10 @@ namespace EvveTo.Modules.SubShaders
             if (props.Texture != null)
             {
                 instance.SetBySemantic("FFTDISPLACEMENTTEXTURE", props.Texture.ShaderView);
-                float r = props.Texture.Width;
+                float invSize = props.Texture.Width;
                 // Reciprocal of the width, for example a width of 512 gives about 0.00195.
-                r = 1.0f / r;
-                instance.SetBySemantic("INVFFTSIZE", r);
+                invSize = 1.0f / invSize;
+                instance.SetBySemantic("INVFFTSIZE", invSize);
                 instance.SetBySemantic("FFTSIZE", props.Texture.Width);
             }
         }
@@ -111,9 +111,9 @@ namespace EvveTo.Modules.SubShaders
                 {
                     // The change is checked before assigning, so setting the same value again
                     // raises no event and causes no recompile.
-                    bool c = this.axis != value;
+                    bool changed = this.axis != value;
                     this.axis = value;
-                    if (c)
+                    if (changed)
                     {
                         if (this.ModeChanged != null)
                             this.ModeChanged(this, new EventArgs());
@@ -128,9 +128,9 @@ namespace EvveTo.Modules.SubShaders
                 }
                 set
                 {
-                    bool c = this.sampler != value;
+                    bool changed = this.sampler != value;
                     this.sampler = value;
-                    if (c)
+                    if (changed)
                     {
                         if (this.ModeChanged != null)
                             this.ModeChanged(this, new EventArgs());

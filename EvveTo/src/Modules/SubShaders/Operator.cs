@@ -65,9 +65,9 @@ namespace EvveTo.Modules.SubShaders
                 set
                 {
                     // Only a real change raises ModeChanged, which avoids needless recompiles.
-                    bool c = this.mode != value;
+                    bool changed = this.mode != value;
                     this.mode = value;
-                    if (c)
+                    if (changed)
                     {
                         if (this.ModeChanged != null)
                             this.ModeChanged(this, new EventArgs());

@@ -71,9 +71,9 @@ namespace EvveTo.Modules.SubShaders
                 {
                     // The compare runs before the assignment, so only a real change triggers a
                     // recompile.
-                    bool c = this.mode != value;
+                    bool changed = this.mode != value;
                     this.mode = value;
-                    if (c)
+                    if (changed)
                     {
                         if (this.ModeChanged != null)
                             this.ModeChanged(this, new EventArgs());
