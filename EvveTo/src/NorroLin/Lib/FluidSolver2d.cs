@@ -348,8 +348,8 @@ namespace NorroLin.Lib
             this.device = device;
                             
             //Get Shader Instance
-            var m_br = new ShaderElement("misc.fluids", "Fluid2d", new ShaderMacro[0]);
-            this.m_shader = shaderManager.GetShaderInstance(device, m_br);            
+            var element = new ShaderElement("misc.fluids", "Fluid2d", new ShaderMacro[0]);
+            this.m_shader = shaderManager.GetShaderInstance(device, element);            
             
             //Get a geometry which represents a fullscreen triangle
             //we will pass this to the pipeline .

@@ -53,9 +53,9 @@ namespace NorroLin.Lib.LinkedList
         {
             shader.SelectTechnique("BuildHash");
 
-            UnorderedAccessView[] viw = new UnorderedAccessView[2];
-            viw[0] = LinkBuffer.UnorderedView;
-            viw[1] = OffsetBuffer.UnorderedView;
+            UnorderedAccessView[] views = new UnorderedAccessView[2];
+            views[0] = LinkBuffer.UnorderedView;
+            views[1] = OffsetBuffer.UnorderedView;
 
             // Offsets must be reset to -1 before each build so every cell starts empty; stale
             // offsets from the previous frame would chain into old links.
