@@ -85,16 +85,16 @@ namespace EvveTo.Modules.Modifiers.StreamOut
             recompileneeded = true;
         }
 
-        public void AssignDirection(ISubShader op)
+        public void AssignDirection(ISubShader direction)
         {
             // Ignored entirely when the host shader has no direction slot.
-            if(subdirection==op || !AllowDirection)return;
+            if(subdirection==direction || !AllowDirection)return;
 
             if (subdirection != null)
             {
                 subdirection.WantRecompile -= this.WantRecompile;
             }
-            subdirection = op;
+            subdirection = direction;
 
             if (subdirection != null)
             {
