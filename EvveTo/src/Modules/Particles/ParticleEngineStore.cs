@@ -115,7 +115,7 @@ namespace EvveTo.Modules.Particles
         /// </summary>
         public IEnumerable<Tuple<ParticleAttribute, DX11StructuredBuffer>> Buffers
         {
-            get { return attributeBuffers.Select(tvp => new Tuple<ParticleAttribute, DX11StructuredBuffer>(tvp.Key, tvp.Value)); }
+            get { return attributeBuffers.Select(pair => new Tuple<ParticleAttribute, DX11StructuredBuffer>(pair.Key, pair.Value)); }
         }
 
         /// <summary>
@@ -228,9 +228,9 @@ namespace EvveTo.Modules.Particles
         internal ParticleRegionDataStore(DxDevice device, IEnumerable<Tuple<ParticleAttribute, DX11StructuredBuffer>> buffers, int StartOffset, int EndOffset)
         {
             attributeBuffers = new Dictionary<ParticleAttribute, DX11StructuredBufferRegion>();
-            foreach (var tv in buffers)
+            foreach (var pair in buffers)
             {
-                attributeBuffers.Add(tv.Item1, new DX11StructuredBufferRegion(device, tv.Item2, StartOffset, EndOffset));
+                attributeBuffers.Add(pair.Item1, new DX11StructuredBufferRegion(device, pair.Item2, StartOffset, EndOffset));
                 
             }
         }
