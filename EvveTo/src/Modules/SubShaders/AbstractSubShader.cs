@@ -87,30 +87,30 @@ namespace EvveTo.Modules.SubShaders
                 // only if the field still holds what was read. If another thread swapped it in
                 // between, CompareExchange returns the newer value and the loop retries, so no
                 // handler is lost.
-                EventHandler handler2; EventHandler mWantRecompile = this.mWantRecompile;
+                EventHandler expected; EventHandler current = this.mWantRecompile;
                 do
                 {
-                    handler2 = mWantRecompile;
-                    EventHandler value2 = (EventHandler)Delegate.Combine(handler2, value);
-                    mWantRecompile = System.Threading.Interlocked.CompareExchange<EventHandler>(
-                    ref this.mWantRecompile, value2, handler2);
+                    expected = current;
+                    EventHandler updated = (EventHandler)Delegate.Combine(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange<EventHandler>(
+                    ref this.mWantRecompile, updated, expected);
                 }
-                while (mWantRecompile != handler2);
+                while (current != expected);
             }
 
             remove
             {
                 // Same compare-and-swap loop as add, using Delegate.Remove. Removing a handler
                 // that was never added leaves the list unchanged.
-                EventHandler handler2; EventHandler mWantRecompile = this.mWantRecompile;
+                EventHandler expected; EventHandler current = this.mWantRecompile;
                 do
                 {
-                    handler2 = mWantRecompile;
-                    EventHandler value2 = (EventHandler)Delegate.Remove(handler2, value);
-                    mWantRecompile = System.Threading.Interlocked.CompareExchange<EventHandler>(
-                    ref this.mWantRecompile, value2, handler2);
+                    expected = current;
+                    EventHandler updated = (EventHandler)Delegate.Remove(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange<EventHandler>(
+                    ref this.mWantRecompile, updated, expected);
                 }
-                while (mWantRecompile != handler2);
+                while (current != expected);
             }
         }
 
@@ -513,9 +513,9 @@ namespace EvveTo.Modules.SubShaders
                 // The reciprocal of the width is sent so the shader can normalise sample
                 // positions, e.g. width 256 gives 1/256 = 0.00390625. The division is done in
                 // float, so a width of 0 yields infinity instead of throwing.
-                float lWidth = p.Texture.Width;
-                lWidth = 1.0f / lWidth;
-                instance.SetBySemantic("INVFFTSIZE", lWidth);
+                float invSize = p.Texture.Width;
+                invSize = 1.0f / invSize;
+                instance.SetBySemantic("INVFFTSIZE", invSize);
                 // The raw width is passed alongside its inverse, keeping the integer and the
                 // reciprocal from the same texture.
                 instance.SetBySemantic("FFTSIZE", p.Texture.Width);
