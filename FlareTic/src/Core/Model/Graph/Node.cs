@@ -121,7 +121,7 @@ namespace FlareTic.Core.Model.Graph
             add
             {
                 EventHandler handler;
-                EventHandler value2;
+                EventHandler updated;
                 // Delegates are immutable, so Combine builds a new invocation list.
                 // CompareExchange stores it only if no other thread has replaced the field since
                 // it was read; otherwise the loop retries with the fresh value. Every event
@@ -129,23 +129,23 @@ namespace FlareTic.Core.Model.Graph
                 do
                 {
                     handler = this.renamed;
-                    value2 = (EventHandler)System.Delegate.Combine(handler, value);
+                    updated = (EventHandler)System.Delegate.Combine(handler, value);
                 }
-                while ((EventHandler)System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.renamed, value2, handler) != handler);
+                while (System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.renamed, updated, handler) != handler);
             }
 
             remove
             {
                 EventHandler handler;
-                EventHandler value2;
+                EventHandler updated;
                 // Removing a handler that was never added leaves the list unchanged, and the swap
                 // still succeeds on the first pass.
                 do
                 {
                     handler = this.renamed;
-                    value2 = (EventHandler)System.Delegate.Remove(handler, value);
+                    updated = (EventHandler)System.Delegate.Remove(handler, value);
                 }
-                while ((EventHandler)System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.renamed, value2, handler) != handler);
+                while (System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.renamed, updated, handler) != handler);
             }
         }
 
@@ -154,25 +154,25 @@ namespace FlareTic.Core.Model.Graph
             add
             {
                 EventHandler handler;
-                EventHandler value2;
+                EventHandler updated;
                 do
                 {
                     handler = this.moved;
-                    value2 = (EventHandler)System.Delegate.Combine(handler, value);
+                    updated = (EventHandler)System.Delegate.Combine(handler, value);
                 }
-                while ((EventHandler)System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.moved, value2, handler) != handler);
+                while (System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.moved, updated, handler) != handler);
             }
 
             remove
             {
                 EventHandler handler;
-                EventHandler value2;
+                EventHandler updated;
                 do
                 {
                     handler = this.moved;
-                    value2 = (EventHandler)System.Delegate.Remove(handler, value);
+                    updated = (EventHandler)System.Delegate.Remove(handler, value);
                 }
-                while ((EventHandler)System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.moved, value2, handler) != handler);
+                while (System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.moved, updated, handler) != handler);
             }
         }
 
@@ -200,25 +200,25 @@ namespace FlareTic.Core.Model.Graph
             add
             {
                 PinEventHandler handler;
-                PinEventHandler value2;
+                PinEventHandler updated;
                 do
                 {
                     handler = this.pinadded;
-                    value2 = (PinEventHandler)System.Delegate.Combine(handler, value);
+                    updated = (PinEventHandler)System.Delegate.Combine(handler, value);
                 }
-                while ((PinEventHandler)System.Threading.Interlocked.CompareExchange<PinEventHandler>(ref this.pinadded, value2, handler) != handler);
+                while (System.Threading.Interlocked.CompareExchange<PinEventHandler>(ref this.pinadded, updated, handler) != handler);
             }
 
             remove
             {
                 PinEventHandler handler;
-                PinEventHandler value2;
+                PinEventHandler updated;
                 do
                 {
                     handler = this.pinadded;
-                    value2 = (PinEventHandler)System.Delegate.Remove(handler, value);
+                    updated = (PinEventHandler)System.Delegate.Remove(handler, value);
                 }
-                while ((PinEventHandler)System.Threading.Interlocked.CompareExchange<PinEventHandler>(ref this.pinadded, value2, handler) != handler);
+                while (System.Threading.Interlocked.CompareExchange<PinEventHandler>(ref this.pinadded, updated, handler) != handler);
             }
         }
 
@@ -227,25 +227,25 @@ namespace FlareTic.Core.Model.Graph
             add
             {
                 PinEventHandler handler;
-                PinEventHandler value2;
+                PinEventHandler updated;
                 do
                 {
                     handler = this.pinremoved;
-                    value2 = (PinEventHandler)System.Delegate.Combine(handler, value);
+                    updated = (PinEventHandler)System.Delegate.Combine(handler, value);
                 }
-                while ((PinEventHandler)System.Threading.Interlocked.CompareExchange<PinEventHandler>(ref this.pinremoved, value2, handler) != handler);
+                while (System.Threading.Interlocked.CompareExchange<PinEventHandler>(ref this.pinremoved, updated, handler) != handler);
             }
 
             remove
             {
                 PinEventHandler handler;
-                PinEventHandler value2;
+                PinEventHandler updated;
                 do
                 {
                     handler = this.pinremoved;
-                    value2 = (PinEventHandler)System.Delegate.Remove(handler, value);
+                    updated = (PinEventHandler)System.Delegate.Remove(handler, value);
                 }
-                while ((PinEventHandler)System.Threading.Interlocked.CompareExchange<PinEventHandler>(ref this.pinremoved, value2, handler) != handler);
+                while (System.Threading.Interlocked.CompareExchange<PinEventHandler>(ref this.pinremoved, updated, handler) != handler);
             }
         }
 
@@ -390,25 +390,25 @@ namespace FlareTic.Core.Model.Graph
             add
             {
                 NodeParameterDelegate handler;
-                NodeParameterDelegate value2;
+                NodeParameterDelegate updated;
                 do
                 {
                     handler = this.changed;
-                    value2 = (NodeParameterDelegate)System.Delegate.Combine(handler, value);
+                    updated = (NodeParameterDelegate)System.Delegate.Combine(handler, value);
                 }
-                while ((NodeParameterDelegate)System.Threading.Interlocked.CompareExchange<NodeParameterDelegate>(ref this.changed, value2, handler) != handler);
+                while (System.Threading.Interlocked.CompareExchange<NodeParameterDelegate>(ref this.changed, updated, handler) != handler);
             }
 
             remove
             {
                 NodeParameterDelegate handler;
-                NodeParameterDelegate value2;
+                NodeParameterDelegate updated;
                 do
                 {
                     handler = this.changed;
-                    value2 = (NodeParameterDelegate)System.Delegate.Remove(handler, value);
+                    updated = (NodeParameterDelegate)System.Delegate.Remove(handler, value);
                 }
-                while ((NodeParameterDelegate)System.Threading.Interlocked.CompareExchange<NodeParameterDelegate>(ref this.changed, value2, handler) != handler);
+                while (System.Threading.Interlocked.CompareExchange<NodeParameterDelegate>(ref this.changed, updated, handler) != handler);
             }
         }
 
@@ -417,25 +417,25 @@ namespace FlareTic.Core.Model.Graph
             add
             {
                 EventHandler handler;
-                EventHandler value2;
+                EventHandler updated;
                 do
                 {
                     handler = this.foldedchanged;
-                    value2 = (EventHandler)System.Delegate.Combine(handler, value);
+                    updated = (EventHandler)System.Delegate.Combine(handler, value);
                 }
-                while ((EventHandler)System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.foldedchanged, value2, handler) != handler);
+                while (System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.foldedchanged, updated, handler) != handler);
             }
 
             remove
             {
                 EventHandler handler;
-                EventHandler value2;
+                EventHandler updated;
                 do
                 {
                     handler = this.foldedchanged;
-                    value2 = (EventHandler)System.Delegate.Remove(handler, value);
+                    updated = (EventHandler)System.Delegate.Remove(handler, value);
                 }
-                while ((EventHandler)System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.foldedchanged, value2, handler) != handler);
+                while (System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.foldedchanged, updated, handler) != handler);
             }
         }
 
