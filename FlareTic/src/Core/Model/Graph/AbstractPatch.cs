@@ -339,13 +339,13 @@ namespace FlareTic.Core.Model.Graph
         /// </summary>
         public Node FindParentNode(IPinInstance instance)
         {
-            foreach (var item in this.nodes)
+            foreach (var node in this.nodes)
             {
-                foreach (Pin p in item.Pins)
+                foreach (Pin p in node.Pins)
                 {
                     if (p.RawInstance == instance)
                     {
-                        return item;
+                        return node;
                     }
                 }
             }
@@ -401,7 +401,7 @@ namespace FlareTic.Core.Model.Graph
                 }
                 
                 this.OnNodeRemoved(n);
-                if (n.NodeInstance != null) ((System.IDisposable)n.NodeInstance).Dispose();
+                if (n.NodeInstance != null) n.NodeInstance.Dispose();
             }
 
             nodes.Clear();
@@ -419,9 +419,9 @@ namespace FlareTic.Core.Model.Graph
 
             Link l;
 
-            foreach (var item in this.selection.SelectedLinks)
+            foreach (var selectedLink in this.selection.SelectedLinks)
             {
-                l = (Link)item;
+                l = (Link)selectedLink;
                 if (l.IsReadOnly)
                 {
                     continue;
@@ -430,9 +430,9 @@ namespace FlareTic.Core.Model.Graph
                 result.Add(l);
             }
 
-            foreach (Node item in this.selection.SelectedNodes)
+            foreach (Node node in this.selection.SelectedNodes)
             {
-                if (item.IsReadOnly)
+                if (node.IsReadOnly)
                 {
                     continue;
                 }
@@ -444,7 +444,7 @@ namespace FlareTic.Core.Model.Graph
                         continue;
                     }
 
-                    if (l.Sink.ParentNode == item || l.Source.ParentNode == item)
+                    if (l.Sink.ParentNode == node || l.Source.ParentNode == node)
                     {
                         if (!result.Contains(l))
                             result.Add(l);
@@ -498,9 +498,7 @@ namespace FlareTic.Core.Model.Graph
 
             if (n.NodeInstance != null)
             {
-                System.IDisposable disposable = n.NodeInstance;
-
-                disposable.Dispose();
+                n.NodeInstance.Dispose();
             }
 
             nodes.Remove(n);
