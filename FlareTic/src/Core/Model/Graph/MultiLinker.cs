@@ -15,9 +15,9 @@ namespace FlareTic.Core.Model.Graph
         List<Node> nodes = new List<Node>();
         List<Pin> pins = new List<Pin>();
 
-        public MultiLinker(Pin pin1)
+        public MultiLinker(Pin startPin)
         {
-            this.pin1 = pin1;
+            this.startPin = startPin;
         }
 
         public IEnumerable<Node> Nodes { get { return nodes; } }
@@ -25,19 +25,19 @@ namespace FlareTic.Core.Model.Graph
         /// <summary>
         /// The initial link point
         /// </summary>
-        public Pin pin1;
+        public Pin startPin;
         /// <summary>
         /// The node we hover on to create a link
         /// </summary>
         public void NodeHover(Node n)
         {
             //Do nothing if node alreay exists Or if the node is the start point of the link
-            if (nodes.Contains(n) || pin1.ParentNode == n) return;
+            if (nodes.Contains(n) || startPin.ParentNode == n) return;
 
             foreach (Pin p in n.Pins)
             {
                 // A node with no compatible pin is left out entirely.
-                if (Link.CanCreate(p, pin1)) // Check if the node has valid pins
+                if (Link.CanCreate(p, startPin)) // Check if the node has valid pins
                 {
                     pins.Add(p);
                     nodes.Add(n);

@@ -5,14 +5,14 @@ namespace FlareTic.Core.Model.Graph
 {
     public class PendingLink
     {
-        public Pin pin1;
+        public Pin startPin;
 
         public Link OldLink { get; private set; }
         public Pin CLosest {get;set;}
         public bool SmartMode { get; set; }               
 
-        public PendingLink(Pin pin1) {
-            this.pin1 = pin1;
+        public PendingLink(Pin startPin) {
+            this.startPin = startPin;
             this.OldLink = null;
             CheckForPins();
         }
@@ -32,7 +32,7 @@ namespace FlareTic.Core.Model.Graph
             link.EditMode = true;
             this.OldLink = link;
             // Dragging from the selected end keeps the fixed opposite pin as the anchor.
-            this.pin1 = link.OtherPin(selected);            
+            this.startPin = link.OtherPin(selected);            
             CheckForPins();
         }
 
@@ -40,20 +40,20 @@ namespace FlareTic.Core.Model.Graph
         {
             otherPins = new List<Pin>();
 
-            foreach (Node n in pin1.ParentNode.ParentPatch.Nodes)
+            foreach (Node n in startPin.ParentNode.ParentPatch.Nodes)
             {
                 // Pins on the source pin's own node are never offered as targets.
-                if (pin1.ParentNode == n) continue;               
+                if (startPin.ParentNode == n) continue;               
 
                 foreach (Pin p in n.Pins)
                 {
-                    // Never true here, because nodes equal to pin1's parent are already skipped
+                    // Never true here, because nodes equal to startPin's parent are already skipped
                     // above.
-                    if (p.ParentNode == pin1.ParentNode && pin1 != p) continue;
+                    if (p.ParentNode == startPin.ParentNode && startPin != p) continue;
 
-                    // pin1 itself is never added here, since the outer loop skips its parent node;
-                    // any candidate pin must accept pin1.
-                    if (p.AllowConnect(pin1) || pin1 == p)
+                    // startPin itself is never added here, since the outer loop skips its parent node;
+                    // any candidate pin must accept startPin.
+                    if (p.AllowConnect(startPin) || startPin == p)
                     {
                         otherPins.Add(p);
                     }
