@@ -4,5 +4,5 @@ using FlareTic.Core.Model.Graph;
 namespace FlareTic.Core.Model.Graph
 {
     public delegate void NodeEventDelegate(Node node);
-    public delegate void NodeListEventDelegate(IEnumerable<Node> node);
+    public delegate void NodeListEventDelegate(IEnumerable<Node> nodes);
 }
