@@ -149,9 +149,7 @@ namespace FlareTic.Core.Model.Timeliner
 
 				// All tracks of one patch share a group keyed by that patch.
 				var group = this.Timeline.AddGroup((AbstractPatch)node.ParentPatch, name);
-				var track = this.AddTrack(node, () => parameter.Name, group, parameter);
-
-				return track;
+				return this.AddTrack(node, () => parameter.Name, group, parameter);
 			}
 
 			return null;

@@ -25,7 +25,7 @@ namespace FlareTic.Core.Model.Timeliner
 		{
 			get
 			{
-				if (externalControl) return TimeSpan.FromSeconds((float)ManualTime);
+				if (externalControl) return TimeSpan.FromSeconds(ManualTime);
 
 				// Play time is the running stopwatch plus the last seek position; e.g. a seek to 5
 				// s then 2 s of play gives 7 s.
@@ -75,9 +75,9 @@ namespace FlareTic.Core.Model.Timeliner
 
 				// Reading this clears the seek flag, so a seek or Invalidate causes exactly one
 				// evaluation while paused.
-				bool a = this.hasseek || this.isplaying;
+				bool needEval = this.hasseek || this.isplaying;
 				this.hasseek = false;
-				return a;
+				return needEval;
 			}
 		}
 		#endregion

@@ -102,7 +102,7 @@ namespace FlareTic.Core.Model.Timeliner
         public Keyframe<TValue> AddKeyFrame(float time, TValue value)
         {
             var newkf = new Keyframe<TValue>(time, value);
-            this.AddKeyFrame((Keyframe)newkf);
+            this.AddKeyFrame(newkf);
             return newkf;
         }
 
