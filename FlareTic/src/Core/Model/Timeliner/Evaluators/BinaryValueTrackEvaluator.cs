@@ -47,8 +47,7 @@ namespace FlareTic.Core.Model.Timeliner.Evaluators
 
         public void Update(float time)
         {
-            TValue value = GetValue(time);
-            parameter.Value = value;
+            parameter.Value = GetValue(time);
         }
 
         public TValue GetValue(float time)
@@ -92,9 +91,9 @@ namespace FlareTic.Core.Model.Timeliner.Evaluators
             }
             else
             {
-                // Middle index: for indices 0 to 6, diff is 3, giving children 0 to 3 and 3 to 6.
-                int diff = (idxmax - idxmin) / 2;
-                diff += idxmin;
+                // Middle index: for indices 0 to 6, middle is 3, giving children 0 to 3 and 3 to 6.
+                int middle = (idxmax - idxmin) / 2;
+                middle += idxmin;
 
                 IntervalTreeElement<TValue> childleft = new IntervalTreeElement<TValue>();
                 IntervalTreeElement<TValue> childright = new IntervalTreeElement<TValue>();
@@ -102,12 +101,12 @@ namespace FlareTic.Core.Model.Timeliner.Evaluators
                 current.IsLeaf = false;
                 current.ChildLeft = childleft;
                 current.ChildRight = childright;
-                current.MiddleTime = track.KeyFrames[diff].Time;
+                current.MiddleTime = track.KeyFrames[middle].Time;
 
                 // Both children share the middle keyframe, so each interval keeps both its end
                 // keys.
-                ProcessTree(childleft, idxmin, diff);
-                ProcessTree(childright, diff, idxmax);
+                ProcessTree(childleft, idxmin, middle);
+                ProcessTree(childright, middle, idxmax);
             }
 
         }

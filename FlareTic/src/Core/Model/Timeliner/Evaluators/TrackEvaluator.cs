@@ -29,8 +29,7 @@ namespace FlareTic.Core.Model.Timeliner.Evaluators
 
         public void Update(float time)
         {
-            TValue value = GetValue(time);
-            parameter.Value = value;
+            parameter.Value = GetValue(time);
         }
 
         /// <summary>
