@@ -17,14 +17,14 @@ namespace FlareTic.Core.Model.Timeliner
     {
         private readonly RenderDevice device;
         private readonly RenderContext context;
-        private TimelineManager timeline;
+        private TimelineManager manager;
         private List<Type> allowedtypes = new List<Type>();
 
         public TrackToTextureExporter(RenderDevice device, RenderContext context, TimelineManager manager)
         {
             this.device = device;
             this.context = context;
-            this.timeline = manager;
+            this.manager = manager;
 
             // Only these value types can be exported; CanExport and the branches in ExportTrack
             // must list the same set.
@@ -127,7 +127,7 @@ namespace FlareTic.Core.Model.Timeliner
 
         private T[] GetData<T>(Track<T> track, float timestep = 1f/60f)
         {
-            var eval = this.timeline.GetEvaluator<T>(track);
+            var eval = this.manager.GetEvaluator<T>(track);
             var list = new List<T>();
             // Sampling runs from time zero up to, but not including, the last keyframe time. A
             // track with no keyframes makes Last() throw.
