@@ -78,13 +78,13 @@ namespace FlareTic.Core.Model.Timeliner
 		{
 			float center = this.Center;
 
-			float half = center - this.from;
-			half *= amount;
-			this.from = center - half;
+			float lowerHalf = center - this.from;
+			lowerHalf *= amount;
+			this.from = center - lowerHalf;
 
-			float half2 = this.to - center;
-			half2 *= amount;
-			this.to = center + half2;
+			float upperHalf = this.to - center;
+			upperHalf *= amount;
+			this.to = center + upperHalf;
 			
 			Clamp();
 		}
