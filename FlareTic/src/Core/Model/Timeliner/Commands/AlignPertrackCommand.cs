@@ -49,8 +49,7 @@ namespace FlareTic.Core.Model.Timeliner.Commands
             int i =0;
             foreach(var kfs in selection.KeyframePerTrack)
             {
-                float oldmintime = trackMinTime[i];
-                float dt = newTime - oldmintime;
+                float dt = newTime - trackMinTime[i];
 
                 foreach (Keyframe f in kfs.KeyFrames)
                 {

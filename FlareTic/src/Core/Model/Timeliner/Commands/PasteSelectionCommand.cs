@@ -57,7 +57,7 @@ namespace FlareTic.Core.Model.Timeliner.Commands
                 // Offsets are kept relative to the earliest selected keyframe: with minimum 2, a
                 // key at 3 pasted at 10 lands at 11.
                 float mintime = kfs.MinimumTime;
-                List<KeyframeTrackSelection> newkfsa = new List<KeyframeTrackSelection>();
+                List<KeyframeTrackSelection> newTrackSelections = new List<KeyframeTrackSelection>();
                 foreach (var kfts in kfs.KeyframePerTrack)
                 {
                     List<Keyframe> newkfs = new List<Keyframe>();
@@ -81,11 +81,10 @@ namespace FlareTic.Core.Model.Timeliner.Commands
 
                         newkfs.Add(newkf);
                     }
-                    var newselection = new KeyframeTrackSelection(kfts.Track, newkfs);
-                    newkfsa.Add(newselection);
+                    newTrackSelections.Add(new KeyframeTrackSelection(kfts.Track, newkfs));
                 }
 
-                addedSelection = new KeyFrameSelection(newkfsa);
+                addedSelection = new KeyFrameSelection(newTrackSelections);
             }
 
         }
