@@ -260,16 +260,16 @@ namespace FlareTic.Core.Model.Graph
                 // be a Node for the cast to succeed.
                 RectangleF res = RectangleF.Empty;
                 bool first = true;
-                foreach (var r in selectednodes)
+                foreach (var node in selectednodes)
                 {
                     if (first)
                     {
-                        res = ((Node)r).GetNodeRect();
+                        res = ((Node)node).GetNodeRect();
                         first = false;
                     }
                     else
                     {
-                        res = RectangleF.Union(res, ((Node)r).GetNodeRect());
+                        res = RectangleF.Union(res, ((Node)node).GetNodeRect());
                     }
                 }
                 return res;
