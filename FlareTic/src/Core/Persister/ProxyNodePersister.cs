@@ -78,25 +78,25 @@ namespace FlareTic.Core.Persister {
         /// State so that LoadNode takes the matching branch.
         /// </summary>
         public static JsonProxyNode LoadFrom(Project project,Node node,bool asstate) {
-            var juan=new JsonProxyNode();
-            juan.Id=node.Id.ToString();
+            var jnode=new JsonProxyNode();
+            jnode.Id=node.Id.ToString();
             if(asstate) {
-                juan.ParentNodeId=node.StateParent.Id.ToString();
+                jnode.ParentNodeId=node.StateParent.Id.ToString();
             }
             else {
-                juan.ParentNodeId=node.ProxyParent.Id.ToString();
+                jnode.ParentNodeId=node.ProxyParent.Id.ToString();
             }
-            juan.State=asstate;
-            juan.Name=node.Name;
-            juan.Title=node.NodeContainer.Title.Value;
+            jnode.State=asstate;
+            jnode.Name=node.Name;
+            jnode.Title=node.NodeContainer.Title.Value;
             // A position outside the int range throws OverflowException instead of wrapping
             // silently.
-            juan.X=checked((int) node.PositionX);
-            juan.Y=checked((int) node.PositionY);
-            juan.Folded=node.Folded;
+            jnode.X=checked((int) node.PositionX);
+            jnode.Y=checked((int) node.PositionY);
+            jnode.Folded=node.Folded;
             // Each parameter keeps its name, its Persist value and whether the project exposes it.
-            juan.Params=node.NodeContainer.Parameters.Select(np => new JsonParameter() {Name=((IParameter) np).Name,Exposed=project.IsExposed(np),Value=np.Persist}).ToArray();
-            return juan;
+            jnode.Params=node.NodeContainer.Parameters.Select(np => new JsonParameter() {Name=np.Name,Exposed=project.IsExposed(np),Value=np.Persist}).ToArray();
+            return jnode;
         }
         /// <summary>
         /// Returns null for state nodes, so callers must expect null.
@@ -114,24 +114,24 @@ namespace FlareTic.Core.Persister {
                 return null;
             }
             else {
-                var tmp=new Node(Name,X,Y,new Guid(Id));
-                var p=(AutomatonPatch)(object) parentpatch;
+                var node=new Node(Name,X,Y,new Guid(Id));
+                var p=(AutomatonPatch)parentpatch;
                 // The parent is looked up by its string id across the whole root patch, not only
                 // within parentpatch.
                 var preparent=project.RootPatch.FindNode(ParentNodeId);
                 var parent=project.GetProxy(preparent);
-                p.CreateProxyNode(tmp,preparent,parent);
+                p.CreateProxyNode(node,preparent,parent);
                 // Params must not be null; foreach over a null array throws.
                 foreach(JsonParameter param in Params) {
                     if(param.Exposed) {
-                        project.ExposeParameter(tmp,tmp.NodeContainer.GetParameter(param.Name),true);
+                        project.ExposeParameter(node,node.NodeContainer.GetParameter(param.Name),true);
                     }
-                    if(tmp.NodeContainer!=null) {
-                        tmp.NodeContainer.SetParameter(param.Name,param.Value);
+                    if(node.NodeContainer!=null) {
+                        node.NodeContainer.SetParameter(param.Name,param.Value);
                     }
                 }
-                tmp.Folded=Folded;
-                return tmp;
+                node.Folded=Folded;
+                return node;
             }
         }
     }
