@@ -25,38 +25,35 @@ namespace FlareTic.Core.Engine.Persister
 
         public static string Persist(Timeline t)
         {
-            var obj = new JsonTimeline();
-            obj.MaxTime = t.MaxTime;
+            var jsonTimeline = new JsonTimeline();
+            jsonTimeline.MaxTime = t.MaxTime;
 
             var tracks = new List<ITrack>();
-            obj.Groups = t.Groups.Select(tg =>
+            jsonTimeline.Groups = t.Groups.Select(tg =>
                 new JsonGroup() {Id = tg.Patch.Id, IsCollapsed = tg.IsCollapsed}).ToArray();
-            obj.Rulers = t.Rulers.Select(r => r.Time).ToArray();
+            jsonTimeline.Rulers = t.Rulers.Select(r => r.Time).ToArray();
 
             foreach (var group in t.Groups)
                 foreach (var track in group.Tracks)
                     tracks.Add(track);
 
-            obj.Tracks = new JsonTrackBase[tracks.Count];
+            jsonTimeline.Tracks = new JsonTrackBase[tracks.Count];
             var i = 0;
             foreach (var track in tracks)
             {
                 // Each track is wrapped in JsonTrack<T> closed over its own data type, so keys of
                 // any value type serialize through one generic shape.
                 var trackType = typeof (JsonTrack<>).MakeGenericType(track.DataType);
-                var jsonTrack = (JsonTrackBase) Activator.CreateInstance(trackType, track);
-                obj.Tracks[i] = jsonTrack;
+                jsonTimeline.Tracks[i] = (JsonTrackBase) Activator.CreateInstance(trackType, track);
                 i++;
             }
 
             // TypeNameHandling.All writes $type markers and wraps arrays as objects with a $values
             // member, which Load has to unwrap.
-            var data = JsonConvert.SerializeObject(obj, Formatting.Indented, new JsonSerializerSettings()
+            return JsonConvert.SerializeObject(jsonTimeline, Formatting.Indented, new JsonSerializerSettings()
             {
                 TypeNameHandling = TypeNameHandling.All
             });
-
-            return data;
         }
 
         public static void Load(string data, TimelineManager tm, Project project)
@@ -128,8 +125,7 @@ namespace FlareTic.Core.Engine.Persister
                 {
                     foreach (var r in jsonTimeline.Rulers)
                     {
-                        var time = (float)r;
-                        tm.Timeline.AddRuler(time);
+                        tm.Timeline.AddRuler(r);
                     }
                 }
             }
