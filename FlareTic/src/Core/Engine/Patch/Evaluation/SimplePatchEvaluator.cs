@@ -46,14 +46,12 @@ namespace FlareTic.Core.Engine.Patch.Evaluation
 		{
 			foreach (var c in containers)
 			{
-                var node = c;
-				resetFunction(node);
+				resetFunction(c);
 			}
 
 			foreach (var node in toeval)
 			{
-                var n = node;
-                ProcessNode(n);
+                ProcessNode(node);
             }
 
             
@@ -91,8 +89,7 @@ namespace FlareTic.Core.Engine.Patch.Evaluation
 
                     foreach (var p in node.Node.Pins)
                     { 
-                        var pin = p;
-                        var fpin = ((Core.Model.Graph.Pin)pin);
+                        var fpin = (Core.Model.Graph.Pin)p;
                         if (fpin.Direction == ePinDirection.Input
                             && fpin.PinType == ePinType.Data
                             && fpin.IsConnected
@@ -116,8 +113,7 @@ namespace FlareTic.Core.Engine.Patch.Evaluation
                     //delayed evaluate
                     foreach (var p in node.Node.Pins)
                     {
-                        var pin = p;
-                        var fpin = ((Core.Model.Graph.Pin)pin);
+                        var fpin = (Core.Model.Graph.Pin)p;
                         if (fpin.Direction == ePinDirection.Input
                             && fpin.PinType == ePinType.Data
                             && fpin.IsConnected
@@ -139,8 +135,7 @@ namespace FlareTic.Core.Engine.Patch.Evaluation
                 {
                     foreach (var p in node.Node.Pins)
                     {
-                        var pin = p;
-                        var fpin = ((Core.Model.Graph.Pin)pin);
+                        var fpin = (Core.Model.Graph.Pin)p;
                         if (fpin.Direction == ePinDirection.Input && fpin.IsConnected && fpin.PinType == ePinType.Data)
                         {
                             var connectedpin = fpin.ConnectedPins.First();
