@@ -274,13 +274,12 @@ namespace FlareTic.Core.Persister
             // Nodes
             foreach (JsonNode jnode in Nodes)
             {
-                var xnode = jnode;
                 // With reindex, the id stored in the JSON is the new one, and revmap maps it back
                 // to the old one.
-                Guid uid = (reindex ? revmap[new Guid(xnode.Id)] : new Guid(xnode.Id));
-                Node node = xnode.LoadNode(patch, p, context,fs,uid);
+                Guid uid = (reindex ? revmap[new Guid(jnode.Id)] : new Guid(jnode.Id));
+                Node node = jnode.LoadNode(patch, p, context,fs,uid);
                 if (node != null)
-                    node.NodeContainer.SetTitle(xnode.Title);
+                    node.NodeContainer.SetTitle(jnode.Title);
             }
 
             if (ProxyNodes != null)
@@ -301,17 +300,16 @@ namespace FlareTic.Core.Persister
 
             foreach (JsonNode jnode in Patches)
             {
-                var xnode = jnode;
-                Guid uid = (reindex ? revmap[new Guid(xnode.Id)] : new Guid(xnode.Id));
-                Node node = xnode.LoadNode(patch, p, context,fs,uid);
+                Guid uid = (reindex ? revmap[new Guid(jnode.Id)] : new Guid(jnode.Id));
+                Node node = jnode.LoadNode(patch, p, context,fs,uid);
 
-                Guid newPatchUid = node.Id;
+                Guid savedPatchUid = node.Id;
                 // The .flp file is named by the pre-reindex id, so the new id has to be mapped
                 // back before it is looked up.
                 if (reindex)
-                    newPatchUid = revmap[newPatchUid];
+                    savedPatchUid = revmap[savedPatchUid];
 
-                string patchFile = newPatchUid.ToString()+".flp";
+                string patchFile = savedPatchUid.ToString()+".flp";
 
                 string patchText = fs.LoadText(patchFile);
                 
@@ -328,7 +326,7 @@ namespace FlareTic.Core.Persister
                 // loadlinks is false here because this patch's jsonPatches loop calls LoadLinks on
                 // each sub-patch after its own links are loaded.
                 root.LoadPatch(fs, p,(AbstractPatch)ip, context, false, reindex, subPatchMap);
-                node.NodeContainer.SetTitle(xnode.Title);
+                node.NodeContainer.SetTitle(jnode.Title);
 
                 jsonPatches.Add(root);
                 loadedPatches.Add(ip);
@@ -339,7 +337,6 @@ namespace FlareTic.Core.Persister
             // the patch built from it.
             for(int jsi = 0;jsi < jsonPatches.Count; ++jsi)
                 jsonPatches[jsi].LoadLinks(p, loadedPatches[jsi]);
-            int index = 0;
             foreach(var ip in loadedPatches)
             {
                 var ap = (AbstractPatch)ip;
@@ -364,7 +361,6 @@ namespace FlareTic.Core.Persister
                         root.LoadLinks(p, ap.LocalAutomaton.Patch);
                     }
                 }
-                index++;
             }
         }
 
@@ -384,13 +380,11 @@ namespace FlareTic.Core.Persister
 
             foreach (JsonNode jnode in Patches)
             {
-                var xnode = jnode;
-                Guid uid = (revmap != null ? revmap[new Guid(xnode.Id)] : new Guid(xnode.Id));
-                Node node = xnode.LoadNode(patch, p, context, fs, uid);
+                Guid uid = (revmap != null ? revmap[new Guid(jnode.Id)] : new Guid(jnode.Id));
+                Node node = jnode.LoadNode(patch, p, context, fs, uid);
 
-                Guid oldPatchId = uid;
                 // uid is the pre-mapping id, so it names the stored .flp file directly.
-                string patchFile = oldPatchId.ToString() + ".flp";
+                string patchFile = uid.ToString() + ".flp";
 
                 string patchText = fs.LoadText(patchFile);
 
@@ -401,7 +395,7 @@ namespace FlareTic.Core.Persister
                 ip.SetUid(node.Id);
 
                 root.LoadPatch(fs, p, (AbstractPatch)ip, context, false,  true, subPatchMap);
-                node.NodeContainer.SetTitle(xnode.Title);
+                node.NodeContainer.SetTitle(jnode.Title);
 
                 jsonPatches.Add(root);
                 loadedPatches.Add(ip);
@@ -411,7 +405,6 @@ namespace FlareTic.Core.Persister
                 LoadLinks(p, patch);
             for (int jsi = 0; jsi < jsonPatches.Count; ++jsi)
                 jsonPatches[jsi].LoadLinks(p, loadedPatches[jsi]);
-            int index = 0;
             foreach (var ip in loadedPatches)
             {
                 var ap = (AbstractPatch)ip;
@@ -431,7 +424,6 @@ namespace FlareTic.Core.Persister
                         root.LoadLinks(p, ap.LocalAutomaton.Patch);
                     }
                 }
-                index++;
             }
         }
     }
