@@ -81,8 +81,7 @@ namespace FlareTic.Core.DX11.Library
             var item = items.Where(i => i.SystemName == systemname).FirstOrDefault();
 	        if (item != null) {
                 
-                var type = item.NodeType;
-                var instance = this.provider.GetInstance<T>(type,container);
+                var instance = this.provider.GetInstance<T>(item.NodeType,container);
                 // The provider's instance must implement IAutomatonDelegateNode or this cast
                 // throws.
                 var d = (IAutomatonDelegateNode)(object)instance;
@@ -165,7 +164,7 @@ namespace FlareTic.Core.DX11.Library
             var createsink = typeof(IAutomatonNodeContainer).GetMethods().Single(mi => mi.Name == "CreateSink" && mi.GetParameters().Length == 1);
             var createsource = method.ReturnType == typeof(void) ? null : typeof(IAutomatonNodeContainer).GetMethod("CreateSource").MakeGenericMethod(method.ReturnType);
 
-            Func<IAutomatonNodeContainer, Action> init = (c) =>
+            return (c) =>
             {
                 var sinks = parameters.Select(p => createsink.MakeGenericMethod(p.ParameterType).Invoke(c, new object[] { p.Name })).ToArray();
                 var source = createsource != null ? createsource.Invoke(c, new object[] { "Output" }) : null;
@@ -176,7 +175,6 @@ namespace FlareTic.Core.DX11.Library
                     if (source != null) source.GetType().GetProperty("Value").SetValue(source, result);
                 };
             };
-            return init;
         }
 
         #region Test functions
@@ -191,15 +189,13 @@ namespace FlareTic.Core.DX11.Library
 
             // Pins are created once per container; the returned action reads the sink and writes
             // the "Output" source on each evaluation.
-            Func<IAutomatonNodeContainer, Action> init = (c) =>
+            return (c) =>
             {
                 var p = c.CreateSink<T1>(expr.Parameters[0].Name, def);
                 var pr = c.CreateSource<TReturn>("Output");
 
-                var func = call;
-                return () => pr.Value = func(p.Value);
+                return () => pr.Value = call(p.Value);
             };
-            return init;
         }
 
 
@@ -213,16 +209,14 @@ namespace FlareTic.Core.DX11.Library
             var def2 = (T2)(((expr.Body as MethodCallExpression).Arguments[1] as ConstantExpression).Value);
             var call = (Func<T1, T2,TReturn>)Delegate.CreateDelegate(typeof(Func<T1,T2, TReturn>), (expr.Body as MethodCallExpression).Method);
 
-            Func<IAutomatonNodeContainer, Action> init = (c) =>
+            return (c) =>
             {
                 var p1 = c.CreateSink<T1>(expr.Parameters[0].Name, def1);
                 var p2 = c.CreateSink<T2>(expr.Parameters[1].Name, def2);
                 var pr = c.CreateSource<TReturn>("Output");
 
-                var func = call;
-                return () => pr.Value = func(p1.Value, p2.Value);
+                return () => pr.Value = call(p1.Value, p2.Value);
             };
-            return init;
         }
 
         /// <summary>
@@ -243,7 +237,7 @@ namespace FlareTic.Core.DX11.Library
             var lambda = Expression.Lambda<Func<T1, T2, TReturn>>(exp, param1, param2);
             var ctorcall = lambda.Compile();
             
-            Func<IAutomatonNodeContainer, Action> init = (c) =>
+            return (c) =>
             {
                 var p1 = c.CreateSink<T1>(expr.Parameters[0].Name, def1);
                 var p2 = c.CreateSink<T2>(expr.Parameters[1].Name, def2);
@@ -251,7 +245,6 @@ namespace FlareTic.Core.DX11.Library
 
                 return () => pr.Value = ctorcall(p1.Value, p2.Value);
             };
-            return init;
         }
         #endregion
     }
