@@ -126,9 +126,7 @@ namespace FlareTic.Core
                             var trackid = message.Address.Replace("/", "");
                             if (message.TypeTag == ",f")
                             {
-                                var val = (float)message.Values[0];
-
-                                curvemessages[trackid] = val;
+                                curvemessages[trackid] = (float)message.Values[0];
                             }
                             else if (message.TypeTag == ",")
                             {

@@ -129,7 +129,7 @@ namespace FlareTic.Core.Persister
         /// </summary>
         public JsonNode Clone()
         {
-            var n = new JsonNode()
+            return new JsonNode()
             {
                 BackGroundColor = BackGroundColor,
                 Category = Category,
@@ -143,7 +143,6 @@ namespace FlareTic.Core.Persister
                 X = X,
                 Y = Y
             };
-            return n;
     
         }
 

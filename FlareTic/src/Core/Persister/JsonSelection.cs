@@ -62,7 +62,7 @@ namespace FlareTic.Core.Persister
                 newguidmap.Add(oldguid, newguid);
             }
 
-            var ret = new JsonSelection
+            return new JsonSelection
             {
                 Nodes = selection.Nodes.Select(n => {
                     var node = n.Clone();
@@ -77,13 +77,12 @@ namespace FlareTic.Core.Persister
                     return link;
                 }).ToArray()
             };
-            return ret;
 		}
 
 
 		public static JsonSelection LoadFromString(string json)
 		{
-			return (JsonSelection)JsonConvert.DeserializeObject<JsonSelection>(json);
+			return JsonConvert.DeserializeObject<JsonSelection>(json);
 		}
 
         public static void ApplyToPatch(JsonSelection selection, AbstractPatch patch, IFlareContext context, FlareTic.Graph.Model.Project p)

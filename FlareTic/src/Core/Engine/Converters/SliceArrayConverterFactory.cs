@@ -21,8 +21,7 @@ namespace FlareTic.Core.Engine.Converters
 			// The converter is built by reflection because the element type is known only at run
 			// time.
 			var converterType = typeof(SliceArrayConverter<>).MakeGenericType(to);
-			var converter = Activator.CreateInstance(converterType) as ITypeConverter;
-			return converter;
+			return Activator.CreateInstance(converterType) as ITypeConverter;
 		}
 	}
 }

@@ -39,8 +39,7 @@ namespace FlareTic.Core.Engine.Parameters
 		{
             // An unregistered type throws KeyNotFoundException; a builder result that is not
             // GenericParameter<TType> yields null.
-            var param = builders[typeof(TType)](name, sConv) as GenericParameter<TType>;
-            return param;
+            return builders[typeof(TType)](name, sConv) as GenericParameter<TType>;
 		}
 	}
 }

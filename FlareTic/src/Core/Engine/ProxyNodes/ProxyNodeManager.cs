@@ -47,8 +47,7 @@ namespace FlareTic.Core.Engine.ProxyNodes
         {
             Type t = instance.GetType();
             Type proxyt = proxytypes[t];
-            object proxyobj = Activator.CreateInstance(proxyt);
-            INodeInstance proxyinstance = (INodeInstance)proxyobj;
+            INodeInstance proxyinstance = (INodeInstance)Activator.CreateInstance(proxyt);
 
             Type assingergenerictype, assignert;
             INodeAssigner assigner;
