@@ -50,7 +50,7 @@ namespace FlareTic.Core.NodeListers
 
         private void Register(IEnumerable<INodeMetadata> nodelist)
         {
-            List<INodeMetadata> named = null;
+            List<INodeMetadata> patchnodes = null;
 
             foreach (var node in nodelist)
             {
@@ -61,18 +61,18 @@ namespace FlareTic.Core.NodeListers
                 //add per patch key
                 if (!this.nodesperpatch.ContainsKey(node.PatchType))
                 {
-                    named = new List<INodeMetadata>();
-                    this.nodesperpatch.Add(node.PatchType, named);
+                    patchnodes = new List<INodeMetadata>();
+                    this.nodesperpatch.Add(node.PatchType, patchnodes);
                 }
                 else
                 {
-                    named = this.nodesperpatch[node.PatchType];
+                    patchnodes = this.nodesperpatch[node.PatchType];
                 }
 
                 //add to list if not there
-                if (!named.Contains(node))
+                if (!patchnodes.Contains(node))
                 {
-                    named.Add(node);
+                    patchnodes.Add(node);
                 }
             }
         }

@@ -28,9 +28,9 @@ namespace FlareTic.Core.Engine.Converters
             logger.Log( eNotificationSeverity.VERBOSE, String.Format("Creating Converter from {0} to {1}",from.Name, to.Name));
 		    // Throws if no factory accepts the pair, so callers should check CanConvert first; the
 		    // first matching factory wins, so registration order decides.
-		    var tc = converters.Where(f => f.CanConvert(from, to)).First();
+		    var factory = converters.Where(f => f.CanConvert(from, to)).First();
 
-		    var typeconverter = tc.CreateConverter(from, to);
+		    var typeconverter = factory.CreateConverter(from, to);
             // A converter flagged with a warning is still returned; the warning is only logged.
             if (typeconverter.Warning)
             {

@@ -49,13 +49,13 @@ namespace FlareTic.Core.Engine.ProxyNodes
             Type proxyt = proxytypes[t];
             INodeInstance proxyinstance = (INodeInstance)Activator.CreateInstance(proxyt);
 
-            Type assingergenerictype, assignert;
+            Type assignergenerictype, assignert;
             INodeAssigner assigner;
 
-            assingergenerictype = typeof(ProxyNodeAssigner<>);
+            assignergenerictype = typeof(ProxyNodeAssigner<>);
             // The assigner is closed over the exact instance type so it can copy between the proxy
             // and the real instance.
-            assignert = assingergenerictype.MakeGenericType(t);
+            assignert = assignergenerictype.MakeGenericType(t);
             assigner = (INodeAssigner)Activator.CreateInstance(assignert);
 
             assigner.AssignProxy(proxyinstance, instance);
