@@ -63,7 +63,7 @@ namespace FlareTic.Core.Nodes.Automaton
            // the pin's type matches the parameter.
            var method = typeof(FlareTic.Graph.Interface.IAutomatonNodeContainer).GetMethod(nameof(IAutomatonNodeContainer.CreateSource)).MakeGenericMethod(pi.ParameterType.IsByRef ? pi.ParameterType.GetElementType() : pi.ParameterType);
            var compiled = (Func<string, object>)Delegate.CreateDelegate(typeof(Func<string, object>), this.container, method);
-           var source = compiled(pi.Name);
+           compiled(pi.Name);
         }
 
         private void BuildInput(ParameterInfo pi)
@@ -72,7 +72,7 @@ namespace FlareTic.Core.Nodes.Automaton
             // the pin's type matches the parameter.
             var method = typeof(FlareTic.Graph.Interface.IAutomatonNodeContainer).GetMethod(nameof(IAutomatonNodeContainer.CreateSink), new Type[] { typeof(string) }).MakeGenericMethod(pi.ParameterType.IsByRef ? pi.ParameterType.GetElementType() : pi.ParameterType);
             var compiled = (Func<string, object>)Delegate.CreateDelegate(typeof(Func<string, object>), this.container, method);
-            var sink = compiled(pi.Name);
+            compiled(pi.Name);
         }
 
 

@@ -9,10 +9,9 @@ namespace FlareTic.Core.Engine.Converters.Timing
 		public object Convert(object from)
 		{
 			// Unboxing requires a boxed float; a boxed double or int throws InvalidCastException.
-			var sec = (float)from;
 			// The value is widened to double for FromSeconds, which throws on NaN or on values
 			// outside the TimeSpan range.
-			return TimeSpan.FromSeconds(sec);
+			return TimeSpan.FromSeconds((float)from);
 		}
 
 		public bool Warning
