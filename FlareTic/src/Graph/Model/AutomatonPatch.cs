@@ -75,28 +75,28 @@ namespace FlareTic.Graph.Model
             // the delegate between the read and the swap, so no concurrent subscription is lost.
             add
             {
-                NodeDelegate nodeDelegate;
+                NodeDelegate expected;
                 NodeDelegate current = this.nodeControlSurfaceAdd;
                 do
                 {
-                    nodeDelegate = current;
-                    NodeDelegate nodeDelegate1 = (NodeDelegate)Delegate.Combine(nodeDelegate, value);
-                    current = Interlocked.CompareExchange<NodeDelegate>(ref this.nodeControlSurfaceAdd, nodeDelegate1, nodeDelegate);
+                    expected = current;
+                    NodeDelegate updated = (NodeDelegate)Delegate.Combine(expected, value);
+                    current = Interlocked.CompareExchange<NodeDelegate>(ref this.nodeControlSurfaceAdd, updated, expected);
                 }
-                while ((object)current != (object)nodeDelegate);
+                while ((object)current != (object)expected);
             }
             // Same retry loop as add, so a concurrent add or remove is never overwritten.
             remove
             {
-                NodeDelegate nodeDelegate;
+                NodeDelegate expected;
                 NodeDelegate current = this.nodeControlSurfaceAdd;
                 do
                 {
-                    nodeDelegate = current;
-                    NodeDelegate nodeDelegate1 = (NodeDelegate)Delegate.Remove(nodeDelegate, value);
-                    current = Interlocked.CompareExchange<NodeDelegate>(ref this.nodeControlSurfaceAdd, nodeDelegate1, nodeDelegate);
+                    expected = current;
+                    NodeDelegate updated = (NodeDelegate)Delegate.Remove(expected, value);
+                    current = Interlocked.CompareExchange<NodeDelegate>(ref this.nodeControlSurfaceAdd, updated, expected);
                 }
-                while ((object)current != (object)nodeDelegate);
+                while ((object)current != (object)expected);
             }
         }
 
@@ -232,12 +232,11 @@ namespace FlareTic.Graph.Model
                 OutletNodeData outletNodeData = null;
 
                 // With several matches the last proxy found wins.
-                foreach (OutletNodeData outletNodeData1 in this.proxies)
+                foreach (OutletNodeData proxy in this.proxies)
                 {
-                    OutletNodeData outletNodeData2 = outletNodeData1;
-                    if (outletNodeData2.Instance.NodeId == n.Id)
+                    if (proxy.Instance.NodeId == n.Id)
                     {
-                        outletNodeData = outletNodeData2;
+                        outletNodeData = proxy;
                     }
                 }
 
@@ -297,12 +296,11 @@ namespace FlareTic.Graph.Model
             {
                 OutletData outletDatum = null;
 
-                foreach (OutletData outletDatum1 in this.outletnodes)
+                foreach (OutletData outlet in this.outletnodes)
                 {
-                    OutletData outletDatum2 = outletDatum1;
-                    if (outletDatum2.Instance.NodeId == n.Id && outletDatum2.Instance.ParamName == p.Name)
+                    if (outlet.Instance.NodeId == n.Id && outlet.Instance.ParamName == p.Name)
                     {
-                        outletDatum = outletDatum2;
+                        outletDatum = outlet;
                     }
                 }
 
@@ -356,11 +354,9 @@ namespace FlareTic.Graph.Model
             // around that call so the context is flagged during it.
             if (!this.IsLocal)
             {
-                Project unsupervisedProject = this.project;
-
-                unsupervisedProject.Context.PrePass = true;
-                unsupervisedProject.RootPatch.PreProcess();
-                unsupervisedProject.Context.PrePass = false;
+                this.project.Context.PrePass = true;
+                this.project.RootPatch.PreProcess();
+                this.project.Context.PrePass = false;
             }
 
             // The watched node must belong to this patch, since its container is cast to
@@ -427,7 +423,7 @@ namespace FlareTic.Graph.Model
             node.Initialize(nodeContainer, nodeContainer.Instance, this, metadata);
 
             // Outlets, proxies and metadata marked MustEvaluate are registered to run every pass.
-            bool flag = false;
+            bool mustEvaluate = false;
 
             if (nodeContainer.Instance is AutomatonOutletNodeInstance)
             {
@@ -438,7 +434,7 @@ namespace FlareTic.Graph.Model
                 outletDatum.Instance.Loaded += new EventHandler(Instance_Loaded);
                 outletDatum.Container = nodeContainer;
                 this.outletnodes.Add(outletDatum);
-                flag = true;
+                mustEvaluate = true;
             }
 
             if (nodeContainer.Instance is AutomatonProxyNodeInstance)
@@ -449,18 +445,18 @@ namespace FlareTic.Graph.Model
                 outletNodeDatum.Container = nodeContainer;
                 outletNodeDatum.Instance.Loaded += new EventHandler(this.NodeInstance_Loaded);
                 this.proxies.Add(outletNodeDatum);
-                flag = true;
+                mustEvaluate = true;
             }
 
             if (metadata is AutomatonNodeMetadata)
             {
                 if (((AutomatonNodeMetadata)metadata).MustEvaluate)
                 {
-                    flag = true;
+                    mustEvaluate = true;
                 }
             }
 
-            this.evaluator.RegisterNode(nodeContainer, flag);
+            this.evaluator.RegisterNode(nodeContainer, mustEvaluate);
         }
 
         /// <summary>
@@ -482,17 +478,17 @@ namespace FlareTic.Graph.Model
 
         private void NodeInstance_Loaded(object sender, EventArgs e)
         {
-            AutomatonProxyNodeInstance tempNodeInstance1 = (AutomatonProxyNodeInstance)sender;
+            AutomatonProxyNodeInstance proxy = (AutomatonProxyNodeInstance)sender;
             OutletNodeDef toberemoved = null;
             foreach (OutletNodeDef outletNodeDef in this.pendingnodedef)
             {
-                if (outletNodeDef.Node.Id != tempNodeInstance1.NodeId)
+                if (outletNodeDef.Node.Id != proxy.NodeId)
                 {
                     continue;
                 }
                 // If several pending entries match, all are applied but only the last is removed.
                 toberemoved = outletNodeDef;
-                tempNodeInstance1.ExposeNode(outletNodeDef.Node);
+                proxy.ExposeNode(outletNodeDef.Node);
             }
             if (toberemoved != null)
             {
@@ -502,17 +498,17 @@ namespace FlareTic.Graph.Model
 
         private void Instance_Loaded(object sender, EventArgs e)
         {
-            AutomatonOutletNodeInstance tempNodeInstance = (AutomatonOutletNodeInstance)sender;
+            AutomatonOutletNodeInstance outlet = (AutomatonOutletNodeInstance)sender;
             OutletDef toberemoved = null;
-            foreach (OutletDef outletData in this.pendingdef)
+            foreach (OutletDef outletDef in this.pendingdef)
             {
                 // Pending entries match only when both the node id and the parameter name agree.
-                if (outletData.Node.Id != tempNodeInstance.NodeId || outletData.Param.Name != tempNodeInstance.ParamName)
+                if (outletDef.Node.Id != outlet.NodeId || outletDef.Param.Name != outlet.ParamName)
                 {
                     continue;
                 }
-                toberemoved = outletData;
-                tempNodeInstance.ExposeParameter(outletData.Node, outletData.Param);
+                toberemoved = outletDef;
+                outlet.ExposeParameter(outletDef.Node, outletDef.Param);
             }
             if (toberemoved != null)
             {
