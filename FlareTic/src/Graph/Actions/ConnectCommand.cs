@@ -29,16 +29,16 @@ namespace FlareTic.Graph.Actions
             if (msg == null)
                 throw new ArgumentNullException("msg");
 
-            Guid guid1 = new Guid(msg.Values[0].ToString());
-            Guid guid2 = new Guid(msg.Values[1].ToString());
-            string name = msg.Values[2].ToString();
+            Guid patchId = new Guid(msg.Values[0].ToString());
+            Guid sourceNodeId = new Guid(msg.Values[1].ToString());
+            string sourcePinName = msg.Values[2].ToString();
 
-            Guid guid3 = new Guid(msg.Values[3].ToString());
-            string name2 = msg.Values[4].ToString();
-            var P1 = p.FindPatch(guid1);
-            var source = P1.FindNode(guid2).FindPin(name);
-            var sink = P1.FindNode(guid3).FindPin(name2);
-            this.patch = P1;
+            Guid sinkNodeId = new Guid(msg.Values[3].ToString());
+            string sinkPinName = msg.Values[4].ToString();
+            var patch = p.FindPatch(patchId);
+            var source = patch.FindNode(sourceNodeId).FindPin(sourcePinName);
+            var sink = patch.FindNode(sinkNodeId).FindPin(sinkPinName);
+            this.patch = patch;
             this.link = new Link(source, sink);
         }
        

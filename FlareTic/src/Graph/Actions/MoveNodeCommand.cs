@@ -27,13 +27,13 @@ namespace FlareTic.Graph.Actions
             if (msg == null)
                 throw new ArgumentNullException("msg");
 
-            Guid guid1 = new Guid(msg.Values[0].ToString());
-            Guid guid2 = new Guid(msg.Values[1].ToString());
+            Guid patchId = new Guid(msg.Values[0].ToString());
+            Guid nodeId = new Guid(msg.Values[1].ToString());
 
             int destx = (int)(msg.Values[2]);
             int desty = (int)(msg.Values[3]);
 
-            this.node = p.FindPatch(guid1).FindNode(guid2);
+            this.node = p.FindPatch(patchId).FindNode(nodeId);
             args = new MoveNodeArgs()
             {
                 X = destx,
