@@ -76,8 +76,7 @@ namespace FlareTic.Graph.Model
         {
             if (ProxyManager.CanCreateProxy(node.NodeInstance.GetType()))
             {
-                var proxy = (IAutomatonNodeInstance)ProxyManager.GetProxyNodeInstance(node.NodeInstance);
-                return proxy;
+                return (IAutomatonNodeInstance)ProxyManager.GetProxyNodeInstance(node.NodeInstance);
             }
             else
                 throw new NotSupportedException();
@@ -368,16 +367,14 @@ namespace FlareTic.Graph.Model
             // A missing timeline.json is not an error, and the current timeline stays as it is.
             if (fs.Exists(tlpath))
             {
-                string text = fs.LoadText(tlpath);
-                Core.Engine.Persister.JsonTimeline.Load(text, tm, this);
+                Core.Engine.Persister.JsonTimeline.Load(fs.LoadText(tlpath), tm, this);
             }
         }
 
         private JsonPatch LoadPatch(IFileSystem fs,string path)
         {
             string jsondata = fs.LoadText(path);
-            JsonPatch patch = JsonConvert.DeserializeObject<JsonPatch>(jsondata);
-            return patch;
+            return JsonConvert.DeserializeObject<JsonPatch>(jsondata);
         }
 
         private void SavePatch(IInternalPatch patch, string path)
@@ -387,8 +384,7 @@ namespace FlareTic.Graph.Model
             ProjectPath = Path.GetDirectoryName(path);
             JsonPatch patchjson = FlareTic.Core.Persister.JsonPatch.LoadFrom(this, patch, new System.Type[] { });
 
-            string text_json = JsonConvert.SerializeObject(patchjson, Formatting.Indented);
-            File.WriteAllText(path, text_json);
+            File.WriteAllText(path, JsonConvert.SerializeObject(patchjson, Formatting.Indented));
 
             //! saving scripts
             string blockpath = Path.GetDirectoryName(path);
