@@ -96,8 +96,7 @@ namespace FlareTic.Graph.Interface
         public T GetEnum<T>()
         {
             // Parses by element name, so the names must match members of T.
-            T o = (T)Enum.Parse(typeof(T), this.ValueAsString);
-            return o;
+            return (T)Enum.Parse(typeof(T), this.ValueAsString);
         }
 
         public override object RawValue

@@ -102,8 +102,7 @@ namespace FlareTic.Graph.Model
                     {
                         DisposeController();
 
-                        object o = Activator.CreateInstance(type);
-                        this.CompiledInstance = (T)o;
+                        this.CompiledInstance = (T)Activator.CreateInstance(type);
                         // InitializeScript must be assigned before a successful compile, or this
                         // call throws.
                         InitializeScript(this.CompiledInstance);
@@ -149,8 +148,7 @@ namespace FlareTic.Graph.Model
             {
                 if (this.CompiledInstance is IDisposable)
                 {
-                    IDisposable disposable = (IDisposable)this.CompiledInstance;
-                    disposable.Dispose();
+                    ((IDisposable)this.CompiledInstance).Dispose();
                 }
             }
         }

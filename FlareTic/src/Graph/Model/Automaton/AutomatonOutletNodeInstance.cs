@@ -89,12 +89,11 @@ namespace FlareTic.Graph.Model.Automaton
             get
             {
                 if (ep == null) return null;
-                OutletPersistData temp = new OutletPersistData
+                return new OutletPersistData
                 {
                     NodeId = ep.Node.Id.ToString(),
                     ParamName = ep.RawParameter.Name
                 };
-                return temp;
             }
         }
 

@@ -103,11 +103,10 @@ namespace FlareTic.Graph.Model.Automaton
             get
             {
                 if (n == null) return null;
-                OutletPersistData temp = new OutletPersistData
+                return new OutletPersistData
                 {
                     NodeId = n.Id.ToString()
                 };
-                return temp;
             }
         }
 

@@ -39,8 +39,7 @@ namespace FlareTic.Graph.Model.Automaton
 
             // The chosen wrapper type needs a constructor taking (Node, parameter, pin factory),
             // or CreateInstance throws.
-            IExposedParameter expParam = (IExposedParameter)Activator.CreateInstance(requiredExposedParameterType, new object[] { n, p, pinFactory });
-            return expParam;
+            return (IExposedParameter)Activator.CreateInstance(requiredExposedParameterType, new object[] { n, p, pinFactory });
         }
     }
 }
