@@ -27,10 +27,10 @@ namespace FlareTic
         /// </summary>
         public static Pin FindPin(this Node node, string name)
         {
-            foreach (var f in node.Pins)
+            foreach (var pin in node.Pins)
             {
-                if (f.Name == name)
-                    return (Pin)f;
+                if (pin.Name == name)
+                    return (Pin)pin;
             }
 
             return null;

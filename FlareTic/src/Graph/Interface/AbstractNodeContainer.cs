@@ -193,15 +193,15 @@ namespace FlareTic.Graph.Interface
 			this.bulkupdate = false;
 
 			// Create a new list to keep the actual knowledge
-			List<INodeParameter> mean = new List<INodeParameter>();
+			List<INodeParameter> snapshot = new List<INodeParameter>();
 			// A copy is taken because RemoveParameter changes prms while this loop runs.
 			foreach (var p in this.Parameters)
 			{
-				mean.Add(p);
+				snapshot.Add(p);
 			}
 
 			// Handle removal
-			foreach (var n in mean)
+			foreach (var n in snapshot)
 			{
 				// Anything not reused or added in this pass and not marked default is removed;
 				// removal is by name, so the first parameter with that name goes.

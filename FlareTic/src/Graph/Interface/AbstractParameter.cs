@@ -40,10 +40,10 @@ namespace FlareTic.Graph.Interface
         {
             // Copy the delegate first so a handler removed between the null check and the call
             // cannot cause a NullReferenceException.
-            var arg = ValueChanged;
-            if (arg != null)
+            var handler = ValueChanged;
+            if (handler != null)
             {
-                arg(this, new EventArgs());
+                handler(this, new EventArgs());
             }
             // Until SetNode is called, only event subscribers hear of changes; the owning node is
             // told after them.
