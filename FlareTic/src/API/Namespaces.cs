@@ -1,5 +1,4 @@
 // Namespaces that using directives name and that hold no type in this program.
-namespace FeralTic.DX { }
 namespace FlareTic.API.Components { }
 namespace FlareTic.API.Designer { }
 namespace FlareTic.API.Engine.Algorithm { }
