@@ -18,8 +18,7 @@ namespace FlareTic.Graph.Actions
 
         public OSCMessage GetNetworkMessage()
         {
-            OSCMessage msg = new OSCMessage("/dump");
-            return msg;
+            return new OSCMessage("/dump");
         }
     }
 }

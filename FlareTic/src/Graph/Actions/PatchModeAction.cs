@@ -20,8 +20,7 @@ namespace FlareTic.Graph.Actions
 
         public void Apply(Project p)
         {
-            AbstractPatch patch = (AbstractPatch)p.FindPatch(patchid);
-            patch.SetReadOnly(mode > 0);
+            ((AbstractPatch)p.FindPatch(patchid)).SetReadOnly(mode > 0);
         }
 
         public OSCMessage GetNetworkMessage()

@@ -26,9 +26,7 @@ namespace FlareTic.Graph.Actions
             var patch = p.FindPatch(patchid);
             var node = patch.FindNode(nodeid);
 
-            IScriptNodeInstance n = (IScriptNodeInstance)node.NodeInstance;
-
-            n.Code = code;
+            ((IScriptNodeInstance)node.NodeInstance).Code = code;
         }
 
         public OSCMessage GetNetworkMessage()

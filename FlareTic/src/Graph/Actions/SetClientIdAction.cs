@@ -24,8 +24,7 @@ namespace FlareTic.Graph.Actions
 
         public void Apply(Project p)
         {
-            IInternalFlareTicContext context = p.Context;
-            context.SetClientID(clientid);
+            p.Context.SetClientID(clientid);
         }
 
         public OSCMessage GetNetworkMessage()

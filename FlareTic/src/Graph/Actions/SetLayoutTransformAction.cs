@@ -27,8 +27,7 @@ namespace FlareTic.Graph.Actions
 
         public void Apply(Project p)
         {
-            IInternalFlareTicContext context = p.Context;
-            context.SetLayout(translate, scale);
+            p.Context.SetLayout(translate, scale);
         }
 
         public OSCMessage GetNetworkMessage()
