@@ -312,8 +312,7 @@ namespace FlareTic.Graph.Model
         public void Load(IFileSystem fs, string path, bool timeline = true)
         {
             //! filesystem
-            string rootpath = fs.RootPath;
-            this.CurrentProjectPath = rootpath;
+            this.CurrentProjectPath = fs.RootPath;
             this.ProjectPath = fs.RootPath;
             //! load main patch
             ExposedParameters.Clear();

@@ -8,8 +8,7 @@ namespace FlareTic.Graph.Model
         {
             // The proxy must implement IProxyNodeInstance<T> and the real instance must be a T,
             // otherwise the casts throw.
-            var pr = (IProxyNodeInstance<T>)proxy;
-            pr.AssignInstance((T)real);
+            ((IProxyNodeInstance<T>)proxy).AssignInstance((T)real);
         }
     }
 }
