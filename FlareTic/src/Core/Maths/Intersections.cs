@@ -8,8 +8,7 @@ namespace FlareTic.Core.Maths
         {
             // The ray is moved into the sphere's local space, so the sphere is tested
             // untransformed; the hit is carried back by world.
-            Matrix m = Matrix.Invert(world);
-            Ray rayT = Rays.TransformRay(ray, m);
+            Ray rayT = Rays.TransformRay(ray, Matrix.Invert(world));
             rayT.Direction = Vector3.Normalize(rayT.Direction);
             float dist;
             bool intersects = rayT.Intersects(ref sphere, out dist);

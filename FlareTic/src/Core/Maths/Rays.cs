@@ -11,13 +11,13 @@ namespace FlareTic.Core.Maths
         /// </summary>
         public static Ray GetRay(Vector2 screenpoint, Matrix ivp)
         {
-            Vector3 ss_pos = new Vector3(screenpoint.X, screenpoint.Y, 0);
-            Vector3 ss_dir = new Vector3(screenpoint.X, screenpoint.Y, 1);
+            Vector3 near = new Vector3(screenpoint.X, screenpoint.Y, 0);
+            Vector3 far = new Vector3(screenpoint.X, screenpoint.Y, 1);
 
-            ss_pos = Vector3.TransformCoordinate(ss_pos, ivp);
-            ss_dir = Vector3.TransformCoordinate(ss_dir, ivp);
+            near = Vector3.TransformCoordinate(near, ivp);
+            far = Vector3.TransformCoordinate(far, ivp);
 
-            return new Ray(ss_pos, Vector3.Normalize(ss_dir - ss_pos));
+            return new Ray(near, Vector3.Normalize(far - near));
         }
 
         /// <summary>
@@ -26,13 +26,13 @@ namespace FlareTic.Core.Maths
         /// </summary>
         public static Ray GetRaySegment(Vector2 screenpoint, Matrix ivp)
         {
-            Vector3 ss_pos = new Vector3(screenpoint.X, screenpoint.Y, 0);
-            Vector3 ss_dir = new Vector3(screenpoint.X, screenpoint.Y, 1);
+            Vector3 near = new Vector3(screenpoint.X, screenpoint.Y, 0);
+            Vector3 far = new Vector3(screenpoint.X, screenpoint.Y, 1);
 
-            ss_pos = Vector3.TransformCoordinate(ss_pos, ivp);
-            ss_dir = Vector3.TransformCoordinate(ss_dir, ivp);
+            near = Vector3.TransformCoordinate(near, ivp);
+            far = Vector3.TransformCoordinate(far, ivp);
 
-            return new Ray(ss_pos, ss_dir);
+            return new Ray(near, far);
         }
 
         public static Ray TransformRay(Ray ray, SharpDX.Matrix matrix)
