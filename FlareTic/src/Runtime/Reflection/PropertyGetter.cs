@@ -26,20 +26,20 @@ namespace FlareTic.Runtime.Reflection
         /// Builds a parameterless action that copies one property to another; both delegates are
         /// made once, up front.
         /// </summary>
-        public static Action Connect<T>(object source, PropertyInfo getter, object dest, PropertyInfo setter)
+        public static Action Connect<T>(object source, PropertyInfo sourceProperty, object dest, PropertyInfo destProperty)
         {
-            var getFunc = BuildGetter<T>(getter, source);
-            var setAction = BuildSetter<T>(setter, dest);
+            var getFunc = BuildGetter<T>(sourceProperty, source);
+            var setAction = BuildSetter<T>(destProperty, dest);
             return () => setAction(getFunc());
         }
 
         /// <summary>
         /// Same as Connect, with a converter between differing source and destination types.
         /// </summary>
-        public static Action Connect<TSource, TDest>(object source, PropertyInfo getter, object dest, PropertyInfo setter, Func<TSource, TDest> converter)
+        public static Action Connect<TSource, TDest>(object source, PropertyInfo sourceProperty, object dest, PropertyInfo destProperty, Func<TSource, TDest> converter)
         {
-            var getFunc = BuildGetter<TSource>(getter, source);
-            var setAction = BuildSetter<TDest>(setter, dest);
+            var getFunc = BuildGetter<TSource>(sourceProperty, source);
+            var setAction = BuildSetter<TDest>(destProperty, dest);
             return () => setAction(converter(getFunc()));
         }
     }

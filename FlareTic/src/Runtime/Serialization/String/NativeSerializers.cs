@@ -47,8 +47,7 @@ namespace FlareTic.Runtime.Serialization.String
                 b => b ? "1" : "0",
                 s => {
                     // Text such as "true" does not parse as an int and throws.
-                    var i = int.Parse(s);
-                    return i > 0 ? true : false;
+                    return int.Parse(s) > 0;
                 }
             );
         }
@@ -57,9 +56,9 @@ namespace FlareTic.Runtime.Serialization.String
 
     public static class VectorSerializers
     {
-        static float ParseInvariant(string f)
+        static float ParseInvariant(string s)
         {
-            return float.Parse(f, CultureInfo.InvariantCulture);
+            return float.Parse(s, CultureInfo.InvariantCulture);
         }
 
         static string ToInvariant(float f)
