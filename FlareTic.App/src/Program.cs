@@ -74,20 +74,19 @@ namespace FlareTic.App
             proj.Dump();
 
             IFileSystem fs = new FlareTic.Core.IO.EmbeddedFileSystem(Assembly.GetExecutingAssembly(), "FlareTic.App.app");
-            string file  = "root.flt";
 
-            proj.Load(fs, file, false);
+            proj.Load(fs, "root.flt", false);
 
             // Only RenderWindowNode instances are hooked. If there are several, the last one
             // becomes the render and key target. The cast below requires the window control to be
             // a Form.
             foreach(var n in proj.RootPatch.Nodes) {
                 if (n.NodeInstance is RenderWindowNode){
-                    var x = (RenderWindowNode)n.NodeInstance;
-                    x.Control.PreviewKeyDown += Control_PreviewKeyDown;
-                    x.Control.Disposed += Control_Disposed;
-                    control = x.Control;
-                    Form f = (Form)x.Control;
+                    var window = (RenderWindowNode)n.NodeInstance;
+                    window.Control.PreviewKeyDown += Control_PreviewKeyDown;
+                    window.Control.Disposed += Control_Disposed;
+                    control = window.Control;
+                    Form f = (Form)window.Control;
                     f.FormBorderStyle = FormBorderStyle.None;
                     f.WindowState = FormWindowState.Maximized;
                     

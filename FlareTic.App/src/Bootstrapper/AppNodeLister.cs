@@ -59,7 +59,7 @@ namespace FlareTic.App.Bootstrapper
      
                 // A registered type with none of the three attributes still gets scene graph
                 // metadata built from its system name. So a registered name never yields null.
-                var s = new SceneGraphNodeAttribute()
+                var attribute = new SceneGraphNodeAttribute()
                 {
                     Category = "Hello",
                     Name = "Hello",
@@ -67,7 +67,7 @@ namespace FlareTic.App.Bootstrapper
                 };
 
                 var md = new SceneGraphNodeMetadata();
-                md.Initialize(this, s);
+                md.Initialize(this, attribute);
                 return md;
             }
 
@@ -79,8 +79,7 @@ namespace FlareTic.App.Bootstrapper
             // The type is looked up by system name, so the metadata must name a type held in the
             // registry.
             var type = typeRegistry.GetType(nodemetadata.SystemName);
-            var node = provider.GetInstance<INodeInstance>(type, container);
-            return node;
+            return provider.GetInstance<INodeInstance>(type, container);
         }
     }
 }

@@ -67,68 +67,68 @@ namespace FlareTic.App.Bootstrapper
         {
             // Executable folder, handed to the proxy node manager.
             var apppath = Path.GetDirectoryName(Application.ExecutablePath);
-            var manager = new ContainerBuilder();
+            var builder = new ContainerBuilder();
 
-            manager.RegisterModule<AppModule>();
-            manager.RegisterModule<DX11Module>();
+            builder.RegisterModule<AppModule>();
+            builder.RegisterModule<DX11Module>();
 
             //APP -----------------------------------------------------------------
-            manager.RegisterType<FlareTicContext>().SingleInstance();
+            builder.RegisterType<FlareTicContext>().SingleInstance();
 
             // The lambda fixes embedded mode. One shared instance serves both
             // FlareTicGlobalContext and IFlareContext.
-            manager.Register(ctx => new FlareTicGlobalContext(eAppMode.Embedded))
+            builder.Register(ctx => new FlareTicGlobalContext(eAppMode.Embedded))
             .SingleInstance()
             .As<FlareTicGlobalContext, IFlareContext>();
 
-            manager.RegisterType<NetworkSettings>().SingleInstance();
-            manager.RegisterType<Timeline>().SingleInstance();
-            manager.RegisterType<TimelineManager>().SingleInstance();
-            manager.RegisterType<TrackToTextureExporter>().SingleInstance();
-            manager.Register(c => new ProxyNodeManager(apppath)).As<ProxyNodeManager>().SingleInstance();
-            manager.RegisterType<NullProfiler>().As<IUIProfiler>();
-            manager.RegisterType<FlareTic.Graph.Model.Project>().SingleInstance();
+            builder.RegisterType<NetworkSettings>().SingleInstance();
+            builder.RegisterType<Timeline>().SingleInstance();
+            builder.RegisterType<TimelineManager>().SingleInstance();
+            builder.RegisterType<TrackToTextureExporter>().SingleInstance();
+            builder.Register(c => new ProxyNodeManager(apppath)).As<ProxyNodeManager>().SingleInstance();
+            builder.RegisterType<NullProfiler>().As<IUIProfiler>();
+            builder.RegisterType<FlareTic.Graph.Model.Project>().SingleInstance();
             // Not a single instance: each resolve gets a new loop with its own stopwatch starting
             // at zero.
-            manager.RegisterType<AppMainLoop>();
-            manager.RegisterGeneric(typeof(ScriptContainer<>));
+            builder.RegisterType<AppMainLoop>();
+            builder.RegisterGeneric(typeof(ScriptContainer<>));
             // Being a single instance, the server is started once, when it is first activated.
-            manager.RegisterType<DurationServer>().SingleInstance()
+            builder.RegisterType<DurationServer>().SingleInstance()
                 .OnActivated(a => a.Instance.Start());
 
-            manager.RegisterType<DataChannelManager>().SingleInstance();
+            builder.RegisterType<DataChannelManager>().SingleInstance();
             // A new provider is created per dependency, while the lister that uses it is shared.
-            manager.RegisterType<NodeInstanceProvider>().As<INodeInstanceProvider>();
-            manager.RegisterType<SpaceMouse>().SingleInstance();
-            manager.RegisterType<UsbDetector>().SingleInstance();
-            manager.RegisterType<MidiDeviceManager>().SingleInstance();
+            builder.RegisterType<NodeInstanceProvider>().As<INodeInstanceProvider>();
+            builder.RegisterType<SpaceMouse>().SingleInstance();
+            builder.RegisterType<UsbDetector>().SingleInstance();
+            builder.RegisterType<MidiDeviceManager>().SingleInstance();
             // Exposed only as IGlobalNodeLister. Resolving INodeBuilder or AppNodeLister directly
             // does not reach this registration.
-            manager.RegisterType<AppNodeLister>().SingleInstance().As<IGlobalNodeLister>();
+            builder.RegisterType<AppNodeLister>().SingleInstance().As<IGlobalNodeLister>();
 
             // Files are read from resources embedded in the executing assembly, under the given
             // name prefix.
-            manager.Register(ctx => new EmbeddedFileSystem(System.Reflection.Assembly.GetExecutingAssembly(), "FlareTic.App"))
+            builder.Register(ctx => new EmbeddedFileSystem(System.Reflection.Assembly.GetExecutingAssembly(), "FlareTic.App"))
                 .SingleInstance()
                 .As<IFileSystem>();
 
-            manager.RegisterType<NullEditor>().As<IScriptEditor>();
-            manager.RegisterType<NullErrorPanel>().As<IErrorPanel>();
+            builder.RegisterType<NullEditor>().As<IScriptEditor>();
+            builder.RegisterType<NullErrorPanel>().As<IErrorPanel>();
 
-            manager.RegisterType<NullControlSurface>()
+            builder.RegisterType<NullControlSurface>()
                     .As<IControlSurfaceManager>();
 
             // One shared registry, so the node lister and every other consumer see the same types.
-            manager.RegisterType<TypeRegistry>().SingleInstance();
+            builder.RegisterType<TypeRegistry>().SingleInstance();
 
             // Links between pins of different types read through the converters these factories make.
-            manager.RegisterAssemblyTypes(typeof(TypeConverterRegistry).Assembly)
+            builder.RegisterAssemblyTypes(typeof(TypeConverterRegistry).Assembly)
                 .Where(t => typeof(ITypeConverterFactory).IsAssignableFrom(t) && t.IsClass && !t.IsAbstract)
                 .As<ITypeConverterFactory>();
-            manager.Register(c => new TypeConverterRegistry(c.Resolve<IEnumerable<ITypeConverterFactory>>(), c.Resolve<FlareTicGlobalContext>().LogConsole))
+            builder.Register(c => new TypeConverterRegistry(c.Resolve<IEnumerable<ITypeConverterFactory>>(), c.Resolve<FlareTicGlobalContext>().LogConsole))
                 .SingleInstance();
 
-            RootContainer = manager.Build();
+            RootContainer = builder.Build();
             TypeConverterRegistry.Registry = RootContainer.Resolve<TypeConverterRegistry>();
         }
     }

@@ -26,7 +26,7 @@ namespace FlareTic.App.Bootstrapper
         
 
         void SetChildScope (ContainerBuilder cb, INodeContainer container, Type t) {
-            var builder = cb.RegisterType (t).AsSelf();
+            cb.RegisterType (t).AsSelf();
             cb.RegisterInstance (container).AsImplementedInterfaces();
         }
 
