@@ -99,7 +99,7 @@ namespace EvveTo.Particles
 					this.ShaderInstance.SetBySemantic("COLORTEXTURE", colorTexture.ShaderView);
 					this.ShaderInstance.SetBySemantic("DEPTHTEXTURE", depthTexture.ShaderView);
 					this.ShaderInstance.SetBySemantic("MINIMUMLUMA", properties.MinLuma);
-					this.ShaderInstance.SetBySemantic("INVTEXTURESIZE", new Vector2(1f / (float) colorTexture.Width, 1f / (float) colorTexture.Height));
+					this.ShaderInstance.SetBySemantic("INVTEXTURESIZE", new Vector2(1f / colorTexture.Width, 1f / colorTexture.Height));
 					this.ShaderInstance.SetBySemantic("FARPLANE", properties.FarPlane);
 					this.ShaderInstance.SetBySemantic("PROJECTION", properties.Projection);
 					this.ShaderInstance.ApplyPass(context, 0);

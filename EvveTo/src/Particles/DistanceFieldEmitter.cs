@@ -92,7 +92,7 @@ namespace EvveTo.Particles
 					this.ShaderInstance.SetBySemantic("RWEMITBUFFER", emitBuffer.UnorderedView, 0);
 					this.ShaderInstance.SetBySemantic("TEXTURE", texture.ShaderView);
 					this.ShaderInstance.SetBySemantic("DISTANCETHRESHOLD", properties.Threshold);
-					this.ShaderInstance.SetBySemantic("INVERSETEXTURESIZE", new Vector3(1f / (float) texture.Width, 1f / (float) texture.Height, 1f / (float) texture.Depth));
+					this.ShaderInstance.SetBySemantic("INVERSETEXTURESIZE", new Vector3(1f / texture.Width, 1f / texture.Height, 1f / texture.Depth));
 					this.ShaderInstance.ApplyPass(context, 0);
 					// Groups are 16x16x4 voxels, rounded up so border and small volumes are covered.
 					context.Context.Dispatch((texture.Width + 15) / 16, (texture.Height + 15) / 16, (texture.Depth + 3) / 4);

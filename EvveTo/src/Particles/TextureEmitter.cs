@@ -94,7 +94,7 @@ namespace EvveTo.Particles
 					this.ShaderInstance.SetBySemantic("THRESHOLD", properties.Threshold);
 					// Holds reciprocals of the size, not the size itself; a 256-wide texture gives
 					// 1/256.
-					this.ShaderInstance.SetBySemantic("TEXTURESIZE", new Vector2(1f / (float) properties.Texture.Width, 1f / (float) properties.Texture.Height));
+					this.ShaderInstance.SetBySemantic("TEXTURESIZE", new Vector2(1f / properties.Texture.Width, 1f / properties.Texture.Height));
 					this.ShaderInstance.SetBySemantic("ZCENTER", properties.ZCenter);
 					this.ShaderInstance.SetBySemantic("ZSCALE", properties.ZScale);
 					this.ShaderInstance.ApplyPass(context, 0);

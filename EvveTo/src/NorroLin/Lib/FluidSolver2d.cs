@@ -107,7 +107,7 @@ namespace NorroLin.Lib
             m_shader.SetBySemantic("INVBETA", this.InverseBeta);
             // Half the inverse cell size, here 0.4, as used for central differences.
             m_shader.SetBySemantic("INVCELLSIZE", 0.5f / cellsize);
-            m_shader.SetBySemantic("INVTEXTURESIZE", new Vector2(1.0f / (float)DimX, 1.0f / (float)DimY));
+            m_shader.SetBySemantic("INVTEXTURESIZE", new Vector2(1.0f / DimX, 1.0f / DimY));
 
             // The full-screen vertex stage is bound once and stays bound for every pass below,
             // until the emitter runs.
