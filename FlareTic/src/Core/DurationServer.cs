@@ -149,7 +149,7 @@ namespace FlareTic.Core
                                 var b = (int)message.Values[2];
                                 // Integer channels are scaled by 1/255 with alpha fixed at 1, e.g.
                                 // 255,128,0 gives 1.0, about 0.502, 0.0.
-                                colormessages[trackid] = new Color4((float)r / 255.0f, (float)g / 255.0f, (float)b / 255.0f, 1.0f);
+                                colormessages[trackid] = new Color4(r / 255.0f, g / 255.0f, b / 255.0f, 1.0f);
                             }
                             else
                             {

@@ -411,7 +411,7 @@ namespace FlareTic.Graph.Model
         public void CreateProxy(Node node, IAutomatonNodeInstance proxyInstance)
         {
             // Position is truncated to whole units, e.g. 12.7 becomes 12.
-            this.CreateProxyNode(new Node(node.Name, (float)((int)node.PositionX), (float)((int)node.PositionY)), node, proxyInstance);
+            this.CreateProxyNode(new Node(node.Name, (int)node.PositionX, (int)node.PositionY), node, proxyInstance);
         }
 
         protected override void CreateNode(Node node, INodeMetadata metadata)
