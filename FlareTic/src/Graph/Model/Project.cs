@@ -245,7 +245,6 @@ namespace FlareTic.Graph.Model
             // C:\p\automaton.flp, C:\p\{id}.flp and C:\p\{id}.aut.
             string rootpath = Path.GetDirectoryName(path);
             string pathauto = rootpath + @"\automaton.flp";
-            string pathsurface = rootpath + @"\sg.flp";
             //! save main patch
             SavePatch(RootPatch, path);
             //! save automaton

@@ -20,20 +20,16 @@ namespace FlareTic.Graph.Model.Automaton
             Type parameterType = p.ParameterType;
 
             Type requiredExposedParameterType = null;
-            Type requiredParameterType = null;
 
             if (parameterType.IsValueType)
             {
                 // For example, a float parameter gives StructExposedParameter<float>; an enum one
                 // is exposed the same way.
                 requiredExposedParameterType = typeof(StructExposedParameter<>).MakeGenericType(new Type[] { parameterType });
-                // Computed but never used in this method.
-                requiredParameterType = typeof(INodeParameter<>).MakeGenericType(new Type[] { parameterType });
             }
             else if (parameterType.IsClass)
             {
                 requiredExposedParameterType = typeof(ClassExposedParameter<>).MakeGenericType(new Type[] { parameterType });
-                requiredParameterType = typeof(INodeParameter<>).MakeGenericType(new Type[] { parameterType });
             }
             else return null;
 
